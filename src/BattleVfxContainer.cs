@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class BattleVfxContainer : Alriria.Core.SingletonMonoBehaviour<BattleVfxContainer>
+{
+}

@@ -1,0 +1,6 @@
+public interface ISaveableDataObject {
+    /// <summary>
+    /// Read-only here. Each implementation decides where the identifier comes from.
+    /// </summary>
+    string objectID { get; }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Enemy floating HUD, using the base behaviour unchanged.
+/// </summary>
+public class MobsHUDController : BattleStatisticHUDController {
+    
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using Alriria.Core;
+
+public class ReactaOldMoonYardSceneScript : MonoBehaviour {
+
+	void OnEnable()
+	{
+		// Sets the spawn checkpoint for this scene each time it is enabled.
+		Singleton<GameManager>.shared().SetSpawnPosition(CheckPointListType.RA_WestGlow_ToOldMoon);
+	}
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.EventSystems;
+
+using Alriria.Core;
+
+/// <summary>
+/// Recipe popup that shows a sprite and destroys itself on Close.
+/// </summary>
+public class RecipeImage : MonoBehaviour {
+
+    public RecipeImage()
+    {
+    }
+
+    public void SetRecipe(RecipeItem item)
+    {
+        GetComponent<Image>().sprite = item.recipeSprite;
+    }
+
+    public void Close()
+    {
+        if(SingletonMonoBehaviour<InputManager>.shared() != null && SingletonMonoBehaviour<InputManager>.shared().isOnConsole)
+        {
+            // Puts console focus back on the last selected object before the popup disappears.
+            EventSystem.current.SetSelectedGameObject(EventSystem.current.lastSelectedGameObject);
+
+        }
+
+        Destroy(gameObject);
+    }
+}

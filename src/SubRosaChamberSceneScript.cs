@@ -1,0 +1,11 @@
+using UnityEngine;
+using Alriria.Core;
+
+public class SubRosaChamberSceneScript : MonoBehaviour {
+
+	void OnEnable()
+	{
+		// Sets the spawn checkpoint for this scene each time it is enabled.
+		Singleton<GameManager>.shared().SetSpawnPosition(CheckPointListType.SR_District_ToChambers);
+	}
+}

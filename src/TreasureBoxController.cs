@@ -1,0 +1,47 @@
+using UnityEngine;
+using Alriria.Core;
+using System.Collections.Generic;
+
+/// <summary>
+/// Treasure box. isOpen can be set from outside, and Update then syncs the Animator.
+/// </summary>
+public class TreasureBoxController : MonoBehaviour {
+    
+    public bool isOpen  = false;
+
+    public int monsterExperience;
+
+    public Currency monsterPrize;
+
+    public List<ItemWithAmount> monsterReward;
+
+    private Animator animationController;
+
+    void Awake()
+    {
+        animationController = this.GetComponent<Animator>();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // Setting isOpen to true from outside opens the box on the next frame. Setting it back to
+        // false never closes the box.
+        if (isOpen && !animationController.GetBool( "IsOpen" ) )
+        {
+            OpenBox( null );
+        }
+    }
+
+    public void OpenBox( GameObject targetObject )
+    {
+        // Returns early when the box is already open. The animation parameter is set only once.
+        if (isOpen && animationController.GetBool( "IsOpen" ))
+        {
+            return;
+        }
+
+        isOpen = true;
+        animationController.SetBool("IsOpen", true);
+    }
+}
