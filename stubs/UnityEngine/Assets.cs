@@ -1,0 +1,102 @@
+// Stand-in for the Unity engine's art assets (Sprite, Texture, AudioClip, Material, Shader, Font,
+// Mesh): blank placeholders that hold what is set on them. Nothing is drawn or played.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Texture : Object
+    {
+        public virtual int width { get; set; } = 1;
+        public virtual int height { get; set; } = 1;
+    }
+
+    public class Texture2D : Texture
+    {
+        private readonly Dictionary<int, Color> pixels = new Dictionary<int, Color>();
+
+        public Texture2D(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+        }
+
+        public void SetPixel(int x, int y, Color color) { pixels[y * width + x] = color; }
+
+        public Color GetPixel(int x, int y)
+        {
+            Color c;
+            return pixels.TryGetValue(y * width + x, out c) ? c : Color.clear;
+        }
+
+        public void Apply() { }
+    }
+
+    public class Sprite : Object
+    {
+        public Rect rect { get; internal set; } = new Rect(0f, 0f, 1f, 1f);
+        public Texture2D texture { get; internal set; }
+    }
+
+    public class AudioClip : Object
+    {
+        public float length { get; internal set; }
+    }
+
+    public class Shader : Object
+    {
+        public static Shader Find(string name)
+        {
+            return new Shader { name = name };
+        }
+    }
+
+    public class Material : Object
+    {
+        private readonly Dictionary<string, object> properties = new Dictionary<string, object>();
+
+        public Material(Shader shader)
+        {
+            this.shader = shader;
+        }
+
+        public Material(Material source)
+        {
+            shader = source.shader;
+            foreach (var p in source.properties) properties[p.Key] = p.Value;
+        }
+
+        public Shader shader { get; set; }
+
+        public Color color
+        {
+            get { return GetColor("_Color"); }
+            set { SetColor("_Color", value); }
+        }
+
+        public Texture mainTexture
+        {
+            get { return GetTexture("_MainTex"); }
+            set { SetTexture("_MainTex", value); }
+        }
+
+        public void SetColor(string name, Color value) { properties[name] = value; }
+        public Color GetColor(string name) { object v; return properties.TryGetValue(name, out v) ? (Color)v : Color.white; }
+        public void SetFloat(string name, float value) { properties[name] = value; }
+        public float GetFloat(string name) { object v; return properties.TryGetValue(name, out v) ? (float)v : 0f; }
+        public void SetTexture(string name, Texture value) { properties[name] = value; }
+        public Texture GetTexture(string name) { object v; return properties.TryGetValue(name, out v) ? (Texture)v : null; }
+        public bool SetPass(int pass) { return true; }
+    }
+
+    public class Font : Object { }
+
+    public class Mesh : Object
+    {
+        public Vector3[] vertices { get; set; } = new Vector3[0];
+        public Vector2[] uv { get; set; } = new Vector2[0];
+        public int[] triangles { get; set; } = new int[0];
+
+        public void RecalculateBounds() { }
+        public void RecalculateNormals() { }
+    }
+}
