@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's cameras and renderers (Camera, Renderer, MeshRenderer,
-// SpriteRenderer, MeshFilter, ParticleSystem, GL, Gizmos). Nothing is drawn. A camera projects
-// between the world and the fixed screen (perspective or orthographic) for real; renderers,
-// particle systems and gizmos hold what is set on them.
+// SpriteRenderer, LineRenderer, MeshFilter, ParticleSystem, GL, Gizmos). Nothing is drawn. A camera
+// projects between the world and the fixed screen (perspective or orthographic) for real;
+// renderers, particle systems and gizmos hold what is set on them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -132,6 +132,35 @@ namespace UnityEngine
         public Material material
         {
             get { return shared.Length > 0 ? materials[0] : null; }
+            set { sharedMaterial = value; }
+        }
+    }
+
+    public class LineRenderer : Renderer
+    {
+        private Vector3[] positions = { Vector3.zero, Vector3.forward };
+
+        public float startWidth { get; set; } = 1f;
+        public float endWidth { get; set; } = 1f;
+        public Color startColor { get; set; } = Color.white;
+        public Color endColor { get; set; } = Color.white;
+        public bool useWorldSpace { get; set; } = true;
+
+        /// <summary>Resizing keeps the positions already set; new ones start at zero.</summary>
+        public int positionCount
+        {
+            get { return positions.Length; }
+            set { Array.Resize(ref positions, value); }
+        }
+
+        public void SetPosition(int index, Vector3 position)
+        {
+            positions[index] = position;
+        }
+
+        public void SetPositions(Vector3[] newPositions)
+        {
+            Array.Copy(newPositions, positions, Math.Min(newPositions.Length, positions.Length));
         }
     }
 
