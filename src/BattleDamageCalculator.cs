@@ -120,7 +120,7 @@ public class BattleDamageCalculator : Alriria.Core.Singleton<BattleDamageCalcula
 				case SkillType.StatusChange:
 				{
 					// Target types other than Enemy and Self do nothing for petticle skills.
-					if (skillData.skillTargetType == SkillTargetType.Enemy)
+					if (skillData.skillTargetType == SkillTargetType.One)
 						AddSkill(playerGameObject, target, skillData);
                     else if (skillData.skillTargetType == SkillTargetType.Self)
 						AddSkill(playerGameObject, playerGameObject, skillData);
@@ -161,7 +161,7 @@ public class BattleDamageCalculator : Alriria.Core.Singleton<BattleDamageCalcula
                     {
                         case AttributeType.Hp:
                             {
-                                if (skillData.skillTargetType == SkillTargetType.Enemy)
+                                if (skillData.skillTargetType == SkillTargetType.One)
                                     target.GetComponent<BattleObject>().GetDamage((int)value);
                                 else if (skillData.skillTargetType == SkillTargetType.Self)
                                     source.GetComponent<BattleObject>().GetHeal((int)value);
@@ -277,7 +277,7 @@ public class BattleDamageCalculator : Alriria.Core.Singleton<BattleDamageCalcula
                 case SkillType.Blessing:
                 case SkillType.Curse:
                 {
-                    if (skillData.skillTargetType == SkillTargetType.Enemy)
+                    if (skillData.skillTargetType == SkillTargetType.One)
                         AddSkill(source, target, skillData);
                     else if (skillData.skillTargetType == SkillTargetType.Self)
                         AddSkill(source, source, skillData);

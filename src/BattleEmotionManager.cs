@@ -17,7 +17,7 @@ public class BattleEmotionManager : Singleton<BattleEmotionManager>
     /// </summary>
     List<AttributeModifier> GetModdifierByEmotionType(BattleEmotionType type)
     {
-        if (type == BattleEmotionType.NONE)
+        if (type == BattleEmotionType.None)
         {
             return new List<AttributeModifier>();
         }

@@ -728,7 +728,7 @@ public class BattleManager : SingletonMonoBehaviour<BattleManager>, IInputManage
     
     switch (action.battleAction) 
     {
-      case BattleAction.EXECUTE_ATTACK:
+      case BattleAction.BattleAction_Attack:
         if (action.battleObject.tag == "Petticle")
         {
           action.battleObject.GetComponent<PetticleController>().DoAttack(action.targetObject);

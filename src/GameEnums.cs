@@ -163,15 +163,6 @@ public enum CheckPointListType {
     SR_Chambers_ToDistrict = 3201,
 }
 
-public enum ChempendiumPageType {
-    Races = 0,
-    Orbs = 1,
-    Countries = 2,
-    Petticles = 3,
-    Alcyons = 4,
-    Experiments = 5,
-}
-
 public enum CreatureAttributeType {
     Accuracy = 0,
     Defense = 1,
@@ -190,6 +181,7 @@ public enum DamageEffectivity {
 /// </summary>
 [Flags]
 public enum DialogActionType {
+    Default = 0,
     Buy = 2,
     Sell = 4,
     MakePotion = 8,
@@ -392,6 +384,7 @@ public enum MiniGameType {
 /// bonding, 50 potions.
 /// </summary>
 public enum MissionType {
+    None = -1,
     Obtain = 0,
     Deliver = 1,
     Buy = 10,

@@ -111,7 +111,7 @@ public class GameSessionManager : Singleton<GameSessionManager>
         this.localGameData.save();
     }
 
-    public JsonGameData loadOnSlot(int slot)
+    public JsonGameData loadOnSlot(int slot = 0)
     {
         return this.localGameData.getObject(LOCAL_GAME_KEY + slot) as JsonGameData;
     }

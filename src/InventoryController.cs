@@ -333,7 +333,7 @@ public class InventoryController : Singleton<InventoryController>, IJsonify
                 // the table. This list is not sorted.
                 if (item.quantity > 0)
                 {
-                    if (item.SOItem.itemCategory == InventoryItemType.Item || item.SOItem.itemCategory == InventoryItemType.ProcedureCard)
+                    if (item.SOItem.itemCategory == InventoryItemType.Item || item.SOItem.itemCategory == InventoryItemType.Book)
                     {
                         items.Add(item.SOItem);
                     }
@@ -363,7 +363,7 @@ public class InventoryController : Singleton<InventoryController>, IJsonify
                 {
                     // Same filter as SellableItems, but returns the inventory entries in sorted
                     // order.
-                    if (item.SOItem.itemCategory == InventoryItemType.Item || item.SOItem.itemCategory == InventoryItemType.ProcedureCard)
+                    if (item.SOItem.itemCategory == InventoryItemType.Item || item.SOItem.itemCategory == InventoryItemType.Book)
                     {
                         items.Add(item);
                     }
@@ -382,7 +382,7 @@ public class InventoryController : Singleton<InventoryController>, IJsonify
             foreach (DictionaryEntry kvp in gameInventory)
             {
                 var item = (kvp.Value as InventoryItem);
-                if (item.SOItem.itemCategory == InventoryItemType.ProcedureCard)
+                if (item.SOItem.itemCategory == InventoryItemType.Book)
                 {
                     items.Add(item);
                 }

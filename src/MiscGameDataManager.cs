@@ -52,7 +52,7 @@ public class MiscGameDataManager : Singleton<MiscGameDataManager>, IJsonify
         return playerTransform;
     }
 
-    public void SetCurrentMenuWindow(UIMenuWindowType menuWindow = UIMenuWindowType.Blank, SOPotionMaker potionMakerData = null)
+    public void SetCurrentMenuWindow(UIMenuWindowType menuWindow = UIMenuWindowType.None, SOPotionMaker potionMakerData = null)
     {
         savedMenuWindow.menuWindow = menuWindow;
         savedMenuWindow.potionMaker = potionMakerData;

@@ -130,7 +130,7 @@ public class QuestController : Singleton<QuestController>, IJsonify
 
 			// A quest can fall from Completed back to Progress if the held amount drops; a
 			// Finished quest is skipped and never changes.
-			QuestStateType newState = conditionIsMet ? QuestStateType.Completed : QuestStateType.Progress;
+			QuestStateType newState = conditionIsMet ? QuestStateType.Completed : QuestStateType.InProgress;
 			if (currentQuest.questState != newState)
 			{
 				updateSignal = true;

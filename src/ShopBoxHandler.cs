@@ -85,7 +85,7 @@ public class ShopBoxHandler : MenuHandlerSingletonMonoBehaviour<ShopBoxHandler> 
 		//Select all item that is not quest item
 		foreach(InventoryItem item in allItems){
 			if(item.quantity>0){
-				if(item.SOItem.itemCategory == InventoryItemType.Item || item.SOItem.itemCategory == InventoryItemType.Weapon){
+				if(item.SOItem.itemCategory == InventoryItemType.Item || item.SOItem.itemCategory == InventoryItemType.Book){
 					items.Add(item.SOItem);
 				}
 			}

@@ -169,7 +169,7 @@ public class UIGeneralManager : SingletonMonoBehaviour<UIGeneralManager>
         winMiniGame.SetActive(showWindow);
         // The reward is set even when showWindow is false.
         winMiniGame.GetComponent<MiniGameResultBoxHandler>().SetReward(minigameType, grade);
-        activeWindowType = showWindow ? UIMenuWindowType.MiniGameResult : UIMenuWindowType.None;
+        activeWindowType = showWindow ? UIMenuWindowType.MinigameResult : UIMenuWindowType.None;
     }
 
     public void ShowRewardsWindow(bool showWindow)
@@ -200,7 +200,7 @@ public class UIGeneralManager : SingletonMonoBehaviour<UIGeneralManager>
     {
         StopMovement();
         winTracing.SetActive(showWindow);
-        activeWindowType = showWindow ? UIMenuWindowType.Tracing_Shop : UIMenuWindowType.None;
+        activeWindowType = showWindow ? UIMenuWindowType.ApparatusTracing : UIMenuWindowType.None;
     }
 
     public void ShowShopWindow(bool showWindow, SOShopItems shopItems)
@@ -208,7 +208,7 @@ public class UIGeneralManager : SingletonMonoBehaviour<UIGeneralManager>
         StopMovement();
         winShop.SetActive(showWindow);
         winShop.GetComponentInChildren<UIShopManager>().InitShop(shopItems);
-        activeWindowType = showWindow ? UIMenuWindowType.Shoping : UIMenuWindowType.None;
+        activeWindowType = showWindow ? UIMenuWindowType.Shop : UIMenuWindowType.None;
     }
 
     public void ShowPetticleSelectionWindow(bool showWindow)

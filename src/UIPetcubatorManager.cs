@@ -420,7 +420,7 @@ public class UIPetcubatorManager : BaseUIMenuManager
         cardPanelParentRectTrans.anchoredPosition = new Vector3(value, pos.y, pos.z);
     }
     //Show Info Panel for Orb
-    public void ShowOrbOnRightPane(int index, bool showTheOrb, Sprite orbSprite, string orbName)
+    public void ShowOrbOnRightPane(int index, bool showTheOrb, Sprite orbSprite = null, string orbName = null)
     {
         // Each right-pane entry is shown or hidden with its slot; icon and name are only written
         // when it is shown.

@@ -317,7 +317,7 @@ public class UIPetticleDragHandler : MonoBehaviour,
 			clickSEPath = "SFX/UI/SE73_UI_Equip_Metabon_Petticle";
 
 		}
-		else if(soPetticleRif.petticleType == PetticleBondingType.Aiobon)
+		else if(soPetticleRif.petticleType == PetticleBondingType.Iobon)
 		{
 			clickSEPath = "SFX/UI/SE74_UI_Equip_Aiobon_Petticle";
 

@@ -471,7 +471,7 @@ public class UIPetticleFormationManager : BaseUIMenuManager {
             {
                 clipString = "SFX/UI/SE73_UI_Equip_Metabon_Petticle";
             }
-            else if (petticle.petticleType == PetticleBondingType.Aiobon)
+            else if (petticle.petticleType == PetticleBondingType.Iobon)
             {
                 clipString = "SFX/UI/SE74_UI_Equip_Aiobon_Petticle";
             }

@@ -194,9 +194,9 @@ public class Viewer : MonoBehaviour
 	void AddCheats(){
 		GUILayout.BeginHorizontal ();
 		cheats [(int)cheatListType.item]			= GUILayout.Toggle (cheats [(int)cheatListType.item], "Item");
-		cheats [(int)cheatListType.place]			= GUILayout.Toggle (cheats [(int)cheatListType.place], "Warp");
+		cheats [(int)cheatListType.warp]			= GUILayout.Toggle (cheats [(int)cheatListType.warp], "Warp");
 		cheats [(int)cheatListType.quest]			= GUILayout.Toggle (cheats [(int)cheatListType.quest], "Quest");
-		cheats [(int)cheatListType.gameState]		= GUILayout.Toggle (cheats [(int)cheatListType.gameState], "GameState");
+		cheats [(int)cheatListType.gamestate]		= GUILayout.Toggle (cheats [(int)cheatListType.gamestate], "GameState");
 		cheats [(int)cheatListType.achievement]		= GUILayout.Toggle (cheats [(int)cheatListType.achievement], "Achievement");
 		GUILayout.EndHorizontal ();
 		// BeginScrollView must be paired with the EndScrollView at the end of this method within
@@ -215,7 +215,7 @@ public class Viewer : MonoBehaviour
 				}
 			}
 		}
-		if (cheats [(int)cheatListType.place]) {
+		if (cheats [(int)cheatListType.warp]) {
 			GUILayout.Label ("Quick Portal");
 			// Each warp resets the stored player transform to an empty name and zero vectors
 			// before loading the scene.
@@ -382,7 +382,7 @@ public class Viewer : MonoBehaviour
 		infos [(int)showInfoType.currency]		= GUILayout.Toggle (infos [(int)showInfoType.currency], "Currency");
 		infos [(int)showInfoType.inventory]		= GUILayout.Toggle (infos [(int)showInfoType.inventory], "Inventory");
 		infos [(int)showInfoType.petticle]		= GUILayout.Toggle (infos [(int)showInfoType.petticle], "Petticle");
-		infos [(int)showInfoType.states]		= GUILayout.Toggle (infos [(int)showInfoType.states], "States");
+		infos [(int)showInfoType.state]		= GUILayout.Toggle (infos [(int)showInfoType.state], "States");
 		infos [(int)showInfoType.quest]		= GUILayout.Toggle (infos [(int)showInfoType.quest], "Quest");
 		infos [(int)showInfoType.achievement]		= GUILayout.Toggle (infos [(int)showInfoType.achievement], "Achievement");
 		GUILayout.EndHorizontal ();
@@ -404,7 +404,7 @@ public class Viewer : MonoBehaviour
 		if (infos [(int)showInfoType.petticle]) {
 			GUILayout.Label (PetticleManager.shared().ToString());
 		}
-		if (infos [(int)showInfoType.states]) {
+		if (infos [(int)showInfoType.state]) {
 			GUILayout.Label (EventStateController.shared().ToString());
 		}
 		if (infos [(int)showInfoType.quest]) {
