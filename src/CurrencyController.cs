@@ -82,6 +82,11 @@ public class CurrencyController : Singleton<CurrencyController>
         return IsAffordable(new Currency(pGraphite, pBuckyballs, pDiamonds));
     }
 
+    public override string ToString()
+    {
+        return "---CURRENCY---\n" + playerCurrency.ToString() + "\n";
+    }
+
     public string ToJsonString()
     {
         return JsonConverter.ToJsonString("currency", playerCurrency);
