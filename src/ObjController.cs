@@ -76,6 +76,8 @@ public class ObjController : MonoBehaviour
         }
 
         Debug.LogWarning ("This NPC no Dialog Found");
+        Singleton<DialogController>.shared().events.onStarted -= OnDialogStarted;
+        Singleton<DialogController>.shared().events.onEnded -= OnDialogEnded;
 
         // No trigger accepted, so the dialog ends with a null state requirement.
         return null;

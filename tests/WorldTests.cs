@@ -1,0 +1,541 @@
+using System.Collections.Generic;
+using System.Linq;
+using Alriria.Core;
+using Pathfinding;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The world scene: entering an area, moving, portals and blockers, NPC dialogs, stories, boxes,
+/// story flags, the minimap, the HUD windows and tutorials.
+/// </summary>
+public class WorldTests
+{
+    // ---- the parts of a world scene, as the scene file would hold them ----
+
+    /// <summary>An object under an inactive shelf: never awoken itself, as a prefab asset.</summary>
+    static GameObject Prefab(string name, params System.Type[] components)
+    {
+        var shelf = new GameObject("Prefabs");
+        shelf.SetActive(false);
+        var go = new GameObject(name, components);
+        go.transform.SetParent(shelf.transform, false);
+        return go;
+    }
+
+    static GameObject UI(string name, GameObject parent, bool active = true)
+    {
+        var go = new GameObject(name, typeof(RectTransform));
+        go.SetActive(active);
+        if (parent != null) go.transform.SetParent(parent.transform, false);
+        return go;
+    }
+
+    static GameObject Box(string name, int layer, Vector3 position, Vector3 size, string tag = "Untagged")
+    {
+        var go = new GameObject(name);
+        go.layer = layer;
+        go.tag = tag;
+        go.transform.position = position;
+        go.AddComponent<BoxCollider>().size = size;
+        return go;
+    }
+
+    static GameObject PlayerPrefab()
+    {
+        var p = Prefab("Roub");
+        p.tag = "Player";
+        p.AddComponent<Rigidbody>();
+        p.AddComponent<Seeker>();
+        p.AddComponent<BoxCollider>();
+        var anim = p.AddComponent<Animator>();
+        var moon = p.AddComponent<MoonBeingController>();
+        moon.animator = anim;
+        moon.moonAnimator = anim;
+        return p;
+    }
+
+    /// <summary>The main camera behind the player, looking down at it along +z.</summary>
+    static Camera MainCamera()
+    {
+        var go = new GameObject("Main Camera");
+        go.tag = "MainCamera";
+        go.transform.rotation = Quaternion.Euler(60, 0, 0);
+        go.AddComponent<SmoothFollow>().positionOffset = new Vector3(0, 10, -5.77f);
+        go.AddComponent<CameraManager>();
+        return go.AddComponent<Camera>();
+    }
+
+    /// <summary>A 100 x 100 map (corners at +-50) in a radar mask, with a hidden full mask.</summary>
+    static MinimapManager Minimap()
+    {
+        var canvas = UI("HUD Canvas", null);
+        canvas.AddComponent<Canvas>();
+        var radar = UI("RadarMask", canvas);
+        radar.AddComponent<Mask>();
+        var full = UI("FullMask", canvas, false);
+        full.AddComponent<Mask>();
+        var border = UI("Border", canvas);
+        border.AddComponent<Image>();
+        border.AddComponent<ToolTip>().toolTipPrefab = Resources.Load<GameObject>("Prefabs/UI/Generic/ToolTip");
+
+        var map = UI("Map", radar, false);
+        map.AddComponent<Image>();
+        var minimap = map.AddComponent<MinimapManager>();
+        minimap.RadarMask = radar.GetComponent<Mask>();
+        minimap.FullMask = full.GetComponent<Mask>();
+        minimap.border = border.GetComponent<Image>();
+        minimap.TopLeftPoint = Corner(-50, 50);
+        minimap.TopRightPoint = Corner(50, 50);
+        minimap.BottomLeftPoint = Corner(-50, -50);
+        minimap.BottomRightPoint = Corner(50, -50);
+        map.SetActive(true);
+        full.AddComponent<MiniMapController>().minimapManager = minimap;
+        return minimap;
+    }
+
+    static Transform Corner(float x, float z)
+    {
+        var t = new GameObject("Corner").transform;
+        t.position = new Vector3(x, 0, z);
+        return t;
+    }
+
+    /// <summary>
+    /// The world scene of Campungku with its spawn point, camera, minimap, input and the player
+    /// spawned by SceneController.Start.
+    /// </summary>
+    static SceneController Area(Vector3 spawnAt)
+    {
+        World.Reset("Scene.Campungku");
+        return Enter(spawnAt, true);
+    }
+
+    static SceneController Enter(Vector3 spawnAt, bool sceneScript)
+    {
+        new GameObject("InputManager").AddComponent<InputManager>();
+        new GameObject("EventSystem").AddComponent<EventSystem>();
+        Box("Ground", 8, new Vector3(0, -0.5f, 0), new Vector3(100, 1, 100));
+        MainCamera();
+        Minimap();
+        DialogView();
+        Windows();
+
+        var spawns = World.Make<SpawnController>("SpawnController");
+        var point = new GameObject("CU_Forest_Opening");
+        point.transform.SetParent(spawns.transform);
+        point.transform.position = spawnAt;
+        point.transform.rotation = Quaternion.Euler(0, 90, 0);
+        var checkPoint = ScriptableObject.CreateInstance<SOCheckPoint>();
+        checkPoint.checkPointID = CheckPointListType.CU_Forest_Opening;
+        point.AddComponent<SpawnTrigger>().checkPoint = checkPoint;
+        spawns.gameObject.SetActive(true);
+
+        var scene = World.Make<SceneController>("SceneController");
+        if (sceneScript) scene.gameObject.AddComponent<CampungkuSceneScript>();
+        scene.roubPrefab = PlayerPrefab();
+        scene.gameObject.SetActive(true);
+        World.Run(0.1f);
+        return scene;
+    }
+
+    /// <summary>
+    /// The window router with one HUD piece under it and its menu windows (closed) beside it; the
+    /// profile window holds its Chempendium page.
+    /// </summary>
+    static UIGeneralManager Windows()
+    {
+        var ui = World.Make<UIGeneralManager>("UIGeneralManager");
+        new GameObject("StatusBar").transform.SetParent(ui.transform);
+        var windows = new GameObject("Windows");
+        ui.winInventory = UI("Inventory", windows, false);
+        ui.winQuest = UI("Quest", windows, false);
+        ui.winPetSel = UI("PetticleSelection", windows, false);
+        ui.winAchievementProfile = UI("Profile", windows, false);
+        var profile = ui.winAchievementProfile.AddComponent<UIProfileManager>();
+        profile.enabled = false;
+        profile.chempendiumToggle = UI("Tab Chempendium", ui.winAchievementProfile).AddComponent<Toggle>();
+        profile.ChempendiumGO = UI("Chempendium", ui.winAchievementProfile, false);
+        profile.textWindowTitle = UI("Title", ui.winAchievementProfile).AddComponent<TextMeshProUGUI>();
+        ui.gameObject.SetActive(true);
+        return ui;
+    }
+
+    static MoonBeingController Roub(SceneController scene)
+    {
+        return scene.RoubPlayerObject.GetComponent<MoonBeingController>();
+    }
+
+    // ---- jobs ----
+
+    [Fact]
+    public void EnteringAnAreaSetsItsCheckpointAndPlacesThePlayerThere()
+    {
+        var scene = Area(new Vector3(5, 0, 7));
+
+        var player = GameObject.Find("Player");
+        Assert.Same(scene.RoubPlayerObject, player);
+        Assert.Equal(new Vector3(5, 0, 7), player.transform.position);
+        Assert.Equal(90f, player.transform.eulerAngles.y, 3);
+        Assert.Same(player.transform, Camera.main.GetComponent<SmoothFollow>().target);
+        Assert.Same(player, Camera.main.GetComponent<CameraManager>().mainCharacter);
+        Assert.Same(player.transform, MinimapManager.shared().FollowTarget);
+        Assert.Contains(player, InputManager.shared().receivers);
+        // The entry is saved at once: the checkpoint is used up and the place is stored instead.
+        var saved = MiscGameDataManager.shared().GetPlayerTransform();
+        Assert.Equal("Scene.Campungku", saved.scene);
+        Assert.Equal(7f, saved.z);
+        Assert.Equal(CheckPointListType.none, GameManager.shared().GetSpawnPosition());
+    }
+
+    [Fact]
+    public void WithNoCheckpointThePlayerComesBackToTheSavedPlace()
+    {
+        World.Reset("Scene.Campungku");
+        MiscGameDataManager.shared().SetPlayerTransform("Scene.Campungku", new Vector3(-3, 0, 8), new Vector3(0, 180, 0));
+
+        var scene = Enter(new Vector3(5, 0, 7), false);
+
+        Assert.Equal(new Vector3(-3, 0, 8), scene.RoubPlayerObject.transform.position);
+        Assert.Equal(180f, scene.RoubPlayerObject.transform.eulerAngles.y, 3);
+    }
+
+    static void AssertHeading(Vector3 expected, Vector3 velocity)
+    {
+        velocity.y = 0;
+        Assert.True(velocity.magnitude > 4.9f, "not walking: " + velocity);
+        Assert.True(Vector3.Angle(expected, velocity) < 1f, "heading " + velocity + " instead of " + expected);
+    }
+
+    static TouchInput[] Touch(Vector3 world, TouchPhase phase)
+    {
+        return new[] { new TouchInput(0, Camera.main.WorldToScreenPoint(world), phase) };
+    }
+
+    [Fact]
+    public void ThePlayerMovesFromKeyboardGamepadAndTouch()
+    {
+        var scene = Area(Vector3.zero);
+        var roub = Roub(scene);
+        var body = roub.GetComponent<Rigidbody>();
+
+        // Arrow keys (KeyboardController) and the stick hand a direction to Move, relative to the
+        // camera: right is +x, up is +z.
+        roub.Move(new Vector2(1, 0));
+        World.Run(0.5f);
+        AssertHeading(Vector3.right, body.velocity);
+        Assert.True(roub.moonAnimator.GetBool("IsWalking"));
+        roub.Move(new Vector2(0, 1));
+        World.Run(0.5f);
+        AssertHeading(Vector3.forward, body.velocity);
+
+        // A tap on the ground (touch screen, mouse, or the gamepad's pointer, which all reach the
+        // input manager's receivers) walks there; dragging steers.
+        InputManager.shared().SendTouches(Touch(new Vector3(-10, 0, 0), TouchPhase.Began));
+        World.Run(0.5f);
+        AssertHeading(Vector3.left, body.velocity);
+        InputManager.shared().SendTouches(Touch(new Vector3(0, 0, -10), TouchPhase.Moved));
+        World.Run(0.5f);
+        AssertHeading(Vector3.back, body.velocity);
+        InputManager.shared().SendTouches(Touch(new Vector3(10, 0, 0), TouchPhase.Ended));
+        InputManager.shared().SendTouches(Touch(new Vector3(10, 0, 0), TouchPhase.Moved));
+        World.Run(0.5f);
+        AssertHeading(Vector3.back, body.velocity);
+    }
+
+    [Fact]
+    public void ThePlayerDoesNotMoveWhileAWindowIsOpenOrADialogRuns()
+    {
+        var scene = Area(Vector3.zero);
+        var ui = UIGeneralManager.shared();
+        var roub = Roub(scene);
+        var body = roub.GetComponent<Rigidbody>();
+
+        ui.TriggerWindow(UIMenuWindowType.Inventory);
+        roub.touchStateChanged(Touch(new Vector3(10, 0, 0), TouchPhase.Began));
+        World.Run(0.2f);
+        Assert.Equal(Vector3.zero, body.velocity);
+        ui.winInventory.SetActive(false);
+
+        Alriria.Core.Singleton<Alriria.Core.Controller.DialogController>.shared().DoConversation(Line<SODialog>("Dialog.Hello"));
+        roub.Move(new Vector2(1, 0));
+        World.Run(0.2f);
+        Assert.Equal(Vector3.zero, body.velocity);
+    }
+
+    // ---- travel ----
+
+    [Fact]
+    public void APortalSavesThePlaceAndTravelsToTheOtherAreaThroughTheLoadingScreen()
+    {
+        var scene = Area(Vector3.zero);
+        new GameObject("LevelController").AddComponent<LevelController>();
+        World.Run(1f);
+        scene.RoubPlayerObject.transform.position = new Vector3(3, 0, 4);
+        var loads = new List<string>();
+        UnityAction<Scene, LoadSceneMode> onLoad = (loaded, mode) =>
+        {
+            loads.Add(loaded.name);
+            if (loaded.name == "LoadingScreen") new GameObject("LevelController").AddComponent<LevelController>();
+        };
+        SceneManager.sceneLoaded += onLoad;
+        try
+        {
+            scene.LoadLevelButton("Scene.ReactaEntrance");
+            Assert.False(InputManager.shared().touchEnabled);
+            // A second portal while the first one loads is refused.
+            Assert.False(scene.LoadLevel("Scene.SubRosaTunnel"));
+            World.Run(12f);
+        }
+        finally
+        {
+            SceneManager.sceneLoaded -= onLoad;
+        }
+
+        Assert.Equal(new[] { "LoadingScreen", "Scene.ReactaEntrance" }, loads);
+        Assert.Equal("Scene.ReactaEntrance", SceneManager.GetActiveScene().name);
+        var saved = MiscGameDataManager.shared().GetPlayerTransform();
+        Assert.Equal("Scene.Campungku", saved.scene);
+        Assert.Equal(new Vector3(3, 0, 4), new Vector3(saved.x, saved.y, saved.z));
+    }
+
+    static Collision Hit(GameObject other)
+    {
+        var hit = new Collision();
+        typeof(Collision).GetProperty("gameObject").SetValue(hit, other);
+        return hit;
+    }
+
+    [Fact]
+    public void APathBlockerHoldsUntilItsRequirementIsMet()
+    {
+        var scene = Area(Vector3.zero);
+        var view = DialogViewController.shared();
+        var blockers = World.Make<PathBlockerController>("PathBlockers");
+        var wall = new GameObject("Blocker");
+        wall.transform.SetParent(blockers.transform);
+        var blocker = wall.AddComponent<PathBlockerTrigger>();
+        blocker.stateRequirement = Requirement(EventStateType.CU_Wake_Up, true);
+        blocker.dialog = Line<SODialog>("Dialog.Blocked");
+        blockers.gameObject.SetActive(true);
+        var collider = wall.GetComponent<BoxCollider>();
+        var roub = Roub(scene);
+        roub.Move(new Vector2(1, 0));
+        World.Run(0.2f);
+
+        wall.SendMessage("OnCollisionEnter", Hit(roub.gameObject));
+        Assert.False(collider.isTrigger);
+        Assert.Equal(Vector3.zero, roub.GetComponent<Rigidbody>().velocity);
+        Assert.True(view.isInConversation);
+        view.DialogGameObject.GetComponent<DialogViewHandler>().NextButtonOnClick();
+        Assert.False(view.isInConversation);
+
+        EventStateController.shared().SetEventState(new EventState(EventStateType.CU_Wake_Up, true));
+        wall.SendMessage("OnCollisionEnter", Hit(roub.gameObject));
+        Assert.True(collider.isTrigger);
+        Assert.False(view.isInConversation);
+
+        // The flag taken back makes the open blocker solid again when the player walks in.
+        EventStateController.shared().SetEventState(new EventState(EventStateType.CU_Wake_Up, false));
+        wall.SendMessage("OnTriggerEnter", roub.GetComponent<Collider>());
+        Assert.False(collider.isTrigger);
+        // Story code can open every blocker regardless.
+        blockers.EditAllPathBlocker(true);
+        wall.SendMessage("OnCollisionEnter", Hit(roub.gameObject));
+        wall.SendMessage("OnTriggerEnter", roub.GetComponent<Collider>());
+        Assert.True(collider.isTrigger);
+        Assert.False(view.isInConversation);
+    }
+
+    // ---- NPCs and dialogs ----
+
+    static T Line<T>(string text, DialogActionType action = DialogActionType.Default, SODialog next = null) where T : SODialog
+    {
+        var line = ScriptableObject.CreateInstance<T>();
+        line.dialogText = text;
+        line.dialogAction = action;
+        line.nextDialog = next;
+        return line;
+    }
+
+    static SOStateRequirement Requirement(params object[] states)
+    {
+        var requirement = ScriptableObject.CreateInstance<SOStateRequirement>();
+        requirement.StateRequirement = new List<GameStateModel>();
+        for (int i = 0; i < states.Length; i += 2)
+        {
+            requirement.StateRequirement.Add(new GameStateModel
+            {
+                trigger = GameStateTriggerType.EventState,
+                eventState = new EventState((EventStateType)states[i], (bool)states[i + 1]),
+            });
+        }
+        return requirement;
+    }
+
+    static SOEventState Flags(EventStateType state)
+    {
+        var flags = ScriptableObject.CreateInstance<SOEventState>();
+        flags.EventState = new List<EventState> { new EventState(state, true) };
+        return flags;
+    }
+
+    static bool IsSet(EventStateType state)
+    {
+        return EventStateController.shared().IsEventStateMeet(new EventState(state, true));
+    }
+
+    static GameObject ActorView(GameObject parent)
+    {
+        var actor = parent == null ? Prefab("Actor", typeof(RectTransform)) : UI("Actor", parent);
+        actor.AddComponent<Animator>();
+        var handler = actor.AddComponent<DialogActorHandler>();
+        handler.ActorName = UI("Name", actor);
+        handler.ActorName.AddComponent<TextMeshProUGUI>();
+        handler.ActorImage = UI("Image", actor);
+        handler.ActorImage.AddComponent<Image>();
+        return actor;
+    }
+
+    /// <summary>The dialog canvas with its dialog box prefab (chat, actors, choice buttons).</summary>
+    static DialogViewController DialogView()
+    {
+        var box = Prefab("DialogBox", typeof(RectTransform));
+        box.AddComponent<Button>();
+        var handler = box.AddComponent<DialogViewHandler>();
+        handler.chatBox = UI("Chat", box);
+        handler.chatBox.AddComponent<Animator>();
+        var chat = handler.chatBox.AddComponent<DialogChatHandler>();
+        chat.chatText = UI("Text", handler.chatBox).AddComponent<TextMeshProUGUI>();
+        chat.chatNextLeft = UI("NextLeft", handler.chatBox).AddComponent<Image>();
+        chat.chatNextRight = UI("NextRight", handler.chatBox).AddComponent<Image>();
+        handler.leftActor = ActorView(box);
+        handler.rightActorPrefab = ActorView(null);
+        handler.choicesPanel = UI("Choices", box);
+
+        var choice = Prefab("Choice", typeof(RectTransform));
+        choice.AddComponent<Button>();
+        choice.AddComponent<Animator>();
+        var choiceHandler = choice.AddComponent<DialogChoicesHandler>();
+        choiceHandler.choicesIcon = UI("Icon", choice);
+        choiceHandler.choicesIcon.AddComponent<Image>();
+        choiceHandler.choicesIcon.AddComponent<DialogChoicesIconViewer>();
+        choiceHandler.choicesText = UI("Text", choice);
+        choiceHandler.choicesText.AddComponent<TextMeshProUGUI>();
+        handler.choicesPrefab = choice;
+
+        var canvas = new GameObject("DialogCanvas", typeof(RectTransform));
+        canvas.SetActive(false);
+        var view = canvas.AddComponent<DialogViewController>();
+        view.dialogPrefab = box;
+        canvas.SetActive(true);
+        return view;
+    }
+
+    static GameObject Npc(string name, Vector3 position)
+    {
+        var npc = Box(name, 9, position, Vector3.one, "NPC");
+        npc.AddComponent<Animator>();
+        var actor = ScriptableObject.CreateInstance<SOActor>();
+        actor.actorName = "Actor." + name;
+        actor.actorEmotions = new List<AvatarEmotion>();
+        npc.AddComponent<NpcController>().actor = actor;
+        return npc;
+    }
+
+    static string ChatText(DialogViewController view)
+    {
+        return view.DialogGameObject.GetComponentInChildren<DialogChatHandler>().chatText.text;
+    }
+
+    [Fact]
+    public void TalkingToAnNpcAndChoosingAnAnswerRunsItsAction()
+    {
+        var scene = Area(Vector3.zero);
+        var view = DialogViewController.shared();
+        var roub = Roub(scene);
+        var npc = Npc("Hostile", new Vector3(0, 0.5f, 4));
+        var always = Requirement();
+        var yes = Line<ChoicesOptionDialog>("Dialog.Yes", DialogActionType.TriggerEventState);
+        var no = Line<ChoicesOptionDialog>("Dialog.No");
+        var question = Line<ChoicesDialog>("Dialog.Question");
+        question.actor = npc.GetComponent<NpcController>().actor;
+        question.choices = new List<SODialog> { yes, no };
+        var hello = Line<ConversationDialog>("Dialog.Hello", next: question);
+        hello.actor = question.actor;
+        var talk = npc.AddComponent<DialogTrigger>();
+        talk.dialog = hello;
+        talk.stateRequirement = always;
+        var state = npc.AddComponent<StateTrigger>();
+        state.stateRequirement = always;
+        state.eventState = Flags(EventStateType.CU_Talk_With_HOstile_Outside_Hut);
+
+        // The player taps the NPC, walks to it, and talks on reaching it.
+        roub.touchStateChanged(Touch(npc.transform.position, TouchPhase.Began));
+        Assert.Same(npc, roub.tapTargetObject);
+        roub.SendMessage("OnTriggerStay", npc.GetComponent<Collider>());
+        Assert.True(view.isInConversation);
+        Assert.True(roub.isTalking);
+        Assert.True(npc.GetComponent<Animator>().GetBool("IsTalking"));
+        Assert.Equal("Dialog.Hello", ChatText(view));
+
+        view.DialogGameObject.GetComponent<Button>().onClick.Invoke();
+        var choices = Object.FindObjectsOfType<DialogChoicesHandler>();
+        Assert.Equal(2, choices.Length);
+        // While the answers are shown, a tap on the box does not skip them.
+        view.DialogGameObject.GetComponent<Button>().onClick.Invoke();
+        Assert.True(view.IsOnChoiceDialog());
+
+        choices.Single(c => c.SODialog == yes).GetComponent<Button>().onClick.Invoke();
+        World.Run(0.1f);
+        Assert.True(IsSet(EventStateType.CU_Talk_With_HOstile_Outside_Hut));
+        Assert.False(view.isInConversation);
+        Assert.False(view.IsOnDialog());
+        Assert.False(roub.isTalking);
+        Assert.False(npc.GetComponent<Animator>().GetBool("IsTalking"));
+    }
+
+    [Fact]
+    public void AnNpcWithNoValidDialogLogsSoAndOpensNothing()
+    {
+        var scene = Area(new Vector3(1, 0, 0));
+        var view = DialogViewController.shared();
+        var roub = Roub(scene);
+        var mute = Npc("Mute", new Vector3(0, 0.5f, 1));
+        var locked = mute.AddComponent<DialogTrigger>();
+        locked.dialog = Line<SODialog>("Dialog.Locked");
+        locked.stateRequirement = Requirement(EventStateType.CU_Wake_Up, true);
+        var muteState = mute.AddComponent<StateTrigger>();
+        muteState.eventState = Flags(EventStateType.CU_Spot_Engine_01);
+        var logs = new List<string>();
+        Application.LogCallback record = (message, trace, type) => logs.Add(message);
+        Application.logMessageReceived += record;
+        try
+        {
+            // Submit talks to the nearest NPC in reach.
+            roub.SendMessage("OnTriggerStay", mute.GetComponent<Collider>());
+            roub.Talk();
+        }
+        finally
+        {
+            Application.logMessageReceived -= record;
+        }
+        Assert.Contains("This NPC no Dialog Found", logs);
+        Assert.False(view.isInConversation);
+        Assert.False(view.IsOnDialog());
+
+        // A later talk with another NPC runs that NPC's action only.
+        var guide = Npc("Guide", new Vector3(3, 0.5f, 0));
+        guide.AddComponent<DialogTrigger>().dialog = Line<SODialog>("Dialog.Guide", DialogActionType.TriggerEventState);
+        guide.AddComponent<StateTrigger>().eventState = Flags(EventStateType.CU_Wake_Up);
+        roub.Talk(guide);
+        view.DialogGameObject.GetComponent<DialogViewHandler>().NextButtonOnClick();
+        Assert.True(IsSet(EventStateType.CU_Wake_Up));
+        Assert.False(IsSet(EventStateType.CU_Spot_Engine_01));
+    }
+}
