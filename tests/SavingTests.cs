@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Alriria.Core;
@@ -11,9 +12,18 @@ using Xunit;
 /// The game's state and saving: new game, continue, auto-save, reset, picking up, paying, and the
 /// save record's export and import.
 /// </summary>
-public class SavingTests
+public class SavingTests : IDisposable
 {
     private const string WorldScene = "Scene.Campungku";
+
+    /// <summary>New game and continue start the heartbeat, which outlives scene loads.</summary>
+    public void Dispose()
+    {
+        foreach (var updater in UnityEngine.Object.FindObjectsOfType<HeartbeatUpdater>())
+        {
+            UnityEngine.Object.DestroyImmediate(updater.gameObject);
+        }
+    }
 
     private static SOItem Herb
     {
