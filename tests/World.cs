@@ -11,6 +11,10 @@ public static class World
 {
     public static void Reset(string sceneName = "Test")
     {
+        foreach (var kept in Object.FindObjectsOfType<HeartbeatUpdater>())
+        {
+            Object.DestroyImmediate(kept.gameObject);
+        }
         SceneManager.LoadScene(sceneName);
         Engine.RunFrame();
         foreach (var file in Directory.GetFiles(Application.persistentDataPath))
