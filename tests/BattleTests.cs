@@ -1,0 +1,250 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Alriria.Core;
+using Pathfinding;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The battle: an area with the player, a spawner of Alcyons and the battle prefabs; the player has
+/// the H2O petticle equipped and two HP potions in the battle slots.
+/// </summary>
+public class BattleTests
+{
+    const int Creature = 10;
+
+    static GameObject prefabs;
+    static readonly List<string> errors = new List<string>();
+
+    static PlayerCreatureModel Roub { get { return PartyManager.shared().GetRoubStatistic(); } }
+    static SOItem Potion { get { return Resources.Load<SOItem>("GameAsset/ItemList/Item.Potion.HP.S"); } }
+    static SOItem Herb { get { return Resources.Load<SOItem>("GameAsset/ItemList/Item.Ingredient.Herb"); } }
+
+    /// <summary>An object under the parent (a prefab under the inactive holder when parent is null).</summary>
+    static GameObject Obj(string name, GameObject parent, params Type[] types)
+    {
+        var go = types.Contains(typeof(RectTransform)) ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
+        go.transform.SetParent((parent ?? prefabs).transform, false);
+        foreach (var t in types.Where(t => t != typeof(RectTransform))) go.AddComponent(t);
+        return go;
+    }
+
+    static T Text<T>(GameObject parent, string name) where T : Component
+    {
+        return Obj(name, parent, typeof(RectTransform), typeof(T)).GetComponent<T>();
+    }
+
+    static void Hud(BattleStatisticHUDController hud)
+    {
+        hud.statusContainer = Obj("Status", hud.gameObject, typeof(RectTransform));
+        hud.statusIconContainer = Obj("Icons", hud.gameObject, typeof(RectTransform));
+        hud.statusIconPrefab = Obj("Icon", null, typeof(RectTransform), typeof(Image));
+        hud.healthBar = Text<Image>(hud.statusContainer, "Health");
+        hud.nameText = Text<TextMeshProUGUI>(hud.gameObject, "Name");
+        hud.levelText = Text<TextMeshProUGUI>(hud.gameObject, "Level");
+        Obj("OtherPanel", hud.gameObject, typeof(RectTransform));
+    }
+
+    static GameObject Body(string name, string tag)
+    {
+        var go = Obj(name, null, typeof(BoxCollider), typeof(Rigidbody), typeof(Seeker), typeof(Animator), typeof(StatsViewer));
+        go.tag = tag;
+        go.layer = Creature;
+        return go;
+    }
+
+    static GameObject PlayerPrefab(GameObject hitVfx)
+    {
+        var go = Body("Roub", "Player");
+        var moon = go.AddComponent<MoonBeingController>();
+        moon.animator = moon.moonAnimator = go.GetComponent<Animator>();
+        moon.VFX_BeeingHit = hitVfx;
+        var player = go.AddComponent<BattleObjectPlayer>();
+        player.hudController = Obj("HUDCanvas", go, typeof(RectTransform), typeof(PlayerHUDController)).GetComponent<PlayerHUDController>();
+        Hud(player.hudController);
+        player.battleCircleController = Obj("BattleCircle", go, typeof(Animator), typeof(BattleCircleController)).GetComponent<BattleCircleController>();
+        player.battleCircleController.anim = player.battleCircleController.GetComponent<Animator>();
+        player.hitPosition = player.castPosition = Obj("Hit", go).transform;
+        return go;
+    }
+
+    static GameObject MonsterPrefab(GameObject hitVfx)
+    {
+        var go = Body("MonsterBase", "Enemy");
+        go.AddComponent<MobsController>().VFX_BeeingHit = hitVfx;
+        go.AddComponent<MonsterSupplier>();
+        var mobs = go.AddComponent<BattleObjectMobs>();
+        var hud = Obj("MobHUD", null, typeof(RectTransform), typeof(MobsHUDController));
+        Hud(hud.GetComponent<MobsHUDController>());
+        mobs.hudControllerPrefab = hud;
+        mobs.battlePointerObject = Obj("Pointer", go, typeof(Animator), typeof(SpriteRenderer), typeof(BattlePointerObject)).GetComponent<BattlePointerObject>();
+        mobs.hitPosition = mobs.castPosition = Obj("Hit", go).transform;
+        return go;
+    }
+
+    static GameObject PetticlePrefab()
+    {
+        var go = Obj("Petticle", null, typeof(BoxCollider), typeof(PetticleController));
+        go.tag = "Petticle";
+        go.layer = Creature;
+        var petticle = go.GetComponent<PetticleController>();
+        petticle.petticleHUDController = Obj("HUD", go, typeof(RectTransform), typeof(PetticleHUDController)).GetComponent<PetticleHUDController>();
+        petticle.petticleHUDController.actionPointText = Text<TextMeshProUGUI>(petticle.petticleHUDController.gameObject, "ActionPoint");
+        petticle.hitPosition = petticle.castPosition = Obj("Hit", go).transform;
+        return go;
+    }
+
+    static GameObject BattleHudPrefab()
+    {
+        var go = Obj("BattleHUD", null, typeof(RectTransform), typeof(BattleHUDManager));
+        var hud = go.GetComponent<BattleHUDManager>();
+        var items = hud.battleItemManager = Obj("Items", go, typeof(RectTransform), typeof(BattleItemManager)).GetComponent<BattleItemManager>();
+        items.itemsContainer = Obj("Container", items.gameObject, typeof(RectTransform)).transform;
+        items.ItemImage = Text<Image>(items.gameObject, "Cooldown");
+        items.cooldownImage = Text<Image>(items.ItemImage.gameObject, "Fill");
+        var button = Obj("ItemButton", null, typeof(RectTransform), typeof(Button), typeof(BattleButtonItemController));
+        button.GetComponent<BattleButtonItemController>().itemImage = Text<Image>(button, "Icon");
+        button.GetComponent<BattleButtonItemController>().bgImage = Text<Image>(button, "Background");
+        items.buttonItemPrefab = button;
+        hud.gameoverWindow = Obj("GameOver", go, typeof(RectTransform), typeof(GameOverWindowController));
+        hud.gameoverWindow.SetActive(false);
+        return go;
+    }
+
+    static GameObject InfoPrefab()
+    {
+        var go = Obj("BattleObjectInfo", null, typeof(RectTransform), typeof(BattleObjectInfo));
+        var info = go.GetComponent<BattleObjectInfo>();
+        info.objectImage = Text<Image>(go, "Image");
+        info.objectName = Text<Text>(go, "Name");
+        info.objectLevel = Text<Text>(go, "Level");
+        info.objectDamage = Text<Text>(go, "Damage");
+        return go;
+    }
+
+    static GameObject PopupPrefab()
+    {
+        var go = Obj("PopupText", null, typeof(RectTransform), typeof(PopupMessage));
+        Obj("PopupText", go, typeof(RectTransform), typeof(Text), typeof(Animator));
+        return go;
+    }
+
+    /// <summary>
+    /// The area as its scene holds it, loaded and run until the spawner has put an Alcyon on its
+    /// way point, 6 units in front of the player.
+    /// </summary>
+    static Area Load()
+    {
+        World.Reset("Scene.Area");
+        errors.Clear();
+        UnityEngine.Random.InitState(7);
+        PetticleManager.shared().AddPetticle(Resources.Load<SOPetticleRif>("GameAsset/PetticleList/H2O_Lv01"), true);
+        InventoryController.shared().AddItem(Potion, 3);
+        Roub.SetPotionAtIndex(0, InventoryController.shared().GetItem(Potion));
+        Roub.SetPotionAtIndex(1, InventoryController.shared().GetItem(Potion));
+
+        prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
+        var level = new GameObject("Level");
+        level.SetActive(false);
+        var hitVfx = Obj("HitVfx", null);
+
+        var camera = Obj("Main Camera", level, typeof(Camera), typeof(SmoothFollow), typeof(CameraManager));
+        camera.tag = "MainCamera";
+        camera.transform.position = new Vector3(0, 10, -10);
+        camera.GetComponent<SmoothFollow>().lookAtTarget = true;
+        camera.GetComponent<SmoothFollow>().smoothLookAtTarget = false;
+        camera.GetComponent<CameraManager>().decoyObject = Obj("Decoy", null, typeof(BattleAreaController));
+        var system = Obj("EventSystem", level, typeof(EventSystem), typeof(InputManager), typeof(AudioSource), typeof(AudioController),
+            typeof(CharacterGamepadController), typeof(LevelController), typeof(NPCManager), typeof(MobsManager));
+        system.GetComponent<NPCManager>().npcContainer = Obj("NPCs", level);
+        system.GetComponent<MobsManager>().mobsContainer = Obj("Mobs", level);
+        Obj("Minimap", level, typeof(RectTransform), typeof(Image), typeof(MinimapManager)).GetComponent<MinimapManager>().interactable = false;
+        var canvas = Obj("MainCanvas", level, typeof(RectTransform), typeof(Canvas));
+        canvas.tag = "MainCanvas";
+
+        var library = Obj("PrefabLibrary", level, typeof(PrefabLibrary)).GetComponent<PrefabLibrary>();
+        library.prefabPopupText = PopupPrefab();
+        library.prefabMonsterBase = MonsterPrefab(hitVfx);
+        library.prefabBattlePetticleObject = PetticlePrefab();
+        library.prefabBattleHUD = BattleHudPrefab();
+        library.battleObjectInfoPrefab = InfoPrefab();
+        library.prefabResultPanel = Resources.Load<GameObject>("Prefabs/UI/ResultPanel");
+        library.prefabLevelUp = Obj("LevelUp", null, typeof(RectTransform));
+
+        Obj("SceneController", level, typeof(SceneController)).GetComponent<SceneController>().roubPrefab = PlayerPrefab(hitVfx);
+        var spawn = Obj("Spawn", level);
+        Obj("WayPoints", spawn).transform.position = new Vector3(0, 0, 6);
+        Obj("Spawner", spawn, typeof(MonsterSpawnTrigger)).GetComponent<MonsterSpawnTrigger>().mobsLeader =
+            Resources.Load<MonsterCreature>("GameAsset/CreatureList/Monster.Alcyon");
+
+        Application.logMessageReceived += Record;
+        level.SetActive(true);
+        World.Run(0.5f);
+        return new Area();
+    }
+
+    static void Record(string message, string stack, LogType type)
+    {
+        if (type == LogType.Error || type == LogType.Exception) errors.Add(message);
+    }
+
+    class Area
+    {
+        public GameObject roub = SceneController.shared().RoubPlayerObject;
+        public GameObject mob = MobsManager.shared().mobsContainer.transform.GetChild(0).gameObject;
+        public BattleManager manager;
+        public PetticleController petticle;
+
+        public BattleObjectMobs Mob { get { return mob.GetComponent<BattleObjectMobs>(); } }
+
+        /// <summary>The player touches the Alcyon, the battle's intro plays and the circle summons.</summary>
+        public Area Fight()
+        {
+            roub.SendMessage("OnTriggerEnter", mob.GetComponent<Collider>());
+            manager = BattleManager.shared();
+            World.Run(3.5f);
+            roub.GetComponent<BattleObjectPlayer>().battleCircleController.SendMessage("summonPetticle", 0);
+            petticle = manager.petticleItems[0].GetComponent<PetticleController>();
+            return this;
+        }
+    }
+
+    static void Touch(GameObject target, TouchPhase phase = TouchPhase.Began)
+    {
+        var point = Camera.main.WorldToScreenPoint(target.transform.position);
+        InputManager.shared().SendTouches(new[] { new TouchInput(0, point, phase) });
+    }
+
+    static void NoErrors()
+    {
+        Application.logMessageReceived -= Record;
+        Assert.True(errors.Count == 0, string.Join("\n", errors));
+    }
+
+    [Fact]
+    public void TouchingAnAlcyonStartsABattleAndSetsUpItsObjects()
+    {
+        var area = Load();
+        Assert.True(area.Mob.creatureStats.SOCreature.objectID == "Monster.Alcyon");
+
+        area.Fight();
+
+        Assert.True(area.roub.GetComponent<MoonBeingController>().isOnBattle);
+        Assert.Equal(new[] { area.roub, area.mob }, area.manager.allBattleObject);
+        Assert.True(area.Mob.isOnBattle);
+        Assert.NotNull(area.mob.transform.Find("HUDCanvas"));
+        Assert.False(area.manager.isBattlePause);
+        Assert.True(area.petticle.isReady);
+        Assert.Equal("3 / 3", area.petticle.petticleHUDController.actionPointText.text);
+        var hud = GameObject.FindGameObjectWithTag("MainCanvas").GetComponentInChildren<BattleHUDManager>();
+        Assert.Equal(2, hud.battleItemManager.itemsContainer.childCount);
+        NoErrors();
+    }
+}
