@@ -1,9 +1,13 @@
 // Stand-in for the Unity UI package's Slider (UnityEngine.UI): a value kept between its minimum and
-// maximum; nothing is drawn.
+// maximum, firing onValueChanged when it changes; nothing is drawn.
+using UnityEngine.Events;
+
 namespace UnityEngine.UI
 {
     public class Slider : Selectable
     {
+        public class SliderEvent : UnityEvent<float> { }
+
         private float min;
         private float max = 1f;
         private float current;
@@ -23,8 +27,16 @@ namespace UnityEngine.UI
         public float value
         {
             get { return current; }
-            set { current = Mathf.Clamp(value, min, max); }
+            set
+            {
+                float clamped = Mathf.Clamp(value, min, max);
+                if (clamped == current) return;
+                current = clamped;
+                onValueChanged.Invoke(current);
+            }
         }
+
+        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
 
         public float normalizedValue
         {

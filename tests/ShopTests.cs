@@ -1,0 +1,199 @@
+using System.Linq;
+using System.Reflection;
+using Alriria.Core;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The inventory, the shop, the potion maker and the apparatus tracer, opened through the HUD's
+/// UIGeneralManager in a scene built as the game's world scene holds them.
+/// </summary>
+public class ShopTests
+{
+    static T Item<T>(string id) where T : SOItem
+    {
+        return Resources.Load<T>("GameAsset/ItemList/" + id);
+    }
+
+    static PotionItem HpPotion { get { return Item<PotionItem>("Item.Potion.HP.S"); } }
+    static EquipmentItem Book { get { return Item<EquipmentItem>("Item.Book.Basics"); } }
+
+    static InventoryController Inventory { get { return InventoryController.shared(); } }
+    static PlayerCreatureModel Roub { get { return PartyManager.shared().GetRoubStatistic(); } }
+
+    /// <summary>
+    /// The world scene's HUD: a canvas with a tooltip, the player, input, audio, the dragged-item
+    /// layer and UIGeneralManager.
+    /// </summary>
+    static UIGeneralManager Hud()
+    {
+        World.Reset();
+        new GameObject("Audio", typeof(AudioSource), typeof(AudioController));
+        new GameObject("Input").AddComponent<InputManager>();
+        var canvas = new GameObject("MainCanvas", typeof(RectTransform), typeof(Canvas));
+        new GameObject("DraggedItem", typeof(RectTransform)).transform.SetParent(canvas.transform, false);
+        var tip = World.Make<ToolTip>();
+        tip.toolTipPrefab = Resources.Load<GameObject>("Prefabs/UI/Generic/ToolTip");
+        tip.transform.SetParent(canvas.transform, false);
+        tip.gameObject.SetActive(true);
+
+        var roub = new GameObject("RoubPrefab", typeof(Rigidbody));
+        roub.SetActive(false);
+        roub.AddComponent<MoonBeingController>();
+        var scene = World.Make<SceneController>();
+        scene.roubPrefab = roub;
+        scene.gameObject.SetActive(true);
+        scene.SpawnRoub();
+        scene.RoubPlayerObject.SetActive(true);
+        // Spawned once here; the scene's own Start then finds no prefab and skips the camera.
+        scene.roubPrefab = null;
+
+        var hud = World.Make<UIGeneralManager>();
+        hud.transform.SetParent(canvas.transform, false);
+        hud.gameObject.SetActive(true);
+        World.Run(0.1f);
+        return hud;
+    }
+
+    /// <summary>
+    /// A window as the scene holds it: an inactive panel under the HUD with the manager inside;
+    /// every unset inspector reference gets a child object of its own (GameObjects inactive).
+    /// </summary>
+    static T Window<T>(UIGeneralManager hud, out GameObject window) where T : Component
+    {
+        window = new GameObject(typeof(T).Name + "Window", typeof(RectTransform));
+        window.SetActive(false);
+        window.transform.SetParent(hud.transform, false);
+        var go = new GameObject(typeof(T).Name, typeof(RectTransform));
+        go.transform.SetParent(window.transform, false);
+        var view = new GameObject("Scroll View", typeof(RectTransform), typeof(ScrollRect));
+        view.transform.SetParent(go.transform, false);
+        var slots = new GameObject("Slots", typeof(RectTransform), typeof(GridLayoutGroup));
+        slots.transform.SetParent(view.transform, false);
+        var manager = go.AddComponent<T>();
+        typeof(T).GetField("transInventorySlots").SetValue(manager, slots.transform);
+        Fill(manager);
+        return manager;
+    }
+
+    static void Fill(Component c)
+    {
+        foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            var t = f.FieldType;
+            if ((t != typeof(GameObject) && !typeof(Component).IsAssignableFrom(t)) || t.IsAbstract || (Object)f.GetValue(c) != null) continue;
+            var go = Child(c.transform, f.Name);
+            if (t == typeof(GameObject))
+            {
+                go.SetActive(false);
+                f.SetValue(c, go);
+            }
+            else
+            {
+                f.SetValue(c, typeof(Transform).IsAssignableFrom(t) ? go.transform : go.AddComponent(t));
+            }
+        }
+    }
+
+    static GameObject Child(Transform parent, string name)
+    {
+        var go = new GameObject(name, typeof(RectTransform));
+        go.transform.SetParent(parent, false);
+        return go;
+    }
+
+    /// <summary>An equipped slot: Item holder, remove button, name label, gold ring and lock.</summary>
+    static T EquippedSlot<T>(UIInventoryManager inv, string name) where T : Component
+    {
+        var go = Child(inv.transform, name);
+        go.AddComponent<Image>();
+        foreach (var part in new[] { "Item", "ButtonRemove", "PotName", "GoldRing", "Lock" }) Child(go.transform, part);
+        var slot = go.AddComponent<T>();
+        typeof(T).GetField("inventoryMgr").SetValue(slot, inv);
+        Fill(slot);
+        return slot;
+    }
+
+    static readonly string[] tabs = { "Tab Potions", "Tab Books", "Tab Orbs", "Tab Cards", "Tab Ingredients", "Tab Apparatus" };
+
+    static UIInventoryManager InventoryWindow(UIGeneralManager hud)
+    {
+        GameObject window;
+        var inv = Window<UIInventoryManager>(hud, out window);
+        hud.winInventory = window;
+        foreach (var tab in tabs)
+        {
+            var toggle = Child(inv.itemTabToggleGroup.transform, tab).AddComponent<Toggle>();
+            toggle.group = inv.itemTabToggleGroup;
+            toggle.onValueChanged.AddListener(on => inv.ViewTab());
+        }
+        inv.defaultActiveToggle = inv.itemTabToggleGroup.GetComponentsInChildren<Toggle>(true)[0];
+        inv.btnPotionUseGO.AddComponent<UIPotionIndexCacher>();
+        inv.tutorialFrame.AddComponent<TutorialMenuController>();
+        inv.sellQtySlider.onValueChanged.AddListener(v => inv.OnChangeSellQuantity(inv.sellQtySlider));
+        inv.uiPotSlotEquipped = Enumerable.Range(0, 5).Select(i =>
+        {
+            var slot = EquippedSlot<UIPotionSlotEquipped>(inv, "PotionSlot" + i);
+            slot.slotIndex = i;
+            return slot;
+        }).ToArray();
+        inv.uiWeapSlotEquipped = new[] { EquippedSlot<UIBookSlotEquipped>(inv, "BookSlot") };
+        return inv;
+    }
+
+    static GameObject[] Slots(Component manager)
+    {
+        var slots = (Transform)manager.GetType().GetField("transInventorySlots").GetValue(manager);
+        return slots.Cast<Transform>().Where(t => t != null).Select(t => t.GetComponent<UISlotInventory>().item).ToArray();
+    }
+
+    static void Tap(GameObject item)
+    {
+        item.GetComponent<Button>().onClick.Invoke();
+    }
+
+    [Fact]
+    public void TheInventoryOpensOnItsPotionsAndBrowsesItsTabs()
+    {
+        var hud = Hud();
+        var inv = InventoryWindow(hud);
+        Inventory.AddItem(HpPotion, 3);
+        Inventory.AddItem(Book, 1);
+        Inventory.AddItem(Item<IngredientItem>("Item.Ingredient.Herb"), 4);
+
+        new GameObject("HUD Button").AddComponent<UIWindowCaller>().PopWindowInventory();
+        World.Run(0.1f);
+
+        Assert.Equal(UIMenuWindowType.Inventory, hud.activeWindowType);
+        Assert.Same(inv, hud.activeWindow);
+        Assert.True(inv.potionCentralPanelGO.activeSelf);
+        var potion = Assert.Single(Slots(inv));
+        Assert.Equal("HP Potion S", potion.name);
+        Assert.Equal("3", potion.transform.parent.parent.GetComponent<UISlotInventory>().TxtStackedQty.text);
+
+        inv.itemTabToggleGroup.transform.Find("Tab Books").GetComponent<Toggle>().isOn = true;
+        World.Run(0.1f);
+        Assert.True(inv.weapCentralPanelGO.activeSelf);
+        Assert.False(inv.potionCentralPanelGO.activeSelf);
+        Tap(Assert.Single(Slots(inv)));
+        Assert.Equal("Book of Basics", inv.textItemName.text);
+        Assert.Equal("Book", inv.itemTypeHeaderText.text);
+        Assert.True(inv.btnSellGO.activeSelf);
+
+        inv.itemTabToggleGroup.transform.Find("Tab Ingredients").GetComponent<Toggle>().isOn = true;
+        World.Run(0.1f);
+        Assert.Equal("Item.Ingredient.Herb", Assert.Single(Slots(inv)).name);
+
+        // Back walks the tab history before it closes the window.
+        Assert.False(inv.AndroidBackOnClick());
+        World.Run(0.1f);
+        Assert.True(inv.weapCentralPanelGO.activeSelf);
+        Assert.False(inv.AndroidBackOnClick());
+        Assert.True(inv.potionCentralPanelGO.activeSelf);
+        Assert.True(inv.AndroidBackOnClick());
+        Assert.False(hud.winInventory.activeSelf);
+    }
+}
