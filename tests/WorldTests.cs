@@ -80,9 +80,10 @@ public class WorldTests
         radar.AddComponent<Mask>();
         var full = UI("FullMask", canvas, false);
         full.AddComponent<Mask>();
-        var border = UI("Border", canvas);
+        var border = UI("Border", canvas, false);
         border.AddComponent<Image>();
         border.AddComponent<ToolTip>().toolTipPrefab = Resources.Load<GameObject>("Prefabs/UI/Generic/ToolTip");
+        border.SetActive(true);
 
         var map = UI("Map", radar, false);
         map.AddComponent<Image>();
@@ -116,7 +117,7 @@ public class WorldTests
         return Enter(spawnAt, true);
     }
 
-    static SceneController Enter(Vector3 spawnAt, bool sceneScript)
+    static SceneController Enter(Vector3 spawnAt, bool sceneScript, System.Action<SceneController> setUp = null)
     {
         new GameObject("InputManager").AddComponent<InputManager>();
         new GameObject("EventSystem").AddComponent<EventSystem>();
@@ -125,6 +126,8 @@ public class WorldTests
         Minimap();
         DialogView();
         Windows();
+        new GameObject("Fader").AddComponent<Alriria.Core.UI.Fader>();
+        new GameObject("StoryManager").AddComponent<StoryManager>();
 
         var spawns = World.Make<SpawnController>("SpawnController");
         var point = new GameObject("CU_Forest_Opening");
@@ -139,6 +142,7 @@ public class WorldTests
         var scene = World.Make<SceneController>("SceneController");
         if (sceneScript) scene.gameObject.AddComponent<CampungkuSceneScript>();
         scene.roubPrefab = PlayerPrefab();
+        if (setUp != null) setUp(scene);
         scene.gameObject.SetActive(true);
         World.Run(0.1f);
         return scene;
@@ -191,6 +195,27 @@ public class WorldTests
         Assert.Equal("Scene.Campungku", saved.scene);
         Assert.Equal(7f, saved.z);
         Assert.Equal(CheckPointListType.none, GameManager.shared().GetSpawnPosition());
+    }
+
+    [Fact]
+    public void APreStoryThatMeetsItsStatePlaysOnEntryFromBlack()
+    {
+        World.Reset("Scene.Campungku");
+        Enter(Vector3.zero, true, scene =>
+        {
+            var story = new GameObject("Story.Opening");
+            story.AddComponent<StoryScriptController>().objectActions = new List<StoryObjectModel>();
+            scene.preStory = Box("Opening", 0, Vector3.zero, Vector3.one).AddComponent<StoryTrigger>();
+            scene.preStory.story = story;
+            scene.preStory.stateRequirement = Requirement(EventStateType.CU_Cinematic1, false);
+            scene.preStory.eventState = Flags(EventStateType.CU_Cinematic1);
+        });
+
+        Assert.True(IsSet(EventStateType.CU_Cinematic1));
+        var black = Alriria.Core.UI.Fader.shared().fadeColor.a;
+        Assert.InRange(black, 0.5f, 0.9f);
+        World.Run(0.5f);
+        Assert.Equal(0f, Alriria.Core.UI.Fader.shared().fadeColor.a);
     }
 
     [Fact]
@@ -537,5 +562,323 @@ public class WorldTests
         view.DialogGameObject.GetComponent<DialogViewHandler>().NextButtonOnClick();
         Assert.True(IsSet(EventStateType.CU_Wake_Up));
         Assert.False(IsSet(EventStateType.CU_Spot_Engine_01));
+    }
+
+    // ---- stories and the world's reactions ----
+
+    static StoryObjectModel Act(float at, StoryObjectController target, string method, params object[] values)
+    {
+        var act = new StoryObjectModel { timeline = at, controller = target, selectedMethod = method, paramObj = new List<StoryObjectParameter>() };
+        foreach (var value in values)
+        {
+            var param = new StoryObjectParameter();
+            if (value is float) { param.unitType = StoryObjectParameter.ParameterUnit.Float; param.floatValue = (float)value; }
+            if (value is Vector3) { param.unitType = StoryObjectParameter.ParameterUnit.Vector3; param.vector3Value = (Vector3)value; }
+            if (value is SODialog) { param.unitType = StoryObjectParameter.ParameterUnit.DialogObject; param.dialogValue = (SODialog)value; }
+            if (value is bool) { param.unitType = StoryObjectParameter.ParameterUnit.Bool; param.boolValue = (bool)value; }
+            if (value is string) { param.unitType = StoryObjectParameter.ParameterUnit.String; param.strValue = (string)value; }
+            if (value is GameObject) { param.unitType = StoryObjectParameter.ParameterUnit.GameObject; param.objectValue = (GameObject)value; }
+            act.paramObj.Add(param);
+        }
+        return act;
+    }
+
+    [Fact]
+    public void AStoryPlaysToItsEndAndSetsItsEventState()
+    {
+        var scene = Area(Vector3.zero);
+        var view = DialogViewController.shared();
+        var hud = UIGeneralManager.shared().transform.GetChild(0).gameObject;
+        var manager = StoryManager.shared();
+        var hostile = new GameObject("Hostile");
+        var legs = hostile.AddComponent<MovementController>();
+        legs.animator = hostile.AddComponent<Animator>();
+        var walker = hostile.AddComponent<StoryObjectControllerCharacter>();
+        var face = new GameObject("Face", typeof(MeshRenderer));
+        face.transform.SetParent(hostile.transform);
+        face.GetComponent<Renderer>().sharedMaterial = Resources.Load<Material>("Materials/Face");
+        face.SetActive(false);
+        var faces = face.AddComponent<TextureAnimation>();
+        foreach (var name in new[] { "Normal", "Angry" })
+        {
+            faces.animations.Add(new TextureAnimation.Sequence { name = name, frames = new[] { Resources.Load<Texture>("Faces/" + name) } });
+        }
+        face.SetActive(true);
+        var door = new GameObject("Mark.Door");
+        door.transform.position = new Vector3(0, 0, 4);
+        var director = new GameObject("Director").AddComponent<StoryObjectControllerUtilities>();
+        var story = new GameObject("Story.Intro");
+        story.AddComponent<StoryScriptController>().objectActions = new List<StoryObjectModel>
+        {
+            Act(0f, director, "SetPanoramaMode", true),
+            Act(0f, walker, "MoveTo", door, 1f),
+            Act(1.2f, walker, "ChangeCharacterFace", "Angry"),
+            Act(1.5f, director, "CallDialog", Line<SODialog>("Story.Line")),
+            Act(2f, walker, "Despawn"),
+            Act(2f, director, "SetPanoramaMode", false),
+        };
+        var zone = Box("StoryZone", 0, Vector3.zero, new Vector3(4, 4, 4));
+        var trigger = zone.AddComponent<StoryTrigger>();
+        trigger.story = story;
+        trigger.eventState = Flags(EventStateType.CU_Cinematic1);
+        var player = scene.RoubPlayerObject.GetComponent<Collider>();
+
+        zone.SendMessage("OnTriggerEnter", player);
+        Assert.True(manager.isPlaying);
+        Assert.False(InputManager.shared().touchEnabled);
+        Assert.False(hud.activeSelf);
+        World.Run(1.6f);
+        Assert.Equal(door.transform.position, walker.transform.position);
+        Assert.False(legs.animator.GetBool("IsWalking"));
+        Assert.Same(faces.animations[1].frames[0], face.GetComponent<Renderer>().material.mainTexture);
+        Assert.Equal(0.12f, director.GetComponent<Alriria.Core.UI.Panorama>().barHeight, 3);
+        // The story waits while its dialog is open.
+        Assert.True(view.isInConversation);
+        World.Run(2f);
+        Assert.True(walker.gameObject.activeSelf);
+        view.DialogGameObject.GetComponent<DialogViewHandler>().NextButtonOnClick();
+        World.Run(1f);
+
+        Assert.False(walker.gameObject.activeSelf);
+        Assert.Equal(0f, director.GetComponent<Alriria.Core.UI.Panorama>().barHeight);
+        Assert.False(manager.isPlaying);
+        Assert.True(InputManager.shared().touchEnabled);
+        Assert.True(hud.activeSelf);
+        Assert.True(IsSet(EventStateType.CU_Cinematic1));
+        // It plays once.
+        zone.SendMessage("OnTriggerEnter", player);
+        Assert.False(manager.isPlaying);
+    }
+
+    [Fact]
+    public void AStoryZoneWaitsForItsRequirementAndForAClosedWindow()
+    {
+        var scene = Area(Vector3.zero);
+        var manager = StoryManager.shared();
+        var story = new GameObject("Story");
+        story.AddComponent<StoryScriptController>().objectActions = new List<StoryObjectModel>();
+        var zone = Box("StoryZone", 0, Vector3.zero, new Vector3(4, 4, 4));
+        var trigger = zone.AddComponent<StoryTrigger>();
+        trigger.story = story;
+        trigger.stateRequirement = Requirement(EventStateType.CU_Wake_Up, true);
+        var player = scene.RoubPlayerObject.GetComponent<Collider>();
+
+        zone.SendMessage("OnTriggerStay", player);
+        Assert.False(manager.isPlaying);
+        EventStateController.shared().SetEventState(new EventState(EventStateType.CU_Wake_Up, true));
+        UIGeneralManager.shared().TriggerWindow(UIMenuWindowType.Quest);
+        zone.SendMessage("OnTriggerStay", player);
+        Assert.False(manager.isPlaying);
+        UIGeneralManager.shared().winQuest.SetActive(false);
+        zone.SendMessage("OnTriggerStay", player);
+        Assert.True(manager.isPlaying);
+    }
+
+    [Fact]
+    public void TappingATreasureBoxWalksThereAndOpensIt()
+    {
+        var scene = Area(Vector3.zero);
+        var roub = Roub(scene);
+        var chest = Box("Chest", 9, new Vector3(4, 0.5f, 0), Vector3.one, "TreasureBox");
+        chest.AddComponent<Animator>();
+        var box = chest.AddComponent<TreasureBoxController>();
+        var other = Box("OtherChest", 9, new Vector3(2, 0.5f, 3), Vector3.one, "TreasureBox");
+        other.AddComponent<Animator>();
+        other.AddComponent<TreasureBoxController>();
+
+        roub.touchStateChanged(Touch(chest.transform.position, TouchPhase.Began));
+        Assert.Same(chest, roub.tapTargetObject);
+        World.Run(0.5f);
+        // It walks to where the tap's ray meets the ground, just behind the box.
+        var eye = Camera.main.transform.position;
+        var ray = chest.transform.position - eye;
+        AssertHeading(eye + ray * (eye.y / -ray.y), roub.GetComponent<Rigidbody>().velocity);
+        // A box passed on the way stays shut; the tapped one opens on arrival.
+        roub.SendMessage("OnTriggerEnter", other.GetComponent<Collider>());
+        roub.SendMessage("OnTriggerEnter", chest.GetComponent<Collider>());
+        Assert.False(other.GetComponent<TreasureBoxController>().isOpen);
+        Assert.True(box.isOpen);
+        Assert.True(chest.GetComponent<Animator>().GetBool("IsOpen"));
+    }
+
+    [Fact]
+    public void TheWorldReactsToAStoryFlag()
+    {
+        var scene = Area(Vector3.zero);
+        var events = new GameObject("ObjectEventController").AddComponent<ObjectEventController>();
+        var engineSeen = Requirement(EventStateType.CU_Spot_Engine_01, true);
+        var bridge = new GameObject("Bridge");
+        bridge.AddComponent<ObjectEventSpawner>().stateRequirement = engineSeen;
+        var door = new GameObject("Door");
+        door.SetActive(false);
+        door.AddComponent<Animator>();
+        var opens = door.AddComponent<ObjectEventAnimator>();
+        opens.animationName = "Open";
+        opens.stateRequirement = engineSeen;
+        door.SetActive(true);
+        var zone = Box("EngineZone", 0, Vector3.zero, new Vector3(4, 4, 4));
+        var area = zone.AddComponent<AreaStateTrigger>();
+        area.eventState = Flags(EventStateType.CU_Spot_Engine_01);
+        area.stateRequirement = Requirement(EventStateType.CU_Wake_Up, true);
+        World.Run(0.1f);
+        Assert.False(bridge.activeSelf);
+        var player = scene.RoubPlayerObject.GetComponent<Collider>();
+
+        zone.SendMessage("OnTriggerEnter", player);
+        Assert.False(IsSet(EventStateType.CU_Spot_Engine_01));
+        EventStateController.shared().SetEventState(new EventState(EventStateType.CU_Wake_Up, true));
+        zone.SendMessage("OnTriggerStay", player);
+        Assert.True(IsSet(EventStateType.CU_Spot_Engine_01));
+
+        // A talk whose action fades the screen applies the flag to the world once it is covered.
+        var engineer = Npc("Engineer", new Vector3(2, 0.5f, 0));
+        engineer.AddComponent<DialogTrigger>().dialog = Line<SODialog>("Dialog.Engine", DialogActionType.FadeAndTriggerObjectEvent);
+        Roub(scene).Talk(engineer);
+        DialogViewController.shared().DialogGameObject.GetComponent<DialogViewHandler>().NextButtonOnClick();
+        World.Run(0.3f);
+        Assert.False(bridge.activeSelf);
+        World.Run(0.3f);
+        Assert.Equal(1f, Alriria.Core.UI.Fader.shared().fadeColor.a);
+        Assert.True(bridge.activeSelf);
+        Assert.Equal(Animator.StringToHash("Base Layer.Open"), door.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).fullPathHash);
+    }
+
+    // ---- minimap, HUD windows, tutorials ----
+
+    [Fact]
+    public void TheMinimapFollowsThePlayerAndOpensFullScreen()
+    {
+        var scene = Area(new Vector3(25, 0, -25));
+        var ui = UIGeneralManager.shared();
+        var map = MinimapManager.shared();
+        World.Run(0.1f);
+        // The map is 200 x 200 for the 100 x 100 world; the radar (100 x 100) centres the player.
+        Assert.Equal(new Vector2(150, 50), map.CalculateObjectPositionOnMinimap(scene.RoubPlayerObject));
+        Assert.Equal(new Vector3(-100, 0, 0), map.transform.localPosition);
+
+        ui.TriggerWindow(UIMenuWindowType.Minimap);
+        Assert.True(map.isFullMask);
+        Assert.Same(map.FullMask.transform, map.transform.parent);
+        Assert.False(map.RadarMask.gameObject.activeSelf);
+        Assert.False(map.border.enabled);
+        Assert.True(ui.HasActiveWindow);
+        // The full map stays where it is dragged, at twice the pointer's move.
+        var shown = map.GetComponent<RectTransform>().anchoredPosition;
+        map.OnDrag(new PointerEventData(EventSystem.current) { delta = new Vector2(10, 5) });
+        World.Run(0.1f);
+        Assert.Equal(shown + new Vector2(20, 10), map.GetComponent<RectTransform>().anchoredPosition);
+
+        // The same button closes it.
+        ui.TriggerWindow(UIMenuWindowType.Minimap);
+        Assert.False(map.isFullMask);
+        Assert.True(map.RadarMask.gameObject.activeSelf);
+        Assert.False(ui.HasActiveWindow);
+        // A map that is not interactable ignores the button.
+        map.interactable = false;
+        ui.ShowMiniMapWindow();
+        Assert.False(map.isFullMask);
+    }
+
+    [Fact]
+    public void EachHudWindowOpensThroughTheRouterButNotOverAnother()
+    {
+        Area(Vector3.zero);
+        var ui = UIGeneralManager.shared();
+        var windows = new Dictionary<UIMenuWindowType, GameObject>
+        {
+            { UIMenuWindowType.Inventory, ui.winInventory },
+            { UIMenuWindowType.Quest, ui.winQuest },
+            { UIMenuWindowType.PetticleSelection, ui.winPetSel },
+            { UIMenuWindowType.AchievementProfile, ui.winAchievementProfile },
+            { UIMenuWindowType.Chempendium, ui.winAchievementProfile },
+        };
+        foreach (var window in windows)
+        {
+            ui.TriggerWindow(window.Key);
+            Assert.True(window.Value.activeSelf, window.Key + " did not open");
+            Assert.Equal(window.Key, ui.activeWindowType);
+            ui.TriggerWindow(window.Key == UIMenuWindowType.Quest ? UIMenuWindowType.Inventory : UIMenuWindowType.Quest);
+            ui.TriggerWindow(UIMenuWindowType.Minimap);
+            Assert.Equal(window.Key, ui.activeWindowType);
+            Assert.Single(windows.Values.Distinct().Where(w => w.activeSelf));
+            Assert.False(MinimapManager.shared().isFullMask);
+            window.Value.SetActive(false);
+        }
+        Assert.True(ui.winAchievementProfile.GetComponent<UIProfileManager>().ChempendiumGO.activeSelf);
+
+        // The HUD buttons open theirs directly.
+        var buttons = new GameObject("HUDButtons").AddComponent<UIWindowCaller>();
+        buttons.PopWindowInventory();
+        Assert.True(ui.winInventory.activeSelf);
+        Assert.Equal(UIMenuWindowType.Inventory, ui.activeWindowType);
+    }
+
+    static GameObject Step(GameObject tutorial, string text)
+    {
+        var step = UI(text, tutorial);
+        step.AddComponent<TutorialStepController>().text = text;
+        step.GetComponent<TutorialStepController>().parameters = new List<SendMessageWrapper>();
+        UI("Text", step).AddComponent<TextMeshProUGUI>();
+        UI("TutorialHole", step).AddComponent<Button>();
+        return step;
+    }
+
+    static void Tap(GameObject step)
+    {
+        step.transform.Find("TutorialHole").GetComponent<Button>().onClick.Invoke();
+    }
+
+    [Fact]
+    public void ATutorialRunsOnceAndNeverAgain()
+    {
+        World.Reset();
+        var hud = World.Make<UIHUDHandler>("HUD");
+        foreach (var name in new[] { "Profile", "Minimap", "Quest", "Inventory", "Petticle" })
+        {
+            var button = UI(name + "Button", hud.gameObject);
+            button.AddComponent<CanvasGroup>();
+            button.AddComponent<Animator>();
+        }
+        hud.profileButton = hud.transform.GetChild(0).gameObject;
+        hud.minimapButton = hud.transform.GetChild(1).gameObject;
+        hud.questButton = hud.transform.GetChild(2).gameObject;
+        hud.inventoryButton = hud.transform.GetChild(3).gameObject;
+        hud.petticleButton = hud.transform.GetChild(4).gameObject;
+        var controller = World.Make<TutorialController>("Tutorials");
+        controller.tutorialFrameText = UI("Frame", null);
+        var tutorial = UI("Tutorial.Inventory", null, false);
+        var first = Step(tutorial, "Tutorial.Inventory.1");
+        var second = Step(tutorial, "Tutorial.Inventory.2");
+        controller.tutorials = new List<TutorialCategory>
+        {
+            new TutorialCategory { type = TutorialType.Tutorial_Inventory_Button, tutorialObject = tutorial },
+        };
+        hud.gameObject.SetActive(true);
+        controller.gameObject.SetActive(true);
+        World.Run(0.1f);
+        Assert.False(hud.inventoryButton.activeSelf);
+
+        // The first item obtained starts the inventory tutorial and reveals its button.
+        InventoryController.shared().AddItem(Resources.Load<SOItem>("GameAsset/ItemList/Item.Ingredient.Herb"), 1);
+        Assert.True(controller.isOnTutorial);
+        Assert.True(hud.inventoryButton.activeSelf);
+        Assert.True(EventStateController.shared().IsHUDStateMeet(new HUDState(HUDType.HUD_Inventory, true)));
+        Assert.True(first.activeSelf);
+        Assert.False(second.activeSelf);
+        Assert.Equal("Tutorial.Inventory.1", first.transform.Find("Text").GetComponent<TextMeshProUGUI>().text);
+        Assert.False(controller.TriggerTutorial(TutorialType.Tutorial_Quest_Button));
+
+        Tap(first);
+        Assert.False(first.activeSelf);
+        Assert.True(second.activeSelf);
+        Tap(second);
+        Assert.False(controller.isOnTutorial);
+        Assert.False(tutorial.activeSelf);
+        Assert.True(EventStateController.shared().IsTutorialStateMeet(new TutorialState(TutorialType.Tutorial_Inventory_Button, true)));
+
+        InventoryController.shared().AddItem(Resources.Load<SOItem>("GameAsset/ItemList/Item.Ingredient.Herb"), 1);
+        Assert.False(controller.isOnTutorial);
+        Assert.False(controller.TriggerTutorial(TutorialType.Tutorial_Inventory_Button));
+        Assert.False(tutorial.activeSelf);
     }
 }
