@@ -98,9 +98,21 @@ namespace UnityEngine
 
         public string error { get { return done ? failure : null; } }
 
-        // A coroutine that yields this request waits, frame by frame, while it is in flight.
+        // A coroutine that yields this request waits, frame by frame, while it is in flight; it
+        // resumes on a later frame even when the reply comes before the first check, so never
+        // inside the call that sent the request.
+        private bool waited;
+
         object IEnumerator.Current { get { return null; } }
-        bool IEnumerator.MoveNext() { return !done; }
+        bool IEnumerator.MoveNext()
+        {
+            if (!waited)
+            {
+                waited = true;
+                return true;
+            }
+            return !done;
+        }
         void IEnumerator.Reset() { }
     }
 }
