@@ -29,7 +29,7 @@ namespace Alriria.Core.Utility {
 			//Set Rijndael symmetric encryption algorithm
 			RijndaelManaged keyAlgorithm = new RijndaelManaged();
 			// Padding stays at the default PKCS7 and the block size at 128 bits, so 20 plaintext
-			// bytes become 32 ciphertext bytes.
+			// bytes become 32 ciphertext bytes, returned after the 16-byte IV.
 			keyAlgorithm.Mode = CipherMode.CBC;
 			// keySize / 8 bytes: 256 bits gives a 32-byte key. Rijndael accepts 128, 192 or 256
 			// bits.
@@ -45,6 +45,8 @@ namespace Alriria.Core.Utility {
 			using ( ICryptoTransform encryptor = keyAlgorithm.CreateEncryptor(keyAlgorithm.Key, keyAlgorithm.IV) ) {
 				//Create memory and crypto streams, passing data to be manipulated and transformation type
 				using( MemoryStream memoryStream = new MemoryStream() ){
+					//The IV goes in front of the encrypted data, where decrypt reads it back
+					memoryStream.Write(keyAlgorithm.IV, 0, keyAlgorithm.IV.Length);
 					// FlushFinalBlock must run before ToArray, or the padded last block would be
 					// missing from the result.
 					using( CryptoStream cryptoStream = new CryptoStream(memoryStream, encryptor, CryptoStreamMode.Write) ){
@@ -82,6 +84,10 @@ namespace Alriria.Core.Utility {
 			// The password, salt and keySize must match the ones used to encrypt, or the key
 			// differs and the padding check fails or the output is wrong.
 			keyAlgorithm.Key = keyDerivation.GetBytes(keySize / 8);
+			//The IV is the first block of cipherData
+			byte[] iv = new byte[keyAlgorithm.BlockSize / 8];
+			System.Array.Copy(cipherData, iv, iv.Length);
+			keyAlgorithm.IV = iv;
 			
 			//Write out decrypted bytes
 			byte[] plainTextBytes = new byte[cipherData.Length];
@@ -89,14 +95,15 @@ namespace Alriria.Core.Utility {
 			//Create decryptor from algo, similar to encryption above
 			using ( ICryptoTransform decryptor = keyAlgorithm.CreateDecryptor(keyAlgorithm.Key, keyAlgorithm.IV) ) {
 				//Create memory and crypto streams, passing data to be manipulated and transformation type
-				using( MemoryStream memoryStream = new MemoryStream(cipherData) ){
+				using( MemoryStream memoryStream = new MemoryStream(cipherData, iv.Length, cipherData.Length - iv.Length) ){
 					// The plaintext is never longer than the ciphertext, so the buffer is sized to
 					// cipherData.Length. Bytes past the plaintext stay zero and are returned with
 					// it.
 					using( CryptoStream cryptoStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Read) ){
 					
-					//Read encrypted data into our buffer array
-					cryptoStream.Read(plainTextBytes, 0, plainTextBytes.Length);
+					//Read encrypted data into our buffer array; one Read may return only part of it
+					int read = 0, n;
+					while ((n = cryptoStream.Read(plainTextBytes, read, plainTextBytes.Length - read)) > 0) read += n;
 					
 					//closes the stream
 					memoryStream.Close();		
