@@ -34,7 +34,6 @@ public class ShopTests
         new GameObject("Audio", typeof(AudioSource), typeof(AudioController));
         new GameObject("Input").AddComponent<InputManager>();
         var canvas = new GameObject("MainCanvas", typeof(RectTransform), typeof(Canvas));
-        new GameObject("DraggedItem", typeof(RectTransform)).transform.SetParent(canvas.transform, false);
         var tip = World.Make<ToolTip>();
         tip.toolTipPrefab = Resources.Load<GameObject>("Prefabs/UI/Generic/ToolTip");
         tip.transform.SetParent(canvas.transform, false);
@@ -124,6 +123,7 @@ public class ShopTests
         GameObject window;
         var inv = Window<UIInventoryManager>(hud, out window);
         hud.winInventory = window;
+        Child(window.transform, "DraggedItem");
         foreach (var tab in tabs)
         {
             var toggle = Child(inv.itemTabToggleGroup.transform, tab).AddComponent<Toggle>();
@@ -195,5 +195,144 @@ public class ShopTests
         Assert.True(inv.potionCentralPanelGO.activeSelf);
         Assert.True(inv.AndroidBackOnClick());
         Assert.False(hud.winInventory.activeSelf);
+    }
+
+    /// <summary>
+    /// A finger on the screen as the InputManager reports it: the stand-in's Input has no touch
+    /// screen, so the touches are set on the manager, which stops reading the device meanwhile.
+    /// </summary>
+    static void Touch(params TouchInput[] touches)
+    {
+        var input = InputManager.shared();
+        if (touches.Length > 0) input.disableTouch(); else input.enableTouch();
+        typeof(InputManager).GetProperty("Touches").SetValue(input, touches);
+    }
+
+    /// <summary>
+    /// Holds the item for more than a second, then releases it over the target: the event system
+    /// sends OnDrop to the target and OnEndDrag to the item the drag began on.
+    /// </summary>
+    static void Drag(GameObject item, IDropHandler target)
+    {
+        Touch(new TouchInput(0, item.transform.position, TouchPhase.Began));
+        World.Run(0.05f);
+        Touch(new TouchInput(0, item.transform.position, TouchPhase.Stationary));
+        World.Run(1.2f);
+        var data = new PointerEventData(EventSystem.current);
+        target.OnDrop(data);
+        item.GetComponent<IEndDragHandler>().OnEndDrag(data);
+        Touch();
+        World.Run(0.1f);
+    }
+
+    static UIInventoryManager OpenInventory(UIGeneralManager hud)
+    {
+        var inv = InventoryWindow(hud);
+        hud.ShowInventoryWindow(true);
+        World.Run(0.1f);
+        return inv;
+    }
+
+    [Fact]
+    public void APotionAndABookAreEquippedByDraggingThemOntoTheirSlots()
+    {
+        var hud = Hud();
+        Inventory.AddItem(HpPotion, 3);
+        Inventory.AddItem(Book, 1);
+        var inv = OpenInventory(hud);
+
+        var potionSlot = inv.uiPotSlotEquipped[2];
+        Drag(Assert.Single(Slots(inv)), potionSlot);
+        Assert.Same(HpPotion, Roub.Potions[2].SOItem);
+        Assert.Equal(1, Roub.Potions[2].quantity);
+        Assert.Equal(2, Inventory.GetItemQty(HpPotion));
+        Assert.Equal(2, Slots(inv)[0].GetComponentInParent<UISlotInventory>().StackedQuantity);
+        Assert.Equal("HP Potion S", potionSlot.item.name);
+        Assert.Equal("HP Potion S", potionSlot.txtPotName.text);
+        Assert.Null(UIPotionDragHandler.itemBeingDragged);
+
+        // A slot that holds a potion refuses a second one, and the potion goes back to its stack.
+        Drag(Slots(inv)[0], potionSlot);
+        Assert.Equal(2, Slots(inv)[0].GetComponentInParent<UISlotInventory>().StackedQuantity);
+        Assert.Equal(2, Inventory.GetItemQty(HpPotion));
+        Assert.Null(Roub.Potions[3]);
+
+        inv.itemTabToggleGroup.transform.Find("Tab Books").GetComponent<Toggle>().isOn = true;
+        World.Run(0.1f);
+        Drag(Assert.Single(Slots(inv)), inv.uiWeapSlotEquipped[0]);
+        Assert.Same(Book, Roub.Weapon);
+        Assert.Equal(0, Inventory.GetItemQty(Book));
+        Assert.Equal("Book of Basics", inv.uiWeapSlotEquipped[0].txtBookName.text);
+
+        // Removing the book gives it back to the inventory.
+        inv.uiWeapSlotEquipped[0].RemoveItem();
+        Assert.Null(Roub.Weapon);
+        Assert.Equal(1, Inventory.GetItemQty(Book));
+        Assert.Equal(1, Slots(inv)[0].GetComponentInParent<UISlotInventory>().StackedQuantity);
+    }
+
+    [Fact]
+    public void AnEquippedHpPotionIsDrunkOutsideBattleAndItsSlotRefilledFromTheStack()
+    {
+        var hud = Hud();
+        var defPotion = Item<PotionItem>("Item.Potion.DEF.S");
+        Inventory.AddItem(HpPotion, 2);
+        Inventory.AddItem(defPotion, 1);
+        Roub.SetPotionAtIndex(0, Inventory.GetItem(HpPotion));
+        Roub.SetPotionAtIndex(1, Inventory.GetItem(defPotion));
+        Roub.Hp = 100;
+        var inv = OpenInventory(hud);
+
+        // Only a potion whose first attribute is HP can be drunk here.
+        Tap(inv.uiPotSlotEquipped[1].item);
+        Assert.False(inv.btnPotionUseGO.activeSelf);
+        Tap(inv.uiPotSlotEquipped[0].item);
+        Assert.True(inv.btnPotionUseGO.activeSelf);
+
+        inv.UsePotion();
+        Assert.Equal(130, Roub.Hp);
+        Assert.False(inv.uiPotSlotEquipped[0].item);
+        Assert.False(inv.btnPotionUseGO.activeSelf);
+        Assert.Same(HpPotion, Roub.Potions[0].SOItem);
+        Assert.Equal(1, Roub.Potions[0].quantity);
+        Assert.Equal(0, Inventory.GetItemQty(HpPotion));
+    }
+
+    [Fact]
+    public void SellingWaitsForThePotionTutorialRefusesTheEquippedBookAndPaysTheSellPrice()
+    {
+        var hud = Hud();
+        Inventory.AddItem(HpPotion, 3);
+        Inventory.AddItem(Book, 1);
+        var inv = OpenInventory(hud);
+        Tap(Slots(inv)[0]);
+        Assert.True(inv.btnSellGO.activeSelf);
+
+        inv.ShowSellConfirmationWindow();
+        Assert.True(inv.sellProhibitGO.activeSelf);
+        Assert.False(inv.sellConfirmationWindowGO.activeSelf);
+
+        EventStateController.shared().SetTutorialState(new TutorialState(TutorialType.Tutorial_PotionEquipping, true));
+        inv.ShowSellConfirmationWindow();
+        Assert.True(inv.sellConfirmationWindowGO.activeSelf);
+        inv.ChangeSellQuantityBy(5);
+        Assert.Equal("3", inv.textQuantityToSell.text);
+        inv.ChangeSellQuantityBy(-1);
+        Assert.Equal("4", inv.textSellConfPriceGraphite.text);
+        inv.ConfirmSell();
+        Assert.False(inv.sellConfirmationWindowGO.activeSelf);
+        Assert.Equal(1, Inventory.GetItemQty(HpPotion));
+        Assert.Equal(4, CurrencyController.shared().PlayerCurrency.graphite);
+        Assert.Equal("04", inv.playerCurrencyGraphite.text);
+        Assert.Equal("1", Slots(inv)[0].GetComponentInParent<UISlotInventory>().TxtStackedQty.text);
+
+        inv.itemTabToggleGroup.transform.Find("Tab Books").GetComponent<Toggle>().isOn = true;
+        World.Run(0.1f);
+        Tap(Slots(inv)[0]);
+        Drag(Slots(inv)[0], inv.uiWeapSlotEquipped[0]);
+        inv.ShowSellConfirmationWindow();
+        Assert.True(inv.sellProhibit_equippedGO.activeSelf);
+        Assert.False(inv.sellConfirmationWindowGO.activeSelf);
+        Assert.Same(Book, Roub.Weapon);
     }
 }
