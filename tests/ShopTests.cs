@@ -75,6 +75,7 @@ public class ShopTests
         var manager = go.AddComponent<T>();
         typeof(T).GetField("transInventorySlots").SetValue(manager, slots.transform);
         Fill(manager);
+        ((GameObject)typeof(T).GetField("tutorialFrame").GetValue(manager)).AddComponent<TutorialMenuController>();
         return manager;
     }
 
@@ -132,7 +133,6 @@ public class ShopTests
         }
         inv.defaultActiveToggle = inv.itemTabToggleGroup.GetComponentsInChildren<Toggle>(true)[0];
         inv.btnPotionUseGO.AddComponent<UIPotionIndexCacher>();
-        inv.tutorialFrame.AddComponent<TutorialMenuController>();
         inv.sellQtySlider.onValueChanged.AddListener(v => inv.OnChangeSellQuantity(inv.sellQtySlider));
         inv.uiPotSlotEquipped = Enumerable.Range(0, 5).Select(i =>
         {
@@ -334,5 +334,53 @@ public class ShopTests
         Assert.True(inv.sellProhibit_equippedGO.activeSelf);
         Assert.False(inv.sellConfirmationWindowGO.activeSelf);
         Assert.Same(Book, Roub.Weapon);
+    }
+
+    [Fact]
+    public void TheShopSellsWhatStackRoomAndMoneyAllowAndRefusesWhenMoneyIsShort()
+    {
+        var hud = Hud();
+        GameObject window;
+        var shop = Window<UIShopManager>(hud, out window);
+        hud.winShop = window;
+        shop.buyConfirmationButtonGO.AddComponent<Button>();
+        shop.buyQtySlider.onValueChanged.AddListener(v => shop.OnChangeBoughtQuantity(shop.buyQtySlider));
+        Inventory.AddItem(HpPotion, 8);
+        CurrencyController.shared().AddMoney(30, 0, 0);
+        var keeper = new GameObject("Shopkeeper").AddComponent<ShopSupplier>();
+        keeper.ShopItemList = Resources.Load<SOShopItems>("GameAsset/ShopList/Shop.Campungku");
+        keeper.OpenBuyShop();
+        World.Run(0.1f);
+        Assert.Equal(UIMenuWindowType.Shop, hud.activeWindowType);
+        var wares = Slots(shop);
+        Assert.Equal(new[] { "HP Potion S", "Book of Basics" }, wares.Select(w => w.name));
+
+        Tap(wares[1]);
+        shop.ShowBuyConfirmationWindow();
+        Assert.Equal("0", shop.textQuantityToBuy.text);
+        Assert.False(shop.buyConfirmationButtonGO.GetComponent<Button>().interactable);
+
+        Tap(wares[0]);
+        Assert.True(shop.btnBuyGO.activeSelf);
+        Assert.Equal("HP Potion S\n<size=24>Acquired : 8</size>", shop.textItemName.text);
+        shop.ShowBuyConfirmationWindow();
+        shop.ChangeBuyQuantityBy(5);
+        Assert.Equal("1", shop.textQuantityToBuy.text);
+        CurrencyController.shared().AddMoney(70, 0, 0);
+        shop.ShowBuyConfirmationWindow();
+        shop.ChangeBuyQuantityBy(5);
+        Assert.Equal("2", shop.textQuantityToBuy.text);
+        Assert.Equal("40", shop.textBuyConfPriceGraphite.text);
+        Assert.True(shop.buyConfirmationButtonGO.GetComponent<Button>().interactable);
+
+        shop.ConfirmBuy();
+        Assert.False(shop.buyConfirmationWindowGO.activeSelf);
+        Assert.Equal(10, Inventory.GetItemQty(HpPotion));
+        Assert.Equal(60, CurrencyController.shared().PlayerCurrency.Aggregate);
+        Assert.Equal("60", shop.playerCurrencyGraphite.text);
+        Assert.Equal("HP Potion S\n<size=24>Acquired : 10</size>", shop.textItemName.text);
+
+        Assert.True(shop.AndroidBackOnClick());
+        Assert.False(window.activeSelf);
     }
 }
