@@ -190,7 +190,7 @@ public class AccountTests
     }
 
     [Fact]
-    public void AWrongPasswordShowsTheServersErrorAndKeepsNoToken()
+    public void AWrongPasswordOrNoServerShowsTheErrorAndKeepsNoToken()
     {
         Serve(() =>
         {
@@ -203,6 +203,12 @@ public class AccountTests
             Assert.False(GameSessionManager.shared().hasToken());
             Assert.True(menu.login.GetComponent<CanvasGroup>().interactable);
             Assert.True(menu.login.gameObject.activeSelf);
+
+            GameServer.Stop();
+            EnterLogin(menu.login, "user", "pw");
+            Until(() => menu.login.GO_ErrorMessage.activeSelf);
+            Assert.Equal("To login, please connect to the internet.", menu.login.GO_ErrorMessage.GetComponent<TextMeshProUGUI>().text);
+            Assert.False(GameSessionManager.shared().hasToken());
         });
     }
 
