@@ -94,8 +94,9 @@ static class MinigameLab
 
     /// <summary>
     /// Fills the inspector fields the test leaves empty as the scene fills them: every object
-    /// reference gets an object of its own (its own fields filled too) (UI under a canvas; an "instruction" is an InstructionBox
-    /// panel, hidden), every sound an empty profile (four in an array, two in a list).
+    /// reference gets an object of its own (UI under a canvas; an "instruction" is an InstructionBox
+    /// panel, hidden), every sound an empty profile (four in an array, two in a list). A component
+    /// made so has its fields filled too, but for those that hold the game's own components.
     /// </summary>
     public static T Wire<T>(T c, bool objects = true, bool inner = true) where T : Component
     {
@@ -106,6 +107,7 @@ static class MinigameLab
             if (f.GetValue(c) != null || f.IsNotSerialized) continue;
             object v = null;
             if (!objects && typeof(UnityEngine.Object).IsAssignableFrom(t)) continue;
+            if (!inner && t.Assembly == typeof(MinigameManager).Assembly && typeof(Component).IsAssignableFrom(t)) continue;
             if (t == typeof(GameObject) && f.Name.StartsWith("instruction"))
             {
                 var box = Obj(f.Name);
