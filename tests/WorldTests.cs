@@ -564,6 +564,36 @@ public class WorldTests
         Assert.False(IsSet(EventStateType.CU_Spot_Engine_01));
     }
 
+    static void Says(GameObject npc, int priority, SOStateRequirement requirement, EventStateType flag)
+    {
+        var talk = npc.AddComponent<DialogTrigger>();
+        talk.priority = priority;
+        talk.stateRequirement = requirement;
+        talk.dialog = Line<SODialog>("Dialog." + flag, DialogActionType.TriggerEventState);
+        var state = npc.AddComponent<StateTrigger>();
+        state.stateRequirement = requirement;
+        state.eventState = Flags(flag);
+    }
+
+    [Fact]
+    public void TheFirstDialogByPriorityThatMeetsItsStateIsPickedAndOnlyItsActionRuns()
+    {
+        var scene = Area(Vector3.zero);
+        var view = DialogViewController.shared();
+        var elder = Npc("Elder", new Vector3(0, 0.5f, 3));
+        Says(elder, 1, null, EventStateType.CU_Done_Bonding_Tutorial);
+        Says(elder, 5, Requirement(EventStateType.CU_Wake_Up, true), EventStateType.CU_HOstile_Save_Roub);
+        Says(elder, 3, Requirement(EventStateType.CU_Wake_Up, false), EventStateType.CU_Spot_Engine_01);
+
+        Roub(scene).Talk(elder);
+        Assert.Equal("Dialog.CU_Spot_Engine_01", ChatText(view));
+        view.DialogGameObject.GetComponent<DialogViewHandler>().NextButtonOnClick();
+
+        Assert.True(IsSet(EventStateType.CU_Spot_Engine_01));
+        Assert.False(IsSet(EventStateType.CU_HOstile_Save_Roub));
+        Assert.False(IsSet(EventStateType.CU_Done_Bonding_Tutorial));
+    }
+
     // ---- stories and the world's reactions ----
 
     static StoryObjectModel Act(float at, StoryObjectController target, string method, params object[] values)
@@ -831,7 +861,7 @@ public class WorldTests
     [Fact]
     public void ATutorialRunsOnceAndNeverAgain()
     {
-        World.Reset();
+        var scene = Area(Vector3.zero);
         var hud = World.Make<UIHUDHandler>("HUD");
         foreach (var name in new[] { "Profile", "Minimap", "Quest", "Inventory", "Petticle" })
         {
@@ -849,6 +879,11 @@ public class WorldTests
         var tutorial = UI("Tutorial.Inventory", null, false);
         var first = Step(tutorial, "Tutorial.Inventory.1");
         var second = Step(tutorial, "Tutorial.Inventory.2");
+        // The second step taps the ground under it for the player, as TutorialObjectHandler does.
+        second.transform.position = Camera.main.WorldToScreenPoint(new Vector3(0, 0, -10));
+        var handler = new GameObject("TutorialHandler");
+        handler.AddComponent<TutorialObjectHandler>();
+        second.GetComponent<TutorialStepController>().parameters.Add(new SendMessageWrapper(handler, "Tap"));
         controller.tutorials = new List<TutorialCategory>
         {
             new TutorialCategory { type = TutorialType.Tutorial_Inventory_Button, tutorialObject = tutorial },
@@ -872,6 +907,9 @@ public class WorldTests
         Assert.False(first.activeSelf);
         Assert.True(second.activeSelf);
         Tap(second);
+        World.Run(0.5f);
+        AssertHeading(Vector3.back, scene.RoubPlayerObject.GetComponent<Rigidbody>().velocity);
+        Assert.False(InputManager.shared().isForceTouchOnce);
         Assert.False(controller.isOnTutorial);
         Assert.False(tutorial.activeSelf);
         Assert.True(EventStateController.shared().IsTutorialStateMeet(new TutorialState(TutorialType.Tutorial_Inventory_Button, true)));
@@ -880,5 +918,12 @@ public class WorldTests
         Assert.False(controller.isOnTutorial);
         Assert.False(controller.TriggerTutorial(TutorialType.Tutorial_Inventory_Button));
         Assert.False(tutorial.activeSelf);
+
+        // A tutorial with no steps in the scene just reveals its button and counts as done; the
+        // minimap one leads on to the profile one.
+        Assert.True(controller.TriggerTutorial(TutorialType.Tutorial_Minimap_Button));
+        Assert.True(hud.minimapButton.activeSelf);
+        Assert.True(hud.profileButton.activeSelf);
+        Assert.True(EventStateController.shared().IsTutorialStateMeet(new TutorialState(TutorialType.Tutorial_Profile_Button, true)));
     }
 }
