@@ -16,10 +16,10 @@ public class AccountTests
 {
     // ---- the world: server, client, main menu scene
 
-    private static void Serve(Action test, string scene = "Scene.Mainmenu")
+    private static void Serve(Action test)
     {
-        World.Reset(scene);
-        string url = GameServer.Start(("user", "pw"), ("other", "secret"));
+        World.Reset("Scene.Mainmenu");
+        string url = GameServer.Start(("user", "pw"));
         new GameObject("HttpClient").AddComponent<HttpClient>().host = url;
         Application.logMessageReceived += Record;
         SceneManager.sceneLoaded += LoadingScreen;
