@@ -28,11 +28,12 @@ public class ShopTests
     /// The world scene's HUD: a canvas with a tooltip, the player, input, audio, the dragged-item
     /// layer and UIGeneralManager.
     /// </summary>
-    static UIGeneralManager Hud()
+    static UIGeneralManager Hud(System.Action<UIGeneralManager> windows = null, bool newGame = true)
     {
-        World.Reset();
+        if (newGame) World.Reset();
         new GameObject("Audio", typeof(AudioSource), typeof(AudioController));
         new GameObject("Input").AddComponent<InputManager>();
+        new GameObject("LevelController").AddComponent<LevelController>();
         var canvas = new GameObject("MainCanvas", typeof(RectTransform), typeof(Canvas));
         var tip = World.Make<ToolTip>();
         tip.toolTipPrefab = Resources.Load<GameObject>("Prefabs/UI/Generic/ToolTip");
@@ -52,6 +53,7 @@ public class ShopTests
 
         var hud = World.Make<UIGeneralManager>();
         hud.transform.SetParent(canvas.transform, false);
+        if (windows != null) windows(hud);
         hud.gameObject.SetActive(true);
         World.Run(0.1f);
         return hud;
@@ -382,5 +384,117 @@ public class ShopTests
 
         Assert.True(shop.AndroidBackOnClick());
         Assert.False(window.activeSelf);
+    }
+
+    /// <summary>An item display: background, picture, frame and name.</summary>
+    static GameObject Display(GameObject go)
+    {
+        foreach (var part in new[] { "Background", "ItemPic", "Frame" }) Child(go.transform, part).AddComponent<Image>();
+        Child(go.transform, "Item Name").AddComponent<TextMeshProUGUI>();
+        return go;
+    }
+
+    static UIPotMakingManager PotionMakerWindow(UIGeneralManager hud)
+    {
+        GameObject window;
+        var maker = Window<UIPotMakingManager>(hud, out window);
+        hud.winPotMaking = window;
+        maker.gameObject.AddComponent<MiniGameSupplier>();
+        Display(maker.potTypeToCraftGO);
+        maker.requiredItemGO = Enumerable.Range(0, 10).Select(i => Display(Child(maker.transform, "Required" + i))).ToArray();
+        maker.possibleRewardsGO = Enumerable.Range(0, 3).Select(i => Display(Child(maker.transform, "Reward" + i))).ToArray();
+        maker.recipePurchaseBtnGO.AddComponent<Button>();
+        maker.craftingInstructionBtnGO.AddComponent<Button>();
+        return maker;
+    }
+
+    static MiniGameResultBoxHandler ResultBox(UIGeneralManager hud)
+    {
+        hud.winMiniGame = Child(hud.transform, "MiniGameResult");
+        hud.winMiniGame.SetActive(false);
+        hud.winMiniGame.AddComponent<AudioSource>();
+        hud.winMiniGame.AddComponent<Animator>();
+        hud.winMiniGame.AddComponent<ItemSupplier>();
+        var box = hud.winMiniGame.AddComponent<MiniGameResultBoxHandler>();
+        Fill(box);
+        return box;
+    }
+
+    static UISlotInventory SlotOf(GameObject item)
+    {
+        return item.GetComponentInParent<UISlotInventory>();
+    }
+
+    [Fact]
+    public void APotionIsMadeFromItsIngredientsThroughItsMiniGameAndTheResultBoxGivesThePotionOfTheGrade()
+    {
+        var hud = Hud();
+        var herb = Item<IngredientItem>("Item.Ingredient.Herb");
+        var maker = PotionMakerWindow(hud);
+        var npc = new GameObject("Potion Maker").AddComponent<PotionMakerSupplier>();
+        npc.potionMaker = Resources.Load<SOPotionMaker>("GameAsset/PotionMakerList/PotionMaker.Campungku");
+        npc.OpenShop(null);
+        World.Run(0.1f);
+        Assert.Equal(UIMenuWindowType.PotionMaking, hud.activeWindowType);
+        Tap(Assert.Single(Slots(maker)));
+        Assert.True(maker.btnCraftGO.activeSelf);
+        Assert.Equal("HP Potion", maker.potTypeToCraftGO.transform.Find("Item Name").GetComponent<TextMeshProUGUI>().text);
+        Assert.Equal("Item.Ingredient.Herb\n0/2", maker.requiredItemGO[0].transform.Find("Item Name").GetComponent<TextMeshProUGUI>().text);
+
+        // Two herbs but no money, then money but one herb: both refused.
+        Inventory.AddItem(herb, 2);
+        maker.Craft();
+        Assert.True(maker.mismatchPopup.activeSelf);
+        maker.mismatchPopup.SetActive(false);
+        Inventory.RemoveItem(herb, 1);
+        CurrencyController.shared().AddMoney(10, 0, 0);
+        maker.Craft();
+        Assert.True(maker.mismatchPopup.activeSelf);
+        maker.mismatchPopup.SetActive(false);
+
+        Inventory.AddItem(herb, 1);
+        // The scene's fade-in is over before the player crafts.
+        World.Run(1f);
+        var loads = new System.Collections.Generic.List<string>();
+        UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode> loaded = (scene, mode) =>
+        {
+            loads.Add(scene.name);
+            if (scene.name == "LoadingScreen") new GameObject("LevelController").AddComponent<LevelController>();
+        };
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded += loaded;
+        try
+        {
+            maker.Craft();
+            Assert.False(maker.mismatchPopup.activeSelf);
+            Assert.Equal(0, Inventory.GetItemQty(herb));
+            World.Run(8f);
+        }
+        finally
+        {
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded -= loaded;
+        }
+        Assert.Equal(new[] { "LoadingScreen", "HP - 1 - Berry Crushing" }, loads);
+
+        // The mini-game saves what was played and its grade, then the world scene comes back.
+        GameManager.shared().SetMiniGamePlayed(MiniGameType.HPPotion);
+        GameManager.shared().SetMiniGameGrade(1);
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Campungku");
+        Engine.RunFrame();
+        MiniGameResultBoxHandler box = null;
+        UIPotMakingManager reopened = null;
+        hud = Hud(h => { box = ResultBox(h); reopened = PotionMakerWindow(h); }, false);
+        Assert.True(hud.winMiniGame.activeSelf);
+        Assert.Equal("2 HP Potion S", box.itemText.text);
+        Assert.Equal(2, Inventory.GetItemQty(HpPotion));
+        Assert.False(InputManager.shared().touchEnabled);
+        Assert.True(hud.winPotMaking.activeSelf);
+        Assert.Single(Slots(reopened));
+
+        // Closing turns the animator's isOpen off; the closed state's animation event hides the box.
+        box.CLOSE();
+        box.SendMessage("ATSTART");
+        Assert.False(hud.winMiniGame.activeSelf);
+        Assert.True(InputManager.shared().touchEnabled);
+        Assert.Equal(MiniGameType.None, GameManager.shared().GetMiniGamePlayed());
     }
 }
