@@ -637,15 +637,26 @@ public class WorldTests
         var door = new GameObject("Mark.Door");
         door.transform.position = new Vector3(0, 0, 4);
         var director = new GameObject("Director").AddComponent<StoryObjectControllerUtilities>();
+        var npcs = new GameObject("NPCs");
+        var villager = new GameObject("Villager");
+        villager.transform.SetParent(npcs.transform);
+        var away = new GameObject("Away");
+        away.transform.SetParent(npcs.transform);
+        away.SetActive(false);
+        new GameObject("NPCManager").AddComponent<NPCManager>().npcContainer = npcs;
+        var mobs = new GameObject("Mobs");
+        var alcyon = new GameObject("Alcyon");
+        alcyon.transform.SetParent(mobs.transform);
+        new GameObject("MobsManager").AddComponent<MobsManager>().mobsContainer = mobs;
         var story = new GameObject("Story.Intro");
         story.AddComponent<StoryScriptController>().objectActions = new List<StoryObjectModel>
         {
-            Act(0f, director, "SetPanoramaMode", true),
+            Act(0f, director, "BeginCutSceneEnvironment", true),
             Act(0f, walker, "MoveTo", door, 1f),
             Act(1.2f, walker, "ChangeCharacterFace", "Angry"),
             Act(1.5f, director, "CallDialog", Line<SODialog>("Story.Line")),
             Act(2f, walker, "Despawn"),
-            Act(2f, director, "SetPanoramaMode", false),
+            Act(2f, director, "EndedCutSceneEnvironment", true),
         };
         var zone = Box("StoryZone", 0, Vector3.zero, new Vector3(4, 4, 4));
         var trigger = zone.AddComponent<StoryTrigger>();
@@ -662,6 +673,8 @@ public class WorldTests
         Assert.False(legs.animator.GetBool("IsWalking"));
         Assert.Same(faces.animations[1].frames[0], face.GetComponent<Renderer>().material.mainTexture);
         Assert.Equal(0.12f, director.GetComponent<Alriria.Core.UI.Panorama>().barHeight, 3);
+        Assert.False(villager.activeSelf);
+        Assert.False(alcyon.activeSelf);
         // The story waits while its dialog is open.
         Assert.True(view.isInConversation);
         World.Run(2f);
@@ -671,6 +684,9 @@ public class WorldTests
 
         Assert.False(walker.gameObject.activeSelf);
         Assert.Equal(0f, director.GetComponent<Alriria.Core.UI.Panorama>().barHeight);
+        Assert.True(villager.activeSelf);
+        Assert.True(alcyon.activeSelf);
+        Assert.False(away.activeSelf);
         Assert.False(manager.isPlaying);
         Assert.True(InputManager.shared().touchEnabled);
         Assert.True(hud.activeSelf);
