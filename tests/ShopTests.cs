@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Reflection;
+using Alriria.ChemQuest.Minigame;
 using Alriria.Core;
 using TMPro;
 using UnityEngine;
@@ -33,6 +34,7 @@ public class ShopTests
         if (newGame) World.Reset();
         new GameObject("Audio", typeof(AudioSource), typeof(AudioController));
         new GameObject("Input").AddComponent<InputManager>();
+        new GameObject("EventSystem").AddComponent<EventSystem>();
         new GameObject("LevelController").AddComponent<LevelController>();
         var canvas = new GameObject("MainCanvas", typeof(RectTransform), typeof(Canvas));
         var tip = World.Make<ToolTip>();
@@ -496,5 +498,97 @@ public class ShopTests
         Assert.False(hud.winMiniGame.activeSelf);
         Assert.True(InputManager.shared().touchEnabled);
         Assert.Equal(MiniGameType.None, GameManager.shared().GetMiniGamePlayed());
+    }
+
+    [Fact]
+    public void ARecipeIsBoughtWhenAffordableAndThenShowsItsInstructions()
+    {
+        var hud = Hud();
+        var recipe = Item<RecipeItem>("Item.Recipe.HP");
+        var maker = PotionMakerWindow(hud);
+        hud.ShowPotionMakerWindow(true, Resources.Load<SOPotionMaker>("GameAsset/PotionMakerList/PotionMaker.Campungku"));
+        World.Run(0.1f);
+        Tap(Assert.Single(Slots(maker)));
+        Assert.False(maker.craftingInstructionBtnGO.activeSelf);
+
+        maker.recipePurchaseBtnGO.GetComponent<Button>().onClick.Invoke();
+        Assert.True(maker.recipePurchaseGO.activeSelf);
+        Assert.Equal("30", maker.recipeBuyPriceGraphite.text);
+        Assert.False(maker.recipeConfirmBuyBtn.interactable);
+        maker.BuyRecipe();
+        Assert.True(maker.popupGO.activeSelf);
+        Assert.Equal(0, Inventory.GetItemQty(recipe));
+
+        CurrencyController.shared().AddMoney(35, 0, 0);
+        maker.recipePurchaseBtnGO.GetComponent<Button>().onClick.Invoke();
+        Assert.True(maker.recipeConfirmBuyBtn.interactable);
+        maker.BuyRecipe();
+        Assert.False(maker.popupGO.activeSelf);
+        Assert.Equal(1, Inventory.GetItemQty(recipe));
+        Assert.Equal(5, CurrencyController.shared().PlayerCurrency.Aggregate);
+        Assert.False(maker.recipePurchaseBtnGO.activeSelf);
+
+        maker.craftingInstructionBtnGO.GetComponent<Button>().onClick.Invoke();
+        World.Run(0.1f);
+        Assert.True(maker.recipeViewGO.activeSelf);
+        Assert.Equal("Recipe.HP", maker.recipeInstSprite.sprite.name);
+    }
+
+    [Fact]
+    public void AnApparatusIsTracedOverTheMenuAndReceived()
+    {
+        var hud = Hud();
+        GameObject window;
+        var tracer = Window<UIApparatusTracingManager>(hud, out window);
+        hud.winTracing = window;
+        var beaker = Item<ApparatusItem>("Item.Apparatus.Beaker");
+        new GameObject("Apparatus Table").AddComponent<TracingSupplier>().OpenTracer();
+        World.Run(0.1f);
+        Assert.Equal(UIMenuWindowType.ApparatusTracing, hud.activeWindowType);
+        Tap(Assert.Single(Slots(tracer)));
+        Assert.True(tracer.btnTraceGO.activeSelf);
+        Assert.Equal("Item.Apparatus.Beaker\nOwned : 0", tracer.textItemName.text);
+
+        // The tracing scene, loaded over the world, holds its camera, sounds and manager.
+        LineTracingManager manager = null;
+        UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode> loaded = (scene, mode) =>
+        {
+            var world = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
+            UnityEngine.SceneManagement.SceneManager.SetActiveScene(scene);
+            new GameObject("SFX").AddComponent<MinigameSFXManager>();
+            manager = World.Make<LineTracingManager>();
+            manager.activeCamera = new GameObject("Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+            manager.activeCamera.orthographic = true;
+            manager.activeCamera.transform.position = new Vector3(0, 0, -10);
+            manager.nameText = Child(manager.transform, "Name").AddComponent<Text>();
+            manager.nextButton = Child(manager.transform, "Next").AddComponent<Button>();
+            manager.gameObject.SetActive(true);
+            UnityEngine.SceneManagement.SceneManager.SetActiveScene(world);
+        };
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded += loaded;
+        try
+        {
+            tracer.Trace();
+            World.Run(0.1f);
+        }
+        finally
+        {
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded -= loaded;
+        }
+        Assert.False(hud.GetComponentInParent<Canvas>().enabled);
+        Assert.True(hud.AnyLoadedWindowExist);
+
+        var controller = manager.GetComponentInChildren<LineTracingController>();
+        var points = controller.lineGroups[0].points.Select(p => manager.activeCamera.WorldToScreenPoint(p.transform.position)).ToArray();
+        controller.touchStateChanged(new[] { new TouchInput(0, points[0], TouchPhase.Began) });
+        foreach (var point in points.Skip(1)) controller.touchStateChanged(new[] { new TouchInput(0, point, TouchPhase.Moved) });
+        controller.touchStateChanged(new[] { new TouchInput(0, points[3], TouchPhase.Ended) });
+        World.Run(4.5f);
+
+        Assert.Equal(5, Inventory.GetItemQty(beaker));
+        Assert.True(manager == null);
+        Assert.True(hud.GetComponentInParent<Canvas>().enabled);
+        Assert.False(hud.AnyLoadedWindowExist);
+        Assert.Equal("Item.Apparatus.Beaker\nOwned : 5", tracer.textItemName.text);
     }
 }
