@@ -50,3 +50,242 @@ public class DevToolsTests
             Digest.computeHMACSHA1(Encoding.ASCII.GetBytes("what do ya want for nothing?"), "Jefe"));
     }
 }
+
+public class DevToolsGameTests
+{
+    static readonly List<string> logs = new List<string>();
+
+    static void Record(string text, string stackTrace, LogType type)
+    {
+        lock (logs) logs.Add(text);
+    }
+
+    static bool Logged(string start)
+    {
+        lock (logs) return logs.Any(l => l.StartsWith(start));
+    }
+
+    /// <summary>Runs frames until done answers true; a reply over real HTTP takes a few frames.</summary>
+    static void Until(Func<bool> done, float seconds = 10f)
+    {
+        var clock = Stopwatch.StartNew();
+        while (!done())
+        {
+            Assert.True(clock.Elapsed.TotalSeconds < seconds, "timed out");
+            World.Run(0.05f);
+        }
+    }
+
+    [Fact]
+    public void Overlay_AddAllSaveAndReset_ChangeTheGame()
+    {
+        World.Reset("Scene.Campungku");
+        var viewer = World.Make<Viewer>();
+        viewer.gameObject.SetActive(true);
+        SOItem[] items = Resources.LoadAll<SOItem>("GameAsset/ItemList");
+        SOPetticleRif[] petticles = Resources.LoadAll<SOPetticleRif>("GameAsset/PetticleList");
+        Assert.NotEmpty(items);
+        Assert.NotEmpty(petticles);
+
+        viewer.AddAllItems();
+        viewer.AddAllPetticleRif();
+        viewer.AddCash();
+        viewer.SaveGame();
+
+        JsonGameData saved = GameSessionManager.shared().loadOnSlot(GameSessionManager.shared().activeSlot);
+        foreach (SOItem item in items)
+        {
+            Assert.Equal(Math.Min(50, item.itemStackLimit), saved.inventories.Single(i => i.itemID == item.objectID).quantity);
+        }
+        Assert.Equal(petticles.Length, saved.petticles.Length);
+        Assert.Equal(249999, saved.currency.Aggregate);
+
+        viewer.ResetData();
+
+        Assert.All(items, item => Assert.Equal(0, InventoryController.shared().GetItemQty(item)));
+        Assert.Empty(PetticleManager.shared().GetPetticles());
+        Assert.Equal(0, CurrencyController.shared().PlayerCurrency.Aggregate);
+        Assert.Null(GameSessionManager.shared().loadOnSlot(GameSessionManager.shared().activeSlot));
+    }
+
+    [Fact]
+    public void Overlay_StateQuestAndExperienceCheats()
+    {
+        World.Reset("Scene.Campungku");
+        var viewer = World.Make<Viewer>();
+        viewer.gameObject.SetActive(true);
+        SOQuest[] quests = Resources.LoadAll<SOQuest>("GameAsset/QuestList");
+        PlayerCreatureModel roub = PartyManager.shared().GetRoubStatistic();
+        int experience = roub.Experience, level = roub.Level;
+
+        viewer.AllStateTrue();
+        viewer.CompleteAllQuest();
+        viewer.ExperienceUp();
+
+        foreach (EventStateType state in Enum.GetValues(typeof(EventStateType)))
+        {
+            Assert.True(EventStateController.shared().IsEventStateMeet(new EventState(state, true)));
+        }
+        Assert.Equal(quests.Length, QuestController.shared().AllQuest.Count);
+        Assert.All(QuestController.shared().AllQuest, q => Assert.Equal(QuestStateType.Finished, q.questState));
+        Assert.True(roub.Level > level || roub.Experience == experience + 100);
+
+        viewer.AllStateFalse();
+        Assert.All(EventStateController.shared().GetEventState().Values, s => Assert.False(s.value));
+    }
+
+    [Fact]
+    public void TestButtons_GetAllItems_AndResetBackToTheSavedGame()
+    {
+        World.Reset("Scene.Campungku");
+        var buttons = World.Make<ButtonClick>();
+        buttons.battles = new List<SOBattleDetail>();
+        buttons.gameObject.SetActive(true);
+        World.Run(0.05f);
+        SOItem[] items = Resources.LoadAll<SOItem>("GameAsset/ItemList");
+
+        buttons.GetAllItems();
+
+        Assert.All(items, item => Assert.Equal(Math.Min(100, item.itemStackLimit), InventoryController.shared().GetItemQty(item)));
+        Assert.Equal(Currency.MAX_CURRENCY, CurrencyController.shared().PlayerCurrency.Aggregate);
+
+        // Nothing was saved, so the controllers go back to the empty new game.
+        buttons.Reset();
+
+        Assert.All(items, item => Assert.Equal(0, InventoryController.shared().GetItemQty(item)));
+        Assert.Equal(0, CurrencyController.shared().PlayerCurrency.Aggregate);
+    }
+
+    [Fact]
+    public void HttpDemo_PostsThroughHttpClient_AndShowsTheServersReply()
+    {
+        World.Reset();
+        string url = GameServer.Start(("user", "pw"));
+        var http = new GameObject("HttpClient").AddComponent<HttpClient>();
+        http.host = url;
+        Application.logMessageReceived += Record;
+        try
+        {
+            var demo = World.Make<HttpClientDemoScript>();
+            demo.username = "user";
+            demo.school = "school";
+            demo.resultTextBox = new GameObject("Result").AddComponent<Text>();
+            demo.gameObject.SetActive(true);
+            World.Run(0.05f);
+
+            // The server has no trial login: the refusal is shown as it came.
+            demo.Login();
+            Until(() => !string.IsNullOrEmpty(demo.resultTextBox.text));
+            Assert.StartsWith("ERROR: " + url + "api/masteruser/trial_login/ {\"detail\":", demo.resultTextBox.text);
+
+            // Signed in through the game's client, the demo loads what the game saved in slot 0.
+            new LoginApiClient().Login("user", "pw");
+            Until(() => GameSessionManager.shared().hasToken());
+            new SaveGameApiClient().Save(PlatformType.PC, JsonGameData.PopulateJsonString(), 0);
+            Until(() => Logged("save success"));
+            demo.Load();
+            Until(() => Logged("achievement count"));
+            Assert.Equal(string.Empty, demo.resultTextBox.text);
+        }
+        finally
+        {
+            Application.logMessageReceived -= Record;
+            logs.Clear();
+            GameServer.Stop();
+            UnityEngine.Object.DestroyImmediate(http.gameObject);
+            GameSessionManager.shared().removeToken();
+        }
+    }
+
+    [Fact]
+    public void TweenSamples_MoveAndRotateTheirObjects()
+    {
+        World.Reset();
+        var mover = World.Make<MoveSample>();
+        mover.gameObject.SetActive(true);
+        var rotator = World.Make<RotateSample>();
+        rotator.gameObject.SetActive(true);
+
+        World.Run(0.05f);
+        Assert.Equal(0f, mover.transform.position.x);
+
+        float furthest = 0f, turned = 0f;
+        for (int frame = 0; frame < 90; frame++)
+        {
+            Engine.RunFrame();
+            furthest = Math.Max(furthest, mover.transform.position.x);
+            turned = Math.Max(turned, Vector3.Angle(rotator.transform.localRotation * Vector3.up, Vector3.up));
+        }
+        // Two units along x and back again; a quarter turn around x.
+        Assert.InRange(furthest, 1.9f, 2.001f);
+        Assert.True(mover.transform.position.x < furthest);
+        Assert.InRange(turned, 89f, 90.1f);
+    }
+
+    [Fact]
+    public void Analytics_LogsTheControllersEvents_WithLevelAreaAndVersion()
+    {
+        World.Reset("Scene.Campungku");
+        Application.logMessageReceived += Record;
+        try
+        {
+            SOQuest quest = Resources.LoadAll<SOQuest>("GameAsset/QuestList").First();
+
+            FlurryAnalyticsController.shared().LogCompletedQuest(new Quest(quest));
+            FlurryAnalyticsController.shared().LogProgress("Camp Ungku");
+
+            string level = PartyManager.shared().GetRoubStatistic().Level.ToString();
+            string common = "Player Level=" + level + ", Area=Camp Ungku, App Version=" + Analytics.BundleVersion.GetVersion() + "}";
+            Assert.True(Logged("Analytics event: Quest Completed - " + quest.objectID + " {Quest ID=" + quest.objectID + ", Quest Name="));
+            lock (logs) Assert.EndsWith(common, logs.Last(l => l.StartsWith("Analytics event: Quest Completed")));
+            Assert.True(Logged("Analytics event: Progress - Camp Ungku {" + common));
+        }
+        finally
+        {
+            Application.logMessageReceived -= Record;
+            logs.Clear();
+        }
+    }
+
+    [Fact]
+    public void CrashReporting_StartsOnAwake_AndQuitClearsTheLoadingTarget()
+    {
+        World.Reset();
+        GameManager.shared().UtilitiesData.setString("LoadingScene_target_string", "Scene.Campungku");
+        var crashlytics = new GameObject("Crashlytics").AddComponent<UnityCrashlytics>();
+
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Scene.Mainmenu");
+        Engine.RunFrame();
+        Assert.True(crashlytics != null);
+
+        Application.Quit();
+        Assert.Null(GameManager.shared().UtilitiesData.getString("LoadingScene_target_string"));
+        UnityEngine.Object.DestroyImmediate(crashlytics.gameObject);
+    }
+
+    [Fact]
+    public void PlayGames_NotSignedIn_SignInFails_AndAchievementsAreSkipped()
+    {
+        var gpg = new GPGRepository();
+        gpg.setupGPG();
+        var answers = new List<string>();
+        Application.logMessageReceived += Record;
+        try
+        {
+            gpg.signIn(false, () => answers.Add("signed in"), () => answers.Add("sign-in failed"));
+            gpg.signOut(() => answers.Add("signed out"), () => answers.Add("sign-out failed"));
+            gpg.TriggerKillAlcyons();
+            gpg.TriggerCraftPotion(MiniGameType.HPPotion);
+
+            Assert.False(gpg.isLoggedIn());
+            Assert.Equal(new[] { "sign-in failed", "sign-out failed" }, answers);
+            // Nothing was reported, so no report's answer was logged.
+            Assert.False(Logged("achievement"));
+        }
+        finally
+        {
+            Application.logMessageReceived -= Record;
+            logs.Clear();
+        }
+    }
+}
