@@ -282,16 +282,17 @@ namespace UnityEngine
                 foreach (var child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
                 bool wasActive = go.activeInHierarchy;
                 foreach (var c in go.components.ToArray()) DestroyComponent(c, wasActive);
-                if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
+                var t = go.transform;
+                if (t.parent != null) t.parent.children.RemoveAll(c => ReferenceEquals(c, t));
                 go.destroyed = true;
-                GameObject.all.Remove(go);
+                GameObject.all.RemoveAll(g => ReferenceEquals(g, go));
                 return;
             }
             var comp = obj as Component;
             if (comp != null)
             {
                 DestroyComponent(comp, comp.gameObject.activeInHierarchy);
-                comp.gameObject.components.Remove(comp);
+                comp.gameObject.components.RemoveAll(c => ReferenceEquals(c, comp));
                 return;
             }
             obj.destroyed = true;

@@ -46,8 +46,8 @@ namespace UnityEngine
         public override bool Equals(object other)
         {
             var o = other as Object;
-            if (other != null && o == null) return false;
-            return this == o;
+            if (other != null && ReferenceEquals(o, null)) return false;
+            return ReferenceEquals(this, o) || this == o;
         }
 
         public override int GetHashCode()
