@@ -591,4 +591,49 @@ public class ShopTests
         Assert.False(hud.AnyLoadedWindowExist);
         Assert.Equal("Item.Apparatus.Beaker\nOwned : 5", tracer.textItemName.text);
     }
+
+    static bool Ring(UIPotionSlotEquipped slot)
+    {
+        return slot.transform.Find("GoldRing").gameObject.activeSelf;
+    }
+
+    [Fact]
+    public void ATappedPotionGoesOnlyToAnOpenSlotAndItsRemoveButtonGivesItBack()
+    {
+        var hud = Hud();
+        Inventory.AddItem(HpPotion, 2);
+        var inv = InventoryWindow(hud);
+        inv.uiPotSlotEquipped[4].isLocked = true;
+        hud.ShowInventoryWindow(true);
+        World.Run(0.1f);
+        var potion = Slots(inv)[0];
+
+        Drag(potion, inv.uiPotSlotEquipped[4]);
+        Assert.Null(Roub.Potions[4]);
+        Assert.Equal(2, SlotOf(potion).StackedQuantity);
+
+        // Tapping a potion rings the empty slots; tapping it again drops the selection.
+        Tap(potion);
+        Assert.True(Ring(inv.uiPotSlotEquipped[1]));
+        Tap(potion);
+        Assert.False(Ring(inv.uiPotSlotEquipped[1]));
+        inv.uiPotSlotEquipped[1].AssignSelectedPotionToHere();
+        Assert.Null(Roub.Potions[1]);
+
+        Tap(potion);
+        inv.uiPotSlotEquipped[1].AssignSelectedPotionToHere();
+        Assert.Same(HpPotion, Roub.Potions[1].SOItem);
+        Assert.Equal(1, Inventory.GetItemQty(HpPotion));
+        Assert.Equal(1, SlotOf(potion).StackedQuantity);
+        Assert.False(Ring(inv.uiPotSlotEquipped[0]));
+
+        var equipped = inv.uiPotSlotEquipped[1];
+        Tap(equipped.item);
+        Assert.True(equipped.transRemoveButton.gameObject.activeSelf);
+        equipped.RemoveItem();
+        Assert.Null(Roub.Potions[1]);
+        Assert.Equal(2, Inventory.GetItemQty(HpPotion));
+        Assert.Equal(2, SlotOf(potion).StackedQuantity);
+        Assert.False(equipped.transRemoveButton.gameObject.activeSelf);
+    }
 }
