@@ -29,14 +29,14 @@ namespace Alriria.Core.Utility {
 			//Set Rijndael symmetric encryption algorithm
 			RijndaelManaged keyAlgorithm = new RijndaelManaged();
 			// Padding stays at the default PKCS7 and the block size at 128 bits, so 20 plaintext
-			// bytes become 32 ciphertext bytes, returned after the 16-byte IV.
+			// bytes become 32 ciphertext bytes.
 			keyAlgorithm.Mode = CipherMode.CBC;
 			// keySize / 8 bytes: 256 bits gives a 32-byte key. Rijndael accepts 128, 192 or 256
 			// bits.
 			keyAlgorithm.Key = keyDerivation.GetBytes(keySize / 8);
 
-			//This will auto-generate a new IV for us.
-			keyAlgorithm.GenerateIV();
+			//The IV comes from the same key derivation, so decrypt derives it again.
+			keyAlgorithm.IV = keyDerivation.GetBytes(keyAlgorithm.BlockSize / 8);
 			//encrypted data
 			byte[] encryptedData;
 
@@ -45,8 +45,6 @@ namespace Alriria.Core.Utility {
 			using ( ICryptoTransform encryptor = keyAlgorithm.CreateEncryptor(keyAlgorithm.Key, keyAlgorithm.IV) ) {
 				//Create memory and crypto streams, passing data to be manipulated and transformation type
 				using( MemoryStream memoryStream = new MemoryStream() ){
-					//The IV goes in front of the encrypted data, where decrypt reads it back
-					memoryStream.Write(keyAlgorithm.IV, 0, keyAlgorithm.IV.Length);
 					// FlushFinalBlock must run before ToArray, or the padded last block would be
 					// missing from the result.
 					using( CryptoStream cryptoStream = new CryptoStream(memoryStream, encryptor, CryptoStreamMode.Write) ){
@@ -84,10 +82,7 @@ namespace Alriria.Core.Utility {
 			// The password, salt and keySize must match the ones used to encrypt, or the key
 			// differs and the padding check fails or the output is wrong.
 			keyAlgorithm.Key = keyDerivation.GetBytes(keySize / 8);
-			//The IV is the first block of cipherData
-			byte[] iv = new byte[keyAlgorithm.BlockSize / 8];
-			System.Array.Copy(cipherData, iv, iv.Length);
-			keyAlgorithm.IV = iv;
+			keyAlgorithm.IV = keyDerivation.GetBytes(keyAlgorithm.BlockSize / 8);
 			
 			//Write out decrypted bytes
 			byte[] plainTextBytes = new byte[cipherData.Length];
@@ -95,7 +90,7 @@ namespace Alriria.Core.Utility {
 			//Create decryptor from algo, similar to encryption above
 			using ( ICryptoTransform decryptor = keyAlgorithm.CreateDecryptor(keyAlgorithm.Key, keyAlgorithm.IV) ) {
 				//Create memory and crypto streams, passing data to be manipulated and transformation type
-				using( MemoryStream memoryStream = new MemoryStream(cipherData, iv.Length, cipherData.Length - iv.Length) ){
+				using( MemoryStream memoryStream = new MemoryStream(cipherData) ){
 					// The plaintext is never longer than the ciphertext, so the buffer is sized to
 					// cipherData.Length. Bytes past the plaintext stay zero and are returned with
 					// it.
