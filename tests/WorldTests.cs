@@ -108,8 +108,8 @@ public class WorldTests
     }
 
     /// <summary>
-    /// The world scene of Campungku with its spawn point, camera, minimap, input and the player
-    /// spawned by SceneController.Start.
+    /// The world scene of Campungku (input, ground, camera, minimap, dialog box, windows, fader,
+    /// story manager, spawn point) and the player spawned by SceneController.Start.
     /// </summary>
     static SceneController Area(Vector3 spawnAt)
     {
@@ -249,8 +249,8 @@ public class WorldTests
         var roub = Roub(scene);
         var body = roub.GetComponent<Rigidbody>();
 
-        // Arrow keys (KeyboardController) and the stick hand a direction to Move, relative to the
-        // camera: right is +x, up is +z.
+        // The arrow keys (KeyboardController.MovementInput) hand a direction to Move, relative to
+        // the camera: right is +x, up is +z.
         roub.Move(new Vector2(1, 0));
         World.Run(0.5f);
         AssertHeading(Vector3.right, body.velocity);
@@ -259,8 +259,8 @@ public class WorldTests
         World.Run(0.5f);
         AssertHeading(Vector3.forward, body.velocity);
 
-        // A tap on the ground (touch screen, mouse, or the gamepad's pointer, which all reach the
-        // input manager's receivers) walks there; dragging steers.
+        // A tap on the ground (touch screen, mouse, or the gamepad's pointer, MouseGamePadController,
+        // which all reach the input manager's receivers) walks there; dragging steers.
         InputManager.shared().SendTouches(Touch(new Vector3(-10, 0, 0), TouchPhase.Began));
         World.Run(0.5f);
         AssertHeading(Vector3.left, body.velocity);
@@ -291,6 +291,10 @@ public class WorldTests
         roub.Move(new Vector2(1, 0));
         World.Run(0.2f);
         Assert.Equal(Vector3.zero, body.velocity);
+        DialogViewController.shared().DialogGameObject.GetComponent<DialogViewHandler>().NextButtonOnClick();
+        roub.Move(new Vector2(1, 0));
+        World.Run(0.5f);
+        AssertHeading(Vector3.right, body.velocity);
     }
 
     // ---- travel ----
@@ -718,6 +722,9 @@ public class WorldTests
         UIGeneralManager.shared().winQuest.SetActive(false);
         zone.SendMessage("OnTriggerStay", player);
         Assert.True(manager.isPlaying);
+        World.Run(0.1f);
+        Assert.False(manager.isPlaying);
+        Assert.True(InputManager.shared().touchEnabled);
     }
 
     [Fact]
