@@ -10,8 +10,13 @@ using Lab = MinigameLab;
 /// particles rise into the still's gas trigger and the funnel drains as the physics would make
 /// them; the test moves them there.
 /// </summary>
-public class MinigameDistillationTests
+public class MinigameDistillationTests : System.IDisposable
 {
+    public void Dispose()
+    {
+        Lab.Clear();
+    }
+
     [Theory]
     [InlineData(true, 0)]
     [InlineData(false, 2)]
@@ -19,11 +24,13 @@ public class MinigameDistillationTests
     {
         Lab.New("ACC - 1 - Distillation");
         var c = Still<MinigameAccuracyDistillationController>();
-        var fluid = Lab.Particles(c.rfFluidSystem, c.rfTarget.transform.position, 10);
+        Lab.Particles(c.rfFluidSystem, c.rfTarget.transform.position, 10);
         // A sloppy play swaps the flasks, connects the outlet and burns longer than 30 s.
         Distil(c, careful, 10, careful ? 0f : 25f);
 
         Assert.Equal(careful ? new float[] { 100, 100, 100 } : new float[] { 0, 0, 50 }, Lab.Scores());
+        // The instruction on the hose faded out once the hose was connected.
+        Assert.True(c.instruction2 == null);
         Lab.Finished(MiniGameType.AccuracyPotion, grade);
     }
 
@@ -147,16 +154,19 @@ public class MinigameDistillationTests
         var oil = Lab.Particles(c.fluidSystem, beaker.transform.position, 5, mass: 2f);
         World.Run(0.3f);
 
-        // The beaker is poured into the separating funnel; then it is taken away.
-        Lab.Pour(water.Concat(oil), c.separatingFunnel.transform);
+        // The beaker is poured into the separating funnel but for a drop of oil; then it is taken
+        // away, and what is left in it goes with it.
+        Lab.Pour(water.Concat(oil.Skip(1)), c.separatingFunnel.transform);
         Engine.RunFrame();
         Assert.True(c.nextButton.interactable);
         c.next();
         beaker.removeFluid();
+        Engine.RunFrame();
+        Assert.Equal(14, c.fluidSystem.getParticleCount());
         // The tap is opened and the water, below the oil, runs into the flask; then it is shut.
         Lab.Tap(c.funnelOpeningKnob);
         Assert.False(c.funnelOpening.activeSelf);
-        Lab.Pour(careful ? water : water.Concat(oil.Take(1)), c.conicalFlask.transform);
+        Lab.Pour(careful ? water : water.Concat(oil.Skip(1).Take(1)), c.conicalFlask.transform);
         Lab.Tap(c.funnelOpeningKnob);
         Engine.RunFrame();
         Assert.Equal("100%", c.fillText.text);

@@ -11,8 +11,13 @@ using Lab = MinigameLab;
 /// The health and defence potions, each made in four scenes that add to one score; the last scene
 /// saves the grade for the result box. A careful play and a sloppy one of each.
 /// </summary>
-public class MinigamePotionTests
+public class MinigamePotionTests : System.IDisposable
 {
+    public void Dispose()
+    {
+        Lab.Clear();
+    }
+
     [Theory]
     [InlineData(true, 0)]
     [InlineData(false, 2)]

@@ -35,14 +35,20 @@ static class MinigameLab
     public static void New(string scene)
     {
         World.Reset(scene);
-        // The music object that earlier games kept across scenes.
+        Clear();
+        ScoreManager.shared().resetScore();
+        MiscGameDataManager.shared().SetPlayerTransform("World", Vector3.zero, Vector3.zero);
+        errors.Clear();
+        Enter(scene);
+    }
+
+    /// <summary>Removes the music object a mini-game keeps across scenes, so no other test finds it.</summary>
+    public static void Clear()
+    {
         foreach (var audio in UnityEngine.Object.FindObjectsOfType<AudioController>())
         {
             UnityEngine.Object.DestroyImmediate(audio.gameObject);
         }
-        MiscGameDataManager.shared().SetPlayerTransform("World", Vector3.zero, Vector3.zero);
-        errors.Clear();
-        Enter(scene);
     }
 
     /// <summary>The scene the game has loaded, with the objects every mini-game scene holds.</summary>
@@ -241,5 +247,112 @@ static class MinigameLab
         Assert.Equal(type, GameManager.shared().GetMiniGamePlayed());
         Assert.Equal(grade, GameManager.shared().GetMiniGameGrade());
         NoErrors();
+    }
+}
+
+/// <summary>
+/// Apparatus line tracing, opened from the world over its scene, and the stand-alone selection
+/// and score screens.
+/// </summary>
+public class MinigameTracingTests : IDisposable
+{
+    public void Dispose()
+    {
+        MinigameLab.Clear();
+    }
+
+    [Fact]
+    public void TracingTheOutlinePointByPointGivesTheApparatusAndOffPathMovesAreRejected()
+    {
+        MinigameLab.New("World");
+        var beaker = Resources.Load<ApparatusItem>("GameAsset/ItemList/Item.Apparatus.Beaker");
+        DataManager.defaultManager.setObject("lineTracedObject", beaker.tracingObject);
+        SceneManager.LoadScene("TRC - 2 - Tracing", LoadSceneMode.Additive);
+        Engine.RunFrame();
+        SceneManager.SetActiveScene(SceneManager.GetSceneByName("TRC - 2 - Tracing"));
+        var manager = MinigameLab.Wire(MinigameLab.Obj("LineTracingManager", Vector2.zero).AddComponent<LineTracingManager>());
+        manager.activeCamera = Camera.main;
+        bool done = false;
+        manager.OnDestroy += sender => done = true;
+        World.Run(0.1f);
+        var group = manager.GetComponentInChildren<LineTracingController>().lineGroups[0];
+        Func<int, Vector2> point = i => group.points[i].transform.position;
+
+        // A drag must start on the next point, and a move far from the current edge is ignored.
+        MinigameLab.Touch(TouchPhase.Began, point(1));
+        MinigameLab.Touch(TouchPhase.Ended, point(1));
+        MinigameLab.Touch(TouchPhase.Began, point(0));
+        MinigameLab.Touch(TouchPhase.Moved, point(3));
+        Assert.True(((Vector2)group.handle.transform.position - point(0)).magnitude < 0.01f);
+        MinigameLab.Touch(TouchPhase.Ended, point(3));
+        Assert.Equal(-1, group.currentPoint);
+
+        MinigameLab.Touch(TouchPhase.Began, point(0));
+        for (int i = 1; i < 4; i++)
+        {
+            MinigameLab.Touch(TouchPhase.Moved, (point(i - 1) + point(i)) / 2);
+            MinigameLab.Touch(TouchPhase.Moved, point(i));
+        }
+        MinigameLab.Touch(TouchPhase.Ended, point(3));
+        Assert.Equal(2, group.currentPoint);
+        MinigameLab.Until(() => done, 6f);
+
+        Assert.Equal("Beaker", manager.nameText.text);
+        Assert.Equal(5, InventoryController.shared().GetItemQty(beaker));
+        Engine.RunFrame();
+        Assert.True(manager == null);
+        Assert.Equal("World", SceneManager.GetActiveScene().name);
+        MinigameLab.NoErrors();
+    }
+
+    [Fact]
+    public void TheSelectionScreensHandOnTheChoiceAndTheScoreScreenShowsTheScoreAndReward()
+    {
+        // The apparatus selection screen hands the chosen outline to the tracing scene.
+        MinigameLab.New("Apparatus Selection");
+        new GameObject("Audio", typeof(AudioSource), typeof(AudioController));
+        var selection = MinigameLab.Obj("Selection").AddComponent<LineTracingSelectionManager>();
+        MinigameLab.Next("TRC - 2 - Tracing");
+        Engine.RunFrame();
+        var outline = Resources.Load<GameObject>("Prefabs/Tracing/Beaker");
+        selection.goToTraceScene(outline);
+        MinigameLab.Enter("TRC - 2 - Tracing");
+        var manager = MinigameLab.Wire(MinigameLab.Obj("LineTracingManager").AddComponent<LineTracingManager>());
+        Engine.RunFrame();
+        Assert.Equal("Beaker(Clone)", manager.GetComponentInChildren<LineTracingController>().name);
+        // Played on its own, the tracing scene's next button gives the apparatus and goes back.
+        manager.nextButton.onClick.Invoke();
+        MinigameLab.Until(() => SceneManager.GetActiveScene().name == "World");
+        Assert.Equal(5, InventoryController.shared().GetItemQty(Resources.Load<SOItem>("GameAsset/ItemList/Item.Apparatus.Beaker")));
+
+        // The mini-game selection screen reads the saved data file before a game is chosen.
+        MinigameLab.New("Minigame Selection");
+        DataManager.defaultManager.setInt("minigameGrade", 1);
+        DataManager.defaultManager.setDefaultPath("hahaa.dat");
+        DataManager.defaultManager.save();
+        DataManager.defaultManager.reset();
+        MinigameLab.Obj("Selection").AddComponent<MinigameSelectionController>().gotoScene("HP - 1 - Berry Crushing");
+        Engine.RunFrame();
+        Assert.Equal(1, DataManager.defaultManager.getInt("minigameGrade"));
+        MinigameLab.Enter("HP - 1 - Berry Crushing");
+
+        // The score screen fills its bar up to the total score and names the reward it earns.
+        ScoreManager.shared().addScore(90f, 0.5f);
+        ScoreManager.shared().addScore(70f, 0.5f);
+        var score = MinigameLab.Wire(MinigameLab.Obj("Score").AddComponent<MinigameScoreCalculation>());
+        score.reward = new[]
+        {
+            new MinigameReward { minimumScore = 90, item = "potion", qty = 3 },
+            new MinigameReward { minimumScore = 50, item = "potion", qty = 1 },
+        };
+        MinigameLab.Next("Minigame Selection");
+        World.Run(2f);
+        Assert.Equal(0.8f, score.progressBar.fillAmount, 3);
+        Assert.Equal("80 %", score.progressText.text);
+        Assert.Equal("You get 1 potion", score.rewardText.text);
+        score.nextLevel();
+        Assert.Empty(ScoreManager.shared().scoreList);
+        MinigameLab.Enter("Minigame Selection");
+        MinigameLab.NoErrors();
     }
 }
