@@ -173,7 +173,13 @@ namespace UnityEngine
             if (angle < 1E-06f) return target.normalized * m;
             float t = Math.Min(1f, maxRadiansDelta / angle);
             var axis = Cross(current, target);
-            if (axis.sqrMagnitude < 1E-12f) return Lerp(current.normalized, target.normalized, t).normalized * m;
+            if (axis.sqrMagnitude < 1E-12f)
+            {
+                // Opposite directions: turn about the part of up (or right) across the current one.
+                var c = current.normalized;
+                var helper = Math.Abs(Dot(c, up)) < 0.99f ? up : right;
+                axis = helper - c * Dot(helper, c);
+            }
             var q = Quaternion.AngleAxis(angle * t * Mathf.Rad2Deg, axis);
             return (q * current.normalized) * m;
         }

@@ -271,7 +271,7 @@ namespace UnityEngine
             {
                 foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                 {
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
+                    if (t != null && typeof(Component).IsAssignableFrom(t) && GetComponent(t) == null) AddComponent(t);
                 }
             }
             var c = (Component)Activator.CreateInstance(componentType, true);
