@@ -22,6 +22,7 @@ public static class World
             File.Delete(file);
         }
         DataManager.defaultManager.reset();
+        DataManager.defaultManager.setDefaultPath("default.dat");
         GameSessionManager.shared().loadSlotPath("local");
         GameSessionManager.shared().removeToken();
         new GameManager();

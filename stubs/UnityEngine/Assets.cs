@@ -92,9 +92,14 @@ namespace UnityEngine
 
     public class Mesh : Object
     {
-        public Vector3[] vertices { get; set; } = new Vector3[0];
-        public Vector2[] uv { get; set; } = new Vector2[0];
-        public int[] triangles { get; set; } = new int[0];
+        private Vector3[] meshVertices = new Vector3[0];
+        private Vector2[] meshUv = new Vector2[0];
+        private int[] meshTriangles = new int[0];
+
+        // As in the engine, the arrays are copied in and out.
+        public Vector3[] vertices { get { return (Vector3[])meshVertices.Clone(); } set { meshVertices = (Vector3[])value.Clone(); } }
+        public Vector2[] uv { get { return (Vector2[])meshUv.Clone(); } set { meshUv = (Vector2[])value.Clone(); } }
+        public int[] triangles { get { return (int[])meshTriangles.Clone(); } set { meshTriangles = (int[])value.Clone(); } }
 
         public void RecalculateBounds() { }
         public void RecalculateNormals() { }
