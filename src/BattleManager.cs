@@ -49,6 +49,7 @@ public class BattleManager : SingletonMonoBehaviour<BattleManager>, IInputManage
   [Header ("Info Panel")]
   private GameObject battleObjectInfo;
   private int holdCount;
+  private GameObject holdObject;
   
   [Header ("Delegates")]
   private BattleHUDManager battleHUD;
@@ -1174,6 +1175,7 @@ public class BattleManager : SingletonMonoBehaviour<BattleManager>, IInputManage
           holdCount ++;
           
           GameObject target = hit.collider.gameObject;
+          holdObject = target;
           if (target.tag == "Player")
           {
             ResetSelectedObject();
@@ -1206,9 +1208,8 @@ public class BattleManager : SingletonMonoBehaviour<BattleManager>, IInputManage
           if (holdCount > 80)
           {
             holdCount = 1000;
-            // This passes the manager's own GameObject, not the touched creature. ShowObjectInfo
-            // only builds a panel for objects tagged Petticle.
-            ShowObjectInfo (gameObject);
+            // ShowObjectInfo only builds a panel for objects tagged Petticle.
+            ShowObjectInfo (holdObject);
           }
         }
         break;

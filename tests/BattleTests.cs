@@ -168,6 +168,8 @@ public class BattleTests
         Obj("Minimap", level, typeof(RectTransform), typeof(Image), typeof(MinimapManager)).GetComponent<MinimapManager>().interactable = false;
         var canvas = Obj("MainCanvas", level, typeof(RectTransform), typeof(Canvas));
         canvas.tag = "MainCanvas";
+        Obj("ToolTip", canvas, typeof(RectTransform), typeof(ToolTip)).GetComponent<ToolTip>().toolTipPrefab =
+            Resources.Load<GameObject>("Prefabs/UI/Generic/ToolTip");
 
         var library = Obj("PrefabLibrary", level, typeof(PrefabLibrary)).GetComponent<PrefabLibrary>();
         library.prefabPopupText = PopupPrefab();
@@ -204,14 +206,18 @@ public class BattleTests
 
         public BattleObjectMobs Mob { get { return mob.GetComponent<BattleObjectMobs>(); } }
 
-        /// <summary>The player touches the Alcyon, the battle's intro plays and the circle summons.</summary>
+        /// <summary>
+        /// The player touches the Alcyon and the battle's intro plays, during which the battle
+        /// circle's animation summons the first petticle.
+        /// </summary>
         public Area Fight()
         {
             roub.SendMessage("OnTriggerEnter", mob.GetComponent<Collider>());
             manager = BattleManager.shared();
-            World.Run(3.5f);
+            World.Run(2f);
             roub.GetComponent<BattleObjectPlayer>().battleCircleController.SendMessage("summonPetticle", 0);
             petticle = manager.petticleItems[0].GetComponent<PetticleController>();
+            World.Run(1.5f);
             return this;
         }
     }
@@ -220,6 +226,11 @@ public class BattleTests
     {
         var point = Camera.main.WorldToScreenPoint(target.transform.position);
         InputManager.shared().SendTouches(new[] { new TouchInput(0, point, phase) });
+    }
+
+    static void RunUntil(Func<bool> done, float seconds)
+    {
+        for (float end = Time.time + seconds; !done() && Time.time < end;) Engine.RunFrame();
     }
 
     static void NoErrors()
@@ -244,7 +255,167 @@ public class BattleTests
         Assert.True(area.petticle.isReady);
         Assert.Equal("3 / 3", area.petticle.petticleHUDController.actionPointText.text);
         var hud = GameObject.FindGameObjectWithTag("MainCanvas").GetComponentInChildren<BattleHUDManager>();
-        Assert.Equal(2, hud.battleItemManager.itemsContainer.childCount);
+        Assert.Equal(2, hud.battleItemManager.GetComponentsInChildren<BattleButtonItemController>().Length);
+        NoErrors();
+    }
+
+    static string LastPopup(GameObject battleObject)
+    {
+        var panel = battleObject.transform.Find("HUDCanvas").Find("OtherPanel");
+        return panel.GetChild(panel.childCount - 1).Find("PopupText").GetComponent<Text>().text;
+    }
+
+    [Theory]
+    [InlineData(0, 20, "30")]
+    [InlineData(11, 0, "93")]
+    [InlineData(9, 50, "Miss !")]
+    public void TheSelectedPetticleAttacksTheTouchedAlcyonWithTheHerosStats(int seed, int hpLeft, string popup)
+    {
+        var area = Load().Fight();
+        Assert.True(area.petticle.isSelected);
+
+        UnityEngine.Random.InitState(seed);
+        Touch(area.mob);
+        World.Run(1.3f);
+
+        // Normal: (Attack 16 x 2) - Defense 2; critical: (Attack 16 + Accuracy 30.5) x 2.
+        Assert.Equal(hpLeft, area.Mob.creatureStats.Hp);
+        Assert.Equal(popup, LastPopup(area.mob));
+        Assert.Equal("2 / 3", area.petticle.petticleHUDController.actionPointText.text);
+        Assert.False(area.petticle.isReady);
+        NoErrors();
+    }
+
+    [Fact]
+    public void APetticleThatIsNotReadyOrIsFrozenCannotBeSelected()
+    {
+        var area = Load().Fight();
+        Touch(area.mob);
+        World.Run(1.5f);
+        Touch(area.petticle.gameObject);
+        Assert.False(area.petticle.isSelected);
+        World.Run(3f);
+        Assert.True(area.petticle.isSelected);
+
+        Touch(area.roub);
+        Assert.False(area.petticle.isSelected);
+        var freeze = ScriptableObject.CreateInstance<SOSkill>();
+        freeze.skillType = SkillType.StatusChange;
+        freeze.skillModifier = AttributeType.StatusFreeze;
+        freeze.skillTargetType = SkillTargetType.PetticlesOne;
+        freeze.skillDuration = 2;
+        freeze.negateNormalAttack = true;
+        freeze.skillBattleVfxSet = new BattleVfxSet { vfxSkillAfterEffect_id = "" };
+        BattleDamageCalculator.shared().Calculate(area.mob, area.roub, freeze);
+        Assert.True(area.petticle.isFreeze);
+        Touch(area.petticle.gameObject);
+        Assert.False(area.petticle.isSelected);
+
+        World.Run(2.1f);
+        Assert.False(area.petticle.isFreeze);
+        Touch(area.petticle.gameObject);
+        Assert.True(area.petticle.isSelected);
+        NoErrors();
+    }
+
+    [Fact]
+    public void APotionHealsTheHeroAndItsCooldownRefusesASecondUse()
+    {
+        var area = Load().Fight();
+        var items = GameObject.FindGameObjectWithTag("MainCanvas").GetComponentInChildren<BattleItemManager>();
+        var roub = area.roub.GetComponent<BattleObjectPlayer>().creatureStats;
+        roub.Hp = 100;
+
+        items.GetComponentInChildren<BattleButtonItemController>().BattleItem_OnClick();
+        Assert.Equal(130, roub.Hp);
+        World.Run(0.1f);
+        Assert.Empty(items.GetComponentsInChildren<BattleButtonItemController>());
+        area.manager.UseItem(0);
+        Assert.Equal(130, roub.Hp);
+        Assert.Equal("Item.Potion.HP.S, ", BattleLog.shared().potionUsed);
+
+        World.Run(10f);
+        // The used slot was refilled from the stack; the battle offers the other slot's potion.
+        Assert.Single(items.GetComponentsInChildren<BattleButtonItemController>());
+        Assert.Equal(0, InventoryController.shared().GetItemQty(Potion));
+        int hp = roub.Hp;
+        area.manager.UseItem(0);
+        Assert.Equal(Mathf.Min(hp + 30, roub.MaxHp), roub.Hp);
+        NoErrors();
+    }
+
+    [Fact]
+    public void WinningGrantsTheAlcyonsExperienceMoneyAndItemAndTheyAreSaved()
+    {
+        var area = Load().Fight();
+        UnityEngine.Random.InitState(11);
+        Touch(area.mob);
+        World.Run(3.5f);
+        var panel = GameObject.FindGameObjectWithTag("MainCanvas").GetComponentInChildren<ResultPanelController>();
+        World.Run(3f);
+        Assert.Equal("50", panel.graphite.text);
+        panel.OnClick();
+        World.Run(0.1f);
+
+        Assert.Equal(30, Roub.Experience);
+        Assert.Equal(50, CurrencyController.shared().PlayerCurrency.Aggregate);
+        Assert.Equal(1, InventoryController.shared().GetItemQty(Herb));
+        Assert.False(area.roub.GetComponent<MoonBeingController>().isOnBattle);
+        Assert.Null(BattleManager.shared());
+        GameHelper.SaveGame();
+        var save = GameSessionManager.shared().loadOnSlot();
+        Assert.Equal(30, save.roub.experience);
+        Assert.Equal(50, save.currency.Aggregate);
+        Assert.Contains(save.inventories, item => item.itemID == "Item.Ingredient.Herb" && item.quantity == 1);
+        NoErrors();
+    }
+
+    [Fact]
+    public void LosingShowsGameOverAndItsButtonReturnsToTheMainMenu()
+    {
+        var area = Load().Fight();
+        area.roub.GetComponent<BattleObjectPlayer>().creatureStats.Hp = 1;
+        // The Alcyon strikes every 5 s (the hero dodges some), and the battle ends 10 s after the hero falls.
+        RunUntil(() => BattleManager.shared() == null, 60f);
+        var hud = GameObject.FindGameObjectWithTag("MainCanvas").GetComponentInChildren<BattleHUDManager>();
+        Assert.True(hud.gameoverWindow.activeSelf);
+        Assert.False(area.roub.GetComponent<BattleObjectPlayer>().isAlive);
+
+        UnityAction<Scene, LoadSceneMode> onLoad = (scene, mode) =>
+        {
+            if (scene.name == "LoadingScreen") new GameObject("LevelController").AddComponent<LevelController>();
+        };
+        SceneManager.sceneLoaded += onLoad;
+        try
+        {
+            hud.gameoverWindow.GetComponent<GameOverWindowController>().ButtonOnClick();
+            RunUntil(() => SceneManager.GetActiveScene().name == "Scene.Mainmenu", 20f);
+        }
+        finally
+        {
+            SceneManager.sceneLoaded -= onLoad;
+        }
+        Assert.Equal("Scene.Mainmenu", SceneManager.GetActiveScene().name);
+        NoErrors();
+    }
+
+    [Fact]
+    public void HoldingAPetticleShowsItsInfoUntilReleased()
+    {
+        var area = Load().Fight();
+        Touch(area.petticle.gameObject);
+        for (int i = 0; i < 79; i++) Touch(area.petticle.gameObject, TouchPhase.Stationary);
+        var canvas = GameObject.FindGameObjectWithTag("MainCanvas");
+        Assert.Null(canvas.GetComponentInChildren<BattleObjectInfo>());
+
+        Touch(area.petticle.gameObject, TouchPhase.Stationary);
+        var info = canvas.GetComponentInChildren<BattleObjectInfo>();
+        Assert.Equal("Petticle.H2O", info.objectName.text);
+        Assert.Equal("Level 1", info.objectLevel.text);
+
+        Touch(area.petticle.gameObject, TouchPhase.Ended);
+        World.Run(0.1f);
+        Assert.Null(canvas.GetComponentInChildren<BattleObjectInfo>());
         NoErrors();
     }
 }
