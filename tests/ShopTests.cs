@@ -636,4 +636,21 @@ public class ShopTests
         Assert.Equal(2, SlotOf(potion).StackedQuantity);
         Assert.False(equipped.transRemoveButton.gameObject.activeSelf);
     }
+
+    [Fact]
+    public void ThePotionMakerIsRememberedForTheNextSceneOnlyWhileItIsOpen()
+    {
+        var hud = Hud();
+        var potionMaker = Resources.Load<SOPotionMaker>("GameAsset/PotionMakerList/PotionMaker.Campungku");
+        PotionMakerWindow(hud);
+        hud.ShowPotionMakerWindow(true, potionMaker);
+        World.Run(0.1f);
+        Assert.Same(potionMaker, MiscGameDataManager.shared().GetCurrentMenuWindow().potionMaker);
+
+        hud.CloseActiveWindow();
+        Assert.False(hud.winPotMaking.activeSelf);
+        Assert.Equal(UIMenuWindowType.None, hud.activeWindowType);
+        SceneController.shared().OpenLastActiveWindow();
+        Assert.False(hud.winPotMaking.activeSelf);
+    }
 }
