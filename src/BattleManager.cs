@@ -870,7 +870,7 @@ public class BattleManager : SingletonMonoBehaviour<BattleManager>, IInputManage
     }
 
     battleHUD.battleItemManager.HideItems ();
-    battleHUD.battleItemManager.isGameOver = false;
+    battleHUD.battleItemManager.isGameOver = true;
     
     // The 10 s delay before ending, compared with 2 s on a win, leaves time for the defeat to play
     // out.

@@ -139,7 +139,7 @@ public class BattleTests
     /// The area as its scene holds it, loaded and run until the spawner has put an Alcyon on its
     /// way point, 6 units in front of the player.
     /// </summary>
-    static Area Load()
+    static Area Load(SOBattleDetail detail = null)
     {
         World.Reset("Scene.Area");
         errors.Clear();
@@ -165,6 +165,8 @@ public class BattleTests
             typeof(CharacterGamepadController), typeof(LevelController), typeof(NPCManager), typeof(MobsManager));
         system.GetComponent<NPCManager>().npcContainer = Obj("NPCs", level);
         system.GetComponent<MobsManager>().mobsContainer = Obj("Mobs", level);
+        Obj("Bery", system.GetComponent<NPCManager>().npcContainer);
+        Obj("Sleeping Alcyon", system.GetComponent<MobsManager>().mobsContainer);
         Obj("Minimap", level, typeof(RectTransform), typeof(Image), typeof(MinimapManager)).GetComponent<MinimapManager>().interactable = false;
         var canvas = Obj("MainCanvas", level, typeof(RectTransform), typeof(Canvas));
         canvas.tag = "MainCanvas";
@@ -183,8 +185,9 @@ public class BattleTests
         Obj("SceneController", level, typeof(SceneController)).GetComponent<SceneController>().roubPrefab = PlayerPrefab(hitVfx);
         var spawn = Obj("Spawn", level);
         Obj("WayPoints", spawn).transform.position = new Vector3(0, 0, 6);
-        Obj("Spawner", spawn, typeof(MonsterSpawnTrigger)).GetComponent<MonsterSpawnTrigger>().mobsLeader =
-            Resources.Load<MonsterCreature>("GameAsset/CreatureList/Monster.Alcyon");
+        var spawner = Obj("Spawner", spawn, typeof(MonsterSpawnTrigger)).GetComponent<MonsterSpawnTrigger>();
+        spawner.mobsLeader = Resources.Load<MonsterCreature>("GameAsset/CreatureList/Monster.Alcyon");
+        spawner.soBattleDetail = detail;
 
         Application.logMessageReceived += Record;
         level.SetActive(true);
@@ -200,7 +203,7 @@ public class BattleTests
     class Area
     {
         public GameObject roub = SceneController.shared().RoubPlayerObject;
-        public GameObject mob = MobsManager.shared().mobsContainer.transform.GetChild(0).gameObject;
+        public GameObject mob = MobsManager.shared().mobsContainer.GetComponentInChildren<BattleObjectMobs>().gameObject;
         public BattleManager manager;
         public PetticleController petticle;
 
@@ -246,7 +249,11 @@ public class BattleTests
         Assert.True(area.Mob.creatureStats.SOCreature.objectID == "Monster.Alcyon");
 
         area.Fight();
+        area.roub.SendMessage("OnTriggerEnter", area.mob.GetComponent<Collider>());
 
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<BattleManager>());
+        Assert.Null(GameObject.Find("Bery"));
+        Assert.Null(GameObject.Find("Sleeping Alcyon"));
         Assert.True(area.roub.GetComponent<MoonBeingController>().isOnBattle);
         Assert.Equal(new[] { area.roub, area.mob }, area.manager.allBattleObject);
         Assert.True(area.Mob.isOnBattle);
@@ -347,24 +354,30 @@ public class BattleTests
     [Fact]
     public void WinningGrantsTheAlcyonsExperienceMoneyAndItemAndTheyAreSaved()
     {
-        var area = Load().Fight();
+        var area = Load();
+        Roub.Weapon = Resources.Load<EquipmentItem>("GameAsset/ItemList/Item.Book.Basics");
+        area.Fight();
         UnityEngine.Random.InitState(11);
         Touch(area.mob);
         World.Run(3.5f);
         var panel = GameObject.FindGameObjectWithTag("MainCanvas").GetComponentInChildren<ResultPanelController>();
+        panel.OnClick();
+        Assert.Equal(0, Roub.Experience);
         World.Run(3f);
         Assert.Equal("50", panel.graphite.text);
         panel.OnClick();
         World.Run(0.1f);
 
-        Assert.Equal(30, Roub.Experience);
+        // 30 and the book's 10% experience bonus.
+        Assert.Equal(33, Roub.Experience);
+        Assert.NotNull(GameObject.Find("Bery"));
         Assert.Equal(50, CurrencyController.shared().PlayerCurrency.Aggregate);
         Assert.Equal(1, InventoryController.shared().GetItemQty(Herb));
         Assert.False(area.roub.GetComponent<MoonBeingController>().isOnBattle);
         Assert.Null(BattleManager.shared());
         GameHelper.SaveGame();
         var save = GameSessionManager.shared().loadOnSlot();
-        Assert.Equal(30, save.roub.experience);
+        Assert.Equal(33, save.roub.experience);
         Assert.Equal(50, save.currency.Aggregate);
         Assert.Contains(save.inventories, item => item.itemID == "Item.Ingredient.Herb" && item.quantity == 1);
         NoErrors();
@@ -374,12 +387,9 @@ public class BattleTests
     public void LosingShowsGameOverAndItsButtonReturnsToTheMainMenu()
     {
         var area = Load().Fight();
-        area.roub.GetComponent<BattleObjectPlayer>().creatureStats.Hp = 1;
-        // The Alcyon strikes every 5 s (the hero dodges some), and the battle ends 10 s after the hero falls.
-        RunUntil(() => BattleManager.shared() == null, 60f);
+        HeroFalls(area);
         var hud = GameObject.FindGameObjectWithTag("MainCanvas").GetComponentInChildren<BattleHUDManager>();
         Assert.True(hud.gameoverWindow.activeSelf);
-        Assert.False(area.roub.GetComponent<BattleObjectPlayer>().isAlive);
 
         UnityAction<Scene, LoadSceneMode> onLoad = (scene, mode) =>
         {
@@ -396,6 +406,30 @@ public class BattleTests
             SceneManager.sceneLoaded -= onLoad;
         }
         Assert.Equal("Scene.Mainmenu", SceneManager.GetActiveScene().name);
+        NoErrors();
+    }
+
+    static void HeroFalls(Area area)
+    {
+        area.roub.GetComponent<BattleObjectPlayer>().creatureStats.Hp = 1;
+        // The Alcyon strikes every 5 s (the hero dodges some), and the battle ends 10 s after the hero falls.
+        RunUntil(() => BattleManager.shared() == null, 60f);
+        Assert.False(area.roub.GetComponent<BattleObjectPlayer>().isAlive);
+    }
+
+    [Fact]
+    public void ABattleThatMayBeLostEndsAsAWinWhenTheHeroFalls()
+    {
+        var detail = ScriptableObject.CreateInstance<SOBattleDetail>();
+        detail.loseAble = true;
+        detail.eventState = ScriptableObject.CreateInstance<SOEventState>();
+        detail.eventState.EventState = new List<EventState> { new EventState(EventStateType.CU_Cinematic1, true) };
+        var area = Load(detail).Fight();
+        HeroFalls(area);
+
+        Assert.Null(GameObject.FindGameObjectWithTag("MainCanvas").GetComponentInChildren<BattleHUDManager>());
+        Assert.False(area.roub.GetComponent<MoonBeingController>().isOnBattle);
+        Assert.True(EventStateController.shared().IsEventStateMeet(new EventState(EventStateType.CU_Cinematic1, true)));
         NoErrors();
     }
 
@@ -416,6 +450,98 @@ public class BattleTests
         Touch(area.petticle.gameObject, TouchPhase.Ended);
         World.Run(0.1f);
         Assert.Null(canvas.GetComponentInChildren<BattleObjectInfo>());
+        NoErrors();
+    }
+
+    static SOSkill Skill(SkillType type, AttributeType modifier, SkillTargetType target, float value = 0, float duration = 0)
+    {
+        var skill = ScriptableObject.CreateInstance<SOSkill>();
+        skill.skillType = type;
+        skill.skillModifier = modifier;
+        skill.skillTargetType = target;
+        skill.skillValue = value;
+        skill.skillDuration = duration;
+        skill.negateNormalAttack = type != SkillType.CriticalAttack;
+        skill.skillBattleVfxSet = new BattleVfxSet { vfxSkillAfterEffect_id = "" };
+        return skill;
+    }
+
+    [Theory]
+    [InlineData(1)]
+    [InlineData(2)]
+    public void ASkillByOccurencesFiresItsShareOfEveryWindowAndAnEmptyChanceNever(int seed)
+    {
+        var skill = Skill(SkillType.Instant, AttributeType.Hp, SkillTargetType.One);
+        skill.skillTriggerType = SkillTriggerType.Occurences;
+        skill.skillTriggerChances = "2/5";
+        var occurence = new BattleOccurenceCalculation(skill);
+        UnityEngine.Random.InitState(seed);
+        var fired = Enumerable.Range(0, 10).Select(i => occurence.DoSkill()).ToList();
+        Assert.Equal(2, fired.Take(5).Count(f => f));
+        Assert.Equal(2, fired.Skip(5).Count(f => f));
+
+        skill.skillTriggerType = SkillTriggerType.Percentage;
+        skill.skillTriggerChances = "1";
+        Assert.True(occurence.DoSkill());
+        skill.skillTriggerChances = "";
+        Assert.False(occurence.DoSkill());
+        Assert.False(new BattleOccurenceCalculation(null).DoSkill());
+    }
+
+    [Fact]
+    public void ACriticalAttackSkillCannotBeDodgedAndAnInstantSkillReplacesTheHit()
+    {
+        var area = Load().Fight();
+        var roub = area.roub.GetComponent<BattleObjectPlayer>().creatureStats;
+        var calculator = BattleDamageCalculator.shared();
+
+        UnityEngine.Random.InitState(9);
+        calculator.Calculate(area.mob, area.roub, null);
+        Assert.Equal("Miss !", LastPopup(area.roub));
+        UnityEngine.Random.InitState(9);
+        calculator.Calculate(area.mob, area.roub, Skill(SkillType.CriticalAttack, AttributeType.Hp, SkillTargetType.One, 1.5f));
+        // (Attack 20 + Accuracy 10.5) x 1.5, the hero's Defense aside.
+        Assert.Equal(151 - 45, roub.Hp);
+
+        calculator.Calculate(area.mob, area.roub, Skill(SkillType.Instant, AttributeType.Hp, SkillTargetType.One, 10));
+        Assert.Equal(151 - 45 - 10, roub.Hp);
+        NoErrors();
+    }
+
+    [Fact]
+    public void APetticlesStatusSkillsBlindTheAlcyonSoItMissesAndFreezeItsCountdown()
+    {
+        var area = Load().Fight();
+        var calculator = BattleDamageCalculator.shared();
+        calculator.Calculate(area.petticle.gameObject, area.mob, Skill(SkillType.StatusChange, AttributeType.StatusBlind, SkillTargetType.One, 0, 3));
+        calculator.Calculate(area.petticle.gameObject, area.mob, Skill(SkillType.StatusChange, AttributeType.StatusFreeze, SkillTargetType.One, 0, 3));
+        Assert.Equal(50, area.Mob.creatureStats.Hp);
+        Assert.True(area.Mob.isBlind && area.Mob.isFreeze);
+
+        UnityEngine.Random.InitState(0);
+        calculator.Calculate(area.mob, area.roub, null);
+        Assert.Equal("Miss !", LastPopup(area.roub));
+        float countdown = area.Mob.GetCooldownPercentage();
+        World.Run(2f);
+        Assert.Equal(countdown, area.Mob.GetCooldownPercentage());
+
+        World.Run(1.1f);
+        Assert.False(area.Mob.isBlind || area.Mob.isFreeze);
+        Assert.True(area.Mob.GetCooldownPercentage() > countdown);
+        NoErrors();
+    }
+
+    [Fact]
+    public void OnceTheHeroFallsThePotionsDoNotComeBackAfterTheirCooldown()
+    {
+        var area = Load().Fight();
+        var items = GameObject.FindGameObjectWithTag("MainCanvas").GetComponentInChildren<BattleItemManager>();
+        area.manager.UseItem(0);
+        BattleDamageCalculator.shared().Calculate(area.mob, area.roub, Skill(SkillType.Instant, AttributeType.Hp, SkillTargetType.One, 1000));
+        Assert.False(area.roub.GetComponent<BattleObjectPlayer>().isAlive);
+
+        World.Run(10.5f);
+        Assert.Empty(items.GetComponentsInChildren<BattleButtonItemController>());
         NoErrors();
     }
 }
