@@ -12,8 +12,29 @@ using Xunit;
 /// The inventory, the shop, the potion maker and the apparatus tracer, opened through the HUD's
 /// UIGeneralManager in a scene built as the game's world scene holds them.
 /// </summary>
-public class ShopTests
+public class ShopTests : System.IDisposable
 {
+    static readonly System.Collections.Generic.List<string> exceptions = new System.Collections.Generic.List<string>();
+
+    static ShopTests()
+    {
+        Application.logMessageReceived += (text, trace, type) =>
+        {
+            if (type == LogType.Exception) exceptions.Add(text + "\n" + trace);
+        };
+    }
+
+    public ShopTests()
+    {
+        exceptions.Clear();
+    }
+
+    /// <summary>No script of the scene threw while the test ran (the engine only logs it).</summary>
+    public void Dispose()
+    {
+        Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
+    }
+
     static T Item<T>(string id) where T : SOItem
     {
         return Resources.Load<T>("GameAsset/ItemList/" + id);
@@ -498,6 +519,7 @@ public class ShopTests
         Assert.False(hud.winMiniGame.activeSelf);
         Assert.True(InputManager.shared().touchEnabled);
         Assert.Equal(MiniGameType.None, GameManager.shared().GetMiniGamePlayed());
+        reopened.ExitPotionMaking();
     }
 
     [Fact]
@@ -532,6 +554,8 @@ public class ShopTests
         World.Run(0.1f);
         Assert.True(maker.recipeViewGO.activeSelf);
         Assert.Equal("Recipe.HP", maker.recipeInstSprite.sprite.name);
+        Assert.False(maker.AndroidBackOnClick());
+        Assert.True(maker.AndroidBackOnClick());
     }
 
     [Fact]
