@@ -189,6 +189,7 @@ public class BattleTests
         spawner.mobsLeader = Resources.Load<MonsterCreature>("GameAsset/CreatureList/Monster.Alcyon");
         spawner.soBattleDetail = detail;
 
+        Application.logMessageReceived -= Record;
         Application.logMessageReceived += Record;
         level.SetActive(true);
         World.Run(0.5f);
@@ -246,7 +247,7 @@ public class BattleTests
     public void TouchingAnAlcyonStartsABattleAndSetsUpItsObjects()
     {
         var area = Load();
-        Assert.True(area.Mob.creatureStats.SOCreature.objectID == "Monster.Alcyon");
+        Assert.Equal("Monster.Alcyon", area.Mob.creatureStats.SOCreature.objectID);
 
         area.Fight();
         area.roub.SendMessage("OnTriggerEnter", area.mob.GetComponent<Collider>());
