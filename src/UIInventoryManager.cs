@@ -989,9 +989,6 @@ public class UIInventoryManager : BaseUIMenuManager, IUIManager
         {
             ShowItemInfoOnRightPanel(null, null);
             btnSellGO.SetActive(false);
-            // Returns before the stats refresh, so after equipping the last copy the book stats
-            // shown are not updated here.
-            return;
         }
         else
         {

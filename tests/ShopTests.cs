@@ -288,6 +288,7 @@ public class ShopTests : System.IDisposable
         Assert.Same(Book, Roub.Weapon);
         Assert.Equal(0, Inventory.GetItemQty(Book));
         Assert.Equal("Book of Basics", inv.uiWeapSlotEquipped[0].txtBookName.text);
+        Assert.Equal("Experience gained +10%\n", inv.textRoubMiscStats.text);
 
         // Removing the book gives it back to the inventory.
         inv.uiWeapSlotEquipped[0].RemoveItem();
