@@ -210,7 +210,9 @@ public class ShopTests : System.IDisposable
 
         inv.itemTabToggleGroup.transform.Find("Tab Ingredients").GetComponent<Toggle>().isOn = true;
         World.Run(0.1f);
-        Assert.Equal("Item.Ingredient.Herb", Assert.Single(Slots(inv)).name);
+        Tap(Assert.Single(Slots(inv)));
+        Assert.Equal("Ingredient", inv.itemTypeHeaderText.text);
+        Assert.Equal("Item.Ingredient.Herb", inv.txtDisplayedIngredientName.text);
 
         // Back walks the tab history before it closes the window.
         Assert.False(inv.AndroidBackOnClick());
