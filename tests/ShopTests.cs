@@ -47,8 +47,9 @@ public class ShopTests : System.IDisposable
     static PlayerCreatureModel Roub { get { return PartyManager.shared().GetRoubStatistic(); } }
 
     /// <summary>
-    /// The world scene's HUD: a canvas with a tooltip, the player, input, audio, the dragged-item
-    /// layer and UIGeneralManager.
+    /// The world scene: audio, input, event system, level controller, the player and a canvas with
+    /// a tooltip and UIGeneralManager, whose windows are added by the caller before it wakes; then
+    /// the scene's first frames run (its SceneController starts).
     /// </summary>
     static UIGeneralManager Hud(System.Action<UIGeneralManager> windows = null, bool newGame = true)
     {
