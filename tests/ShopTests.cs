@@ -173,7 +173,7 @@ public class ShopTests : System.IDisposable
     static GameObject[] Slots(Component manager)
     {
         var slots = (Transform)manager.GetType().GetField("transInventorySlots").GetValue(manager);
-        return slots.Cast<Transform>().Where(t => t != null).Select(t => t.GetComponent<UISlotInventory>().item).ToArray();
+        return slots.Cast<Transform>().Select(t => t.GetComponent<UISlotInventory>().item).ToArray();
     }
 
     static void Tap(GameObject item)
