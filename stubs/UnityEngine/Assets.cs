@@ -22,19 +22,12 @@ namespace UnityEngine
 
         public void SetPixel(int x, int y, Color color) { pixels[y * width + x] = color; }
 
-        public Color GetPixel(int x, int y)
-        {
-            Color c;
-            return pixels.TryGetValue(y * width + x, out c) ? c : Color.clear;
-        }
-
         public void Apply() { }
     }
 
     public class Sprite : Object
     {
         public Rect rect { get; internal set; } = new Rect(0f, 0f, 1f, 1f);
-        public Texture2D texture { get; internal set; }
     }
 
     public class AudioClip : Object
@@ -82,7 +75,6 @@ namespace UnityEngine
         public void SetColor(string name, Color value) { properties[name] = value; }
         public Color GetColor(string name) { object v; return properties.TryGetValue(name, out v) ? (Color)v : Color.white; }
         public void SetFloat(string name, float value) { properties[name] = value; }
-        public float GetFloat(string name) { object v; return properties.TryGetValue(name, out v) ? (float)v : 0f; }
         public void SetTexture(string name, Texture value) { properties[name] = value; }
         public Texture GetTexture(string name) { object v; return properties.TryGetValue(name, out v) ? (Texture)v : null; }
         public bool SetPass(int pass) { return true; }

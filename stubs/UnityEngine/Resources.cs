@@ -108,8 +108,6 @@ namespace UnityEngine
             else if (type == typeof(Material)) art = new Material((Shader)null);
             else art = (Object)Activator.CreateInstance(type, true);
             art.name = Path.GetFileName(path);
-            var sprite = art as Sprite;
-            if (sprite != null) sprite.texture = new Texture2D(1, 1) { name = art.name };
             cache[key] = art;
             return art;
         }
