@@ -34,17 +34,22 @@ static class MinigameLab
     /// <summary>A new game entering the given mini-game scene from the world scene "World".</summary>
     public static void New(string scene)
     {
-        World.Reset(scene);
         Clear();
+        World.Reset(scene);
         ScoreManager.shared().resetScore();
         MiscGameDataManager.shared().SetPlayerTransform("World", Vector3.zero, Vector3.zero);
         errors.Clear();
         Enter(scene);
     }
 
-    /// <summary>Removes the music object a mini-game keeps across scenes, so no other test finds it.</summary>
+    /// <summary>
+    /// Ends the mini-game scene while its music object is still there, then removes that object,
+    /// which a mini-game keeps across scenes, so no other test finds it.
+    /// </summary>
     public static void Clear()
     {
+        SceneManager.LoadScene("Test");
+        Engine.RunFrame();
         foreach (var audio in UnityEngine.Object.FindObjectsOfType<AudioController>())
         {
             UnityEngine.Object.DestroyImmediate(audio.gameObject);
