@@ -24,34 +24,6 @@ public class PetticleTests
     static InventoryController Inventory { get { return InventoryController.shared(); } }
     static PetticleManager Petticles { get { return PetticleManager.shared(); } }
 
-    /// <summary>The world scene's HUD: canvas, event system, input, audio, the player and UIGeneralManager.</summary>
-    static UIGeneralManager Hud()
-    {
-        World.Reset();
-        new GameObject("Audio", typeof(AudioSource), typeof(AudioController));
-        new GameObject("Input").AddComponent<InputManager>();
-        new GameObject("EventSystem", typeof(EventSystem));
-        var canvas = new GameObject("MainCanvas", typeof(RectTransform), typeof(Canvas));
-        var tip = World.Make<ToolTip>();
-        tip.toolTipPrefab = Resources.Load<GameObject>("Prefabs/UI/Generic/ToolTip");
-        tip.transform.SetParent(canvas.transform, false);
-        tip.gameObject.SetActive(true);
-        var roub = new GameObject("RoubPrefab", typeof(Rigidbody));
-        roub.SetActive(false);
-        roub.AddComponent<MoonBeingController>();
-        var scene = World.Make<SceneController>();
-        scene.roubPrefab = roub;
-        scene.gameObject.SetActive(true);
-        scene.SpawnRoub();
-        scene.RoubPlayerObject.SetActive(true);
-        scene.roubPrefab = null;
-        var hud = World.Make<UIGeneralManager>();
-        hud.transform.SetParent(canvas.transform, false);
-        hud.gameObject.SetActive(true);
-        World.Run(0.1f);
-        return hud;
-    }
-
     static GameObject Child(Transform parent, string path, Type component = null)
     {
         foreach (var name in path.Split('/'))
@@ -186,7 +158,7 @@ public class PetticleTests
     [Fact]
     public void BondingTheRightCardAndOrbsGivesANewPetticleThroughTheBondingScene()
     {
-        var hud = Hud();
+        var hud = World.Hud();
         var pm = Petcubator(hud);
         Inventory.AddItem(Card, 1);
         Inventory.AddItem(Orb("Na"), 1);
@@ -243,7 +215,7 @@ public class PetticleTests
         // The right orbs with Covabon pressed for an Iobon card; then K (a triangle like Na) in Na's place.
         foreach (var (orb, bondingType) in new[] { ("Na", 1), ("K", 0) })
         {
-            var hud = Hud();
+            var hud = World.Hud();
             var pm = Petcubator(hud);
             Inventory.AddItem(Card, 1);
             Inventory.AddItem(Orb(orb), 1);
@@ -268,7 +240,7 @@ public class PetticleTests
     [Fact]
     public void WithNoCardOrAnEmptyOrbSlotNothingHappensAndClosingReturnsNothingUsed()
     {
-        var hud = Hud();
+        var hud = World.Hud();
         var pm = Petcubator(hud);
         Inventory.AddItem(Card, 1);
         Inventory.AddItem(Orb("Na"), 1);
@@ -363,7 +335,7 @@ public class PetticleTests
     [Fact]
     public void ArrangingTheFormationEquipsAnActiveAndItsSupportWithTheComboSkillAndDamage()
     {
-        var hud = Hud();
+        var hud = World.Hud();
         var fm = Formation(hud);
         Petticles.AddPetticle(Pet("AioBond.NaCl.Lv01"));
         Petticles.AddPetticle(Pet("AioBond.NaCl.Lv01"));
@@ -402,7 +374,7 @@ public class PetticleTests
     [Fact]
     public void AFormationWithNoActivePetticleOrMoreThanFiveIsRefused()
     {
-        var hud = Hud();
+        var hud = World.Hud();
         var fm = Formation(hud);
         for (int i = 0; i < 3; i++)
         {

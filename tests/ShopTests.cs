@@ -47,43 +47,6 @@ public class ShopTests : System.IDisposable
     static PlayerCreatureModel Roub { get { return PartyManager.shared().GetRoubStatistic(); } }
 
     /// <summary>
-    /// The world scene: audio, input, event system, level controller, the player and a canvas with
-    /// a tooltip and UIGeneralManager, whose windows are added by the caller before it wakes; then
-    /// the scene's first frames run (its SceneController starts).
-    /// </summary>
-    static UIGeneralManager Hud(System.Action<UIGeneralManager> windows = null, bool newGame = true)
-    {
-        if (newGame) World.Reset();
-        new GameObject("Audio", typeof(AudioSource), typeof(AudioController));
-        new GameObject("Input").AddComponent<InputManager>();
-        new GameObject("EventSystem").AddComponent<EventSystem>();
-        new GameObject("LevelController").AddComponent<LevelController>();
-        var canvas = new GameObject("MainCanvas", typeof(RectTransform), typeof(Canvas));
-        var tip = World.Make<ToolTip>();
-        tip.toolTipPrefab = Resources.Load<GameObject>("Prefabs/UI/Generic/ToolTip");
-        tip.transform.SetParent(canvas.transform, false);
-        tip.gameObject.SetActive(true);
-
-        var roub = new GameObject("RoubPrefab", typeof(Rigidbody));
-        roub.SetActive(false);
-        roub.AddComponent<MoonBeingController>();
-        var scene = World.Make<SceneController>();
-        scene.roubPrefab = roub;
-        scene.gameObject.SetActive(true);
-        scene.SpawnRoub();
-        scene.RoubPlayerObject.SetActive(true);
-        // Spawned once here; the scene's own Start then finds no prefab and skips the camera.
-        scene.roubPrefab = null;
-
-        var hud = World.Make<UIGeneralManager>();
-        hud.transform.SetParent(canvas.transform, false);
-        if (windows != null) windows(hud);
-        hud.gameObject.SetActive(true);
-        World.Run(0.1f);
-        return hud;
-    }
-
-    /// <summary>
     /// A window as the scene holds it: an inactive panel under the HUD with the manager inside;
     /// every unset inspector reference gets a child object of its own (GameObjects inactive).
     /// </summary>
@@ -184,7 +147,7 @@ public class ShopTests : System.IDisposable
     [Fact]
     public void TheInventoryOpensOnItsPotionsAndBrowsesItsTabs()
     {
-        var hud = Hud();
+        var hud = World.Hud();
         var inv = InventoryWindow(hud);
         Inventory.AddItem(HpPotion, 3);
         Inventory.AddItem(Book, 1);
@@ -264,7 +227,7 @@ public class ShopTests : System.IDisposable
     [Fact]
     public void APotionAndABookAreEquippedByDraggingThemOntoTheirSlots()
     {
-        var hud = Hud();
+        var hud = World.Hud();
         Inventory.AddItem(HpPotion, 3);
         Inventory.AddItem(Book, 1);
         var inv = OpenInventory(hud);
@@ -303,7 +266,7 @@ public class ShopTests : System.IDisposable
     [Fact]
     public void AnEquippedHpPotionIsDrunkOutsideBattleAndItsSlotRefilledFromTheStack()
     {
-        var hud = Hud();
+        var hud = World.Hud();
         var defPotion = Item<PotionItem>("Item.Potion.DEF.S");
         Inventory.AddItem(HpPotion, 2);
         Inventory.AddItem(defPotion, 1);
@@ -330,7 +293,7 @@ public class ShopTests : System.IDisposable
     [Fact]
     public void SellingWaitsForThePotionTutorialRefusesTheEquippedBookAndPaysTheSellPrice()
     {
-        var hud = Hud();
+        var hud = World.Hud();
         Inventory.AddItem(HpPotion, 3);
         Inventory.AddItem(Book, 1);
         var inv = OpenInventory(hud);
@@ -368,7 +331,7 @@ public class ShopTests : System.IDisposable
     [Fact]
     public void TheShopSellsWhatStackRoomAndMoneyAllowAndRefusesWhenMoneyIsShort()
     {
-        var hud = Hud();
+        var hud = World.Hud();
         GameObject window;
         var shop = Window<UIShopManager>(hud, out window);
         hud.winShop = window;
@@ -455,7 +418,7 @@ public class ShopTests : System.IDisposable
     [Fact]
     public void APotionIsMadeFromItsIngredientsThroughItsMiniGameAndTheResultBoxGivesThePotionOfTheGrade()
     {
-        var hud = Hud();
+        var hud = World.Hud();
         var herb = Item<IngredientItem>("Item.Ingredient.Herb");
         var maker = PotionMakerWindow(hud);
         var npc = new GameObject("Potion Maker").AddComponent<PotionMakerSupplier>();
@@ -509,7 +472,7 @@ public class ShopTests : System.IDisposable
         Engine.RunFrame();
         MiniGameResultBoxHandler box = null;
         UIPotMakingManager reopened = null;
-        hud = Hud(h => { box = ResultBox(h); reopened = PotionMakerWindow(h); }, false);
+        hud = World.Hud(h => { box = ResultBox(h); reopened = PotionMakerWindow(h); }, false);
         Assert.True(hud.winMiniGame.activeSelf);
         Assert.Equal("2 HP Potion S", box.itemText.text);
         Assert.Equal(2, Inventory.GetItemQty(HpPotion));
@@ -529,7 +492,7 @@ public class ShopTests : System.IDisposable
     [Fact]
     public void ARecipeIsBoughtWhenAffordableAndThenShowsItsInstructions()
     {
-        var hud = Hud();
+        var hud = World.Hud();
         var recipe = Item<RecipeItem>("Item.Recipe.HP");
         var maker = PotionMakerWindow(hud);
         hud.ShowPotionMakerWindow(true, Resources.Load<SOPotionMaker>("GameAsset/PotionMakerList/PotionMaker.Campungku"));
@@ -565,7 +528,7 @@ public class ShopTests : System.IDisposable
     [Fact]
     public void AnApparatusIsTracedOverTheMenuAndReceived()
     {
-        var hud = Hud();
+        var hud = World.Hud();
         GameObject window;
         var tracer = Window<UIApparatusTracingManager>(hud, out window);
         hud.winTracing = window;
@@ -628,7 +591,7 @@ public class ShopTests : System.IDisposable
     [Fact]
     public void ATappedPotionGoesOnlyToAnOpenSlotAndItsRemoveButtonGivesItBack()
     {
-        var hud = Hud();
+        var hud = World.Hud();
         Inventory.AddItem(HpPotion, 2);
         var inv = InventoryWindow(hud);
         inv.uiPotSlotEquipped[4].isLocked = true;
@@ -668,7 +631,7 @@ public class ShopTests : System.IDisposable
     [Fact]
     public void ThePotionMakerIsRememberedForTheNextSceneOnlyWhileItIsOpen()
     {
-        var hud = Hud();
+        var hud = World.Hud();
         var potionMaker = Resources.Load<SOPotionMaker>("GameAsset/PotionMakerList/PotionMaker.Campungku");
         PotionMakerWindow(hud);
         hud.ShowPotionMakerWindow(true, potionMaker);

@@ -2,6 +2,7 @@ using System.IO;
 using Alriria.Core;
 using Alriria.Core.Data;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 
 /// <summary>
@@ -47,5 +48,42 @@ public static class World
         var go = new GameObject(name ?? typeof(T).Name);
         go.SetActive(false);
         return go.AddComponent<T>();
+    }
+
+    /// <summary>
+    /// The world scene: audio, input, event system, level controller, the player and a canvas with
+    /// a tooltip and UIGeneralManager, whose windows are added by the caller before it wakes; then
+    /// the scene's first frames run (its SceneController starts).
+    /// </summary>
+    public static UIGeneralManager Hud(System.Action<UIGeneralManager> windows = null, bool newGame = true)
+    {
+        if (newGame) Reset();
+        new GameObject("Audio", typeof(AudioSource), typeof(AudioController));
+        new GameObject("Input").AddComponent<InputManager>();
+        new GameObject("EventSystem").AddComponent<EventSystem>();
+        new GameObject("LevelController").AddComponent<LevelController>();
+        var canvas = new GameObject("MainCanvas", typeof(RectTransform), typeof(Canvas));
+        var tip = Make<ToolTip>();
+        tip.toolTipPrefab = Resources.Load<GameObject>("Prefabs/UI/Generic/ToolTip");
+        tip.transform.SetParent(canvas.transform, false);
+        tip.gameObject.SetActive(true);
+
+        var roub = new GameObject("RoubPrefab", typeof(Rigidbody));
+        roub.SetActive(false);
+        roub.AddComponent<MoonBeingController>();
+        var scene = Make<SceneController>();
+        scene.roubPrefab = roub;
+        scene.gameObject.SetActive(true);
+        scene.SpawnRoub();
+        scene.RoubPlayerObject.SetActive(true);
+        // Spawned once here; the scene's own Start then finds no prefab and skips the camera.
+        scene.roubPrefab = null;
+
+        var hud = Make<UIGeneralManager>();
+        hud.transform.SetParent(canvas.transform, false);
+        if (windows != null) windows(hud);
+        hud.gameObject.SetActive(true);
+        Run(0.1f);
+        return hud;
     }
 }
