@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's player loop: the lifecycle messages (Awake, OnEnable, Start,
-// Update, LateUpdate, OnDisable, OnDestroy), coroutines, deferred destruction and Instantiate.
+// Update, LateUpdate, OnGUI, OnDisable, OnDestroy), coroutines, deferred destruction and Instantiate.
 // Engine.RunFrame is the one entry this stand-in adds: the start program and the tests call it to run
 // one frame, as the engine's own loop would.
 using System;
@@ -18,7 +18,7 @@ namespace UnityEngine
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
         private static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
         private static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
-        private static int frame;
+        internal static int frame;
 
         /// <summary>Runs one frame of the player loop, deltaTime seconds long.</summary>
         public static void RunFrame(float deltaTime = 1f / 60f)
@@ -39,6 +39,8 @@ namespace UnityEngine
             RunOnStarted("Update");
             ResumeCoroutines(false);
             RunOnStarted("LateUpdate");
+            RunOnStarted("OnGUI");
+            GUI.clicked = null;
             ResumeCoroutines(true);
 
             foreach (var pending in destroyQueue.ToArray())

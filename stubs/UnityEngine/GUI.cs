@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's immediate-mode GUI (GUI, GUILayout, GUIContent, GUIStyle, GUISkin)
-// used by the OnGUI debug overlays. Nothing is drawn and no pointer is present: a button is never
-// pressed, a toggle keeps the value passed in, a scroll view keeps its position.
+// used by the OnGUI debug overlays. Nothing is drawn; a scroll view keeps its position. GUI.Click is the
+// pointer's part, which this stand-in adds: a run clicks a button or toggle by its text, and the next
+// OnGUI pass (Engine.RunFrame) answers that click: the button returns true, the toggle flips.
 namespace UnityEngine
 {
     public class GUIContent
@@ -40,14 +41,17 @@ namespace UnityEngine
     public static class GUI
     {
         private static readonly GUISkin defaultSkin = new GUISkin();
+        internal static string clicked;
+
+        public static void Click(string text) { clicked = text; }
 
         public static GUISkin skin { get { return defaultSkin; } }
 
         public static void Label(Rect position, string text) { }
         public static void Box(Rect position, string text) { }
         public static void Box(Rect position, GUIContent content) { }
-        public static bool Button(Rect position, string text) { return false; }
-        public static bool Toggle(Rect position, bool value, string text) { return value; }
+        public static bool Button(Rect position, string text) { return text == clicked; }
+        public static bool Toggle(Rect position, bool value, string text) { return value != (text == clicked); }
     }
 
     public static class GUILayout
@@ -55,8 +59,8 @@ namespace UnityEngine
         public static GUILayoutOption Width(float width) { return new GUILayoutOption(width); }
 
         public static void Label(string text, params GUILayoutOption[] options) { }
-        public static bool Button(string text, params GUILayoutOption[] options) { return false; }
-        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return value; }
+        public static bool Button(string text, params GUILayoutOption[] options) { return text == GUI.clicked; }
+        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return value != (text == GUI.clicked); }
 
         public static void BeginHorizontal(params GUILayoutOption[] options) { }
         public static void EndHorizontal() { }

@@ -1,7 +1,10 @@
-// Stand-in for the Unity engine's Input, KeyCode, Touch and TouchPhase: no keyboard, pad, mouse or
-// touch screen is attached, so no button or key is ever pressed, every axis rests at 0, there are
-// no touches and the mouse stays at the origin.
+// Stand-in for the Unity engine's Input, KeyCode, Touch and TouchPhase. Press, Release and SetAxis are
+// the keyboard's part, which this stand-in adds as Engine.RunFrame is the engine's: between frames a run
+// presses or lets go of a key (by its KeyCode name) or a button (by its input name), which the next
+// frame answers, and sets an axis, which holds until set again. No mouse or touch screen is attached:
+// there are no touches and the mouse stays at the origin.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -16,13 +19,34 @@ namespace UnityEngine
         public TouchPhase phase { get; internal set; }
     }
 
+    /// <summary>The frame in which each key or button of a device was last pressed and let go.</summary>
+    internal class Presses<T>
+    {
+        private readonly Dictionary<T, int> down = new Dictionary<T, int>(), up = new Dictionary<T, int>();
+
+        internal void Press(T name) { down[name] = Engine.frame + 1; }
+        internal void Release(T name) { up[name] = Engine.frame + 1; }
+        internal bool Down(T name) { return down.GetValueOrDefault(name, -1) == Engine.frame; }
+        internal bool Up(T name) { return up.GetValueOrDefault(name, -1) == Engine.frame; }
+        internal bool Held(T name) { return down.GetValueOrDefault(name, -1) > up.GetValueOrDefault(name, -1); }
+    }
+
     public static class Input
     {
-        public static bool GetKeyUp(KeyCode key) { return false; }
+        private static readonly Presses<string> presses = new Presses<string>();
+        private static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
-        public static bool GetButtonDown(string buttonName) { return false; }
+        public static void Press(string name) { presses.Press(name); }
 
-        public static float GetAxisRaw(string axisName) { return 0f; }
+        public static void Release(string name) { presses.Release(name); }
+
+        public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
+
+        public static bool GetKeyUp(KeyCode key) { return presses.Up(key.ToString()); }
+
+        public static bool GetButtonDown(string buttonName) { return presses.Down(buttonName); }
+
+        public static float GetAxisRaw(string axisName) { return axes.GetValueOrDefault(axisName); }
 
         public static int touchCount { get { return 0; } }
 

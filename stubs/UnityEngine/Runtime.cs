@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's Time, Debug, Application and SceneManager: scenes are names (no
-// scene files exist), a load destroys the objects that are not kept and raises sceneLoaded.
+// scene files exist), a load destroys the objects that are not kept and raises sceneLoaded. The
+// platform is LinuxPlayer unless a run sets the device it plays on (Application.platform's setter).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -52,7 +53,7 @@ namespace UnityEngine
             if (logMessageReceived != null) logMessageReceived(text, "", type);
         }
 
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 
         public static NetworkReachability internetReachability
         {
