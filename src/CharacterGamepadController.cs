@@ -19,6 +19,16 @@ public class CharacterGamepadController : SingletonMonoBehaviour<CharacterGamepa
 		isAccessible= true;
 	}
 
+	void Update ()
+	{
+		if (!isAccessible || player == null)
+			return;
+		MenuActionInput();
+		AdventureActionInput();
+		Vector2 stick = GamePad.GetAxis(GamePad.Axis.LeftStick, GamePad.Index.Any);
+		MovementInput(new Vector3(stick.x, 0, stick.y));
+	}
+
 	void MenuActionInput()
 	{
 		
