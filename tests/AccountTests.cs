@@ -504,8 +504,8 @@ public class AccountTests
             Application.quitting += quit;
             try
             {
-                menu.manager.BackActionOnAndroid();
-                menu.manager.BackActionOnAndroid();
+                World.Back();
+                World.Back();
                 var dialogs = menu.manager.canvas.GetComponentsInChildren<ConfirmationDialogController>(true);
                 Assert.Single(dialogs);
                 Assert.Equal("Quit", dialogs[0].titleText.text);
@@ -516,7 +516,7 @@ public class AccountTests
                 Assert.Equal(0, quits);
                 Assert.Empty(menu.manager.canvas.GetComponentsInChildren<ConfirmationDialogController>(true));
 
-                menu.manager.BackActionOnAndroid();
+                World.Back();
                 menu.manager.canvas.GetComponentInChildren<ConfirmationDialogController>(true).ButtonConfirmOnClick();
                 Assert.Equal(1, quits);
             }

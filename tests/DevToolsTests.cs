@@ -288,4 +288,32 @@ public class DevToolsGameTests
             logs.Clear();
         }
     }
+
+    [Fact]
+    public void Overlay_LoginButtonOnTheApiTab_LogsInOnTheServer()
+    {
+        World.Reset();
+        var http = new GameObject("HttpClient").AddComponent<HttpClient>();
+        http.host = GameServer.Start(("user", "pw"));
+        try
+        {
+            var viewer = World.Make<Viewer>();
+            viewer.user_name = "user";
+            viewer.password = "pw";
+            viewer.isVisible = true;
+            viewer.gameObject.SetActive(true);
+
+            GUI.Click("API");
+            Engine.RunFrame();
+            GUI.Click("Login");
+            Engine.RunFrame();
+            Until(() => GameSessionManager.shared().hasToken());
+        }
+        finally
+        {
+            GameServer.Stop();
+            UnityEngine.Object.DestroyImmediate(http.gameObject);
+            GameSessionManager.shared().removeToken();
+        }
+    }
 }

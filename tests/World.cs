@@ -86,4 +86,14 @@ public static class World
         Run(0.1f);
         return hud;
     }
+
+    /// <summary>The back key of an Android device: Escape pressed and let go, then a frame runs.</summary>
+    public static void Back()
+    {
+        Application.platform = RuntimePlatform.Android;
+        Input.Press("Escape");
+        Input.Release("Escape");
+        Engine.RunFrame();
+        Application.platform = RuntimePlatform.LinuxPlayer;
+    }
 }

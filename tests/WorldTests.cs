@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Alriria.Core;
+using GamepadInput;
 using Pathfinding;
 using TMPro;
 using UnityEngine;
@@ -948,5 +949,52 @@ public class WorldTests
         Assert.True(hud.minimapButton.activeSelf);
         Assert.True(hud.profileButton.activeSelf);
         Assert.True(EventStateController.shared().IsTutorialStateMeet(new TutorialState(TutorialType.Tutorial_Profile_Button, true)));
+    }
+
+    // ---- the keyboard, the game pad and the back key ----
+
+    [Fact]
+    public void TheKeysAndThePadMoveThePlayerAndOpenWindowsAndBackClosesThem()
+    {
+        World.Reset("Scene.Campungku");
+        var keyboard = new GameObject("KeyboardController").AddComponent<KeyboardController>();
+        var scene = Enter(Vector3.zero, true, s => s.gameObject.AddComponent<CharacterGamepadController>());
+        var ui = UIGeneralManager.shared();
+        ui.gameObject.AddComponent<BackControllerOnUIGeneral>();
+        var body = Roub(scene).GetComponent<Rigidbody>();
+        try
+        {
+            // An arrow key moves the player once the move tutorial is done.
+            Input.SetAxis("Horizontal", 1);
+            World.Run(0.2f);
+            Assert.Equal(Vector3.zero, body.velocity);
+            EventStateController.shared().SetTutorialState(new TutorialState(TutorialType.Tutorial_Move, true));
+            World.Run(0.5f);
+            AssertHeading(Vector3.right, body.velocity);
+            Input.SetAxis("Horizontal", 0);
+
+            GamePad.SetAxis(GamePad.Axis.LeftStick, new Vector2(0, -1));
+            World.Run(0.5f);
+            AssertHeading(Vector3.back, body.velocity);
+
+            // The pad's Start opens the full map; the back key closes it.
+            GamePad.Press(GamePad.Button.Start);
+            Engine.RunFrame();
+            Assert.True(MinimapManager.shared().isFullMask);
+            World.Back();
+            Assert.False(MinimapManager.shared().isFullMask);
+            Assert.False(ui.HasActiveWindow);
+
+            EventStateController.shared().SetTutorialState(new TutorialState(TutorialType.Tutorial_Quest_Button, true));
+            Input.Press("MenuQuest");
+            Engine.RunFrame();
+            Assert.True(ui.winQuest.activeSelf);
+        }
+        finally
+        {
+            Input.SetAxis("Horizontal", 0);
+            GamePad.SetAxis(GamePad.Axis.LeftStick, Vector2.zero);
+            Object.DestroyImmediate(keyboard.gameObject);
+        }
     }
 }
