@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Alriria.Core;
-using Pathfinding;
-using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -17,122 +15,24 @@ using Xunit;
 /// </summary>
 public class BattleTests
 {
-    const int Creature = 10;
-
-    static GameObject prefabs;
     static readonly List<string> errors = new List<string>();
 
     static PlayerCreatureModel Roub { get { return PartyManager.shared().GetRoubStatistic(); } }
     static SOItem Potion { get { return Resources.Load<SOItem>("GameAsset/ItemList/Item.Potion.HP.S"); } }
     static SOItem Herb { get { return Resources.Load<SOItem>("GameAsset/ItemList/Item.Ingredient.Herb"); } }
 
-    /// <summary>An object under the parent (a prefab under the inactive holder when parent is null).</summary>
+    /// <summary>An object under the parent.</summary>
     static GameObject Obj(string name, GameObject parent, params Type[] types)
     {
         var go = types.Contains(typeof(RectTransform)) ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
-        go.transform.SetParent((parent ?? prefabs).transform, false);
+        go.transform.SetParent(parent.transform, false);
         foreach (var t in types.Where(t => t != typeof(RectTransform))) go.AddComponent(t);
         return go;
     }
 
-    static T Text<T>(GameObject parent, string name) where T : Component
+    static GameObject Prefab(string path)
     {
-        return Obj(name, parent, typeof(RectTransform), typeof(T)).GetComponent<T>();
-    }
-
-    static void Hud(BattleStatisticHUDController hud)
-    {
-        hud.statusContainer = Obj("Status", hud.gameObject, typeof(RectTransform));
-        hud.statusIconContainer = Obj("Icons", hud.gameObject, typeof(RectTransform));
-        hud.statusIconPrefab = Obj("Icon", null, typeof(RectTransform), typeof(Image));
-        hud.healthBar = Text<Image>(hud.statusContainer, "Health");
-        hud.nameText = Text<TextMeshProUGUI>(hud.gameObject, "Name");
-        hud.levelText = Text<TextMeshProUGUI>(hud.gameObject, "Level");
-        Obj("OtherPanel", hud.gameObject, typeof(RectTransform));
-    }
-
-    static GameObject Body(string name, string tag)
-    {
-        var go = Obj(name, null, typeof(BoxCollider), typeof(Rigidbody), typeof(Seeker), typeof(Animator), typeof(StatsViewer));
-        go.tag = tag;
-        go.layer = Creature;
-        return go;
-    }
-
-    static GameObject PlayerPrefab(GameObject hitVfx)
-    {
-        var go = Body("Roub", "Player");
-        var moon = go.AddComponent<MoonBeingController>();
-        moon.animator = moon.moonAnimator = go.GetComponent<Animator>();
-        moon.VFX_BeeingHit = hitVfx;
-        var player = go.AddComponent<BattleObjectPlayer>();
-        player.hudController = Obj("HUDCanvas", go, typeof(RectTransform), typeof(PlayerHUDController)).GetComponent<PlayerHUDController>();
-        Hud(player.hudController);
-        player.battleCircleController = Obj("BattleCircle", go, typeof(Animator), typeof(BattleCircleController)).GetComponent<BattleCircleController>();
-        player.battleCircleController.anim = player.battleCircleController.GetComponent<Animator>();
-        player.hitPosition = player.castPosition = Obj("Hit", go).transform;
-        return go;
-    }
-
-    static GameObject MonsterPrefab(GameObject hitVfx)
-    {
-        var go = Body("MonsterBase", "Enemy");
-        go.AddComponent<MobsController>().VFX_BeeingHit = hitVfx;
-        go.AddComponent<MonsterSupplier>();
-        var mobs = go.AddComponent<BattleObjectMobs>();
-        var hud = Obj("MobHUD", null, typeof(RectTransform), typeof(MobsHUDController));
-        Hud(hud.GetComponent<MobsHUDController>());
-        mobs.hudControllerPrefab = hud;
-        mobs.battlePointerObject = Obj("Pointer", go, typeof(Animator), typeof(SpriteRenderer), typeof(BattlePointerObject)).GetComponent<BattlePointerObject>();
-        mobs.hitPosition = mobs.castPosition = Obj("Hit", go).transform;
-        return go;
-    }
-
-    static GameObject PetticlePrefab()
-    {
-        var go = Obj("Petticle", null, typeof(BoxCollider), typeof(PetticleController));
-        go.tag = "Petticle";
-        go.layer = Creature;
-        var petticle = go.GetComponent<PetticleController>();
-        petticle.petticleHUDController = Obj("HUD", go, typeof(RectTransform), typeof(PetticleHUDController)).GetComponent<PetticleHUDController>();
-        petticle.petticleHUDController.actionPointText = Text<TextMeshProUGUI>(petticle.petticleHUDController.gameObject, "ActionPoint");
-        petticle.hitPosition = petticle.castPosition = Obj("Hit", go).transform;
-        return go;
-    }
-
-    static GameObject BattleHudPrefab()
-    {
-        var go = Obj("BattleHUD", null, typeof(RectTransform), typeof(BattleHUDManager));
-        var hud = go.GetComponent<BattleHUDManager>();
-        var items = hud.battleItemManager = Obj("Items", go, typeof(RectTransform), typeof(BattleItemManager)).GetComponent<BattleItemManager>();
-        items.itemsContainer = Obj("Container", items.gameObject, typeof(RectTransform)).transform;
-        items.ItemImage = Text<Image>(items.gameObject, "Cooldown");
-        items.cooldownImage = Text<Image>(items.ItemImage.gameObject, "Fill");
-        var button = Obj("ItemButton", null, typeof(RectTransform), typeof(Button), typeof(BattleButtonItemController));
-        button.GetComponent<BattleButtonItemController>().itemImage = Text<Image>(button, "Icon");
-        button.GetComponent<BattleButtonItemController>().bgImage = Text<Image>(button, "Background");
-        items.buttonItemPrefab = button;
-        hud.gameoverWindow = Obj("GameOver", go, typeof(RectTransform), typeof(GameOverWindowController));
-        hud.gameoverWindow.SetActive(false);
-        return go;
-    }
-
-    static GameObject InfoPrefab()
-    {
-        var go = Obj("BattleObjectInfo", null, typeof(RectTransform), typeof(BattleObjectInfo));
-        var info = go.GetComponent<BattleObjectInfo>();
-        info.objectImage = Text<Image>(go, "Image");
-        info.objectName = Text<Text>(go, "Name");
-        info.objectLevel = Text<Text>(go, "Level");
-        info.objectDamage = Text<Text>(go, "Damage");
-        return go;
-    }
-
-    static GameObject PopupPrefab()
-    {
-        var go = Obj("PopupText", null, typeof(RectTransform), typeof(PopupMessage));
-        Obj("PopupText", go, typeof(RectTransform), typeof(Text), typeof(Animator));
-        return go;
+        return Resources.Load<GameObject>("Prefabs/" + path);
     }
 
     /// <summary>
@@ -149,18 +49,15 @@ public class BattleTests
         Roub.SetPotionAtIndex(0, InventoryController.shared().GetItem(Potion));
         Roub.SetPotionAtIndex(1, InventoryController.shared().GetItem(Potion));
 
-        prefabs = new GameObject("Prefabs");
-        prefabs.SetActive(false);
         var level = new GameObject("Level");
         level.SetActive(false);
-        var hitVfx = Obj("HitVfx", null);
 
         var camera = Obj("Main Camera", level, typeof(Camera), typeof(SmoothFollow), typeof(CameraManager));
         camera.tag = "MainCamera";
         camera.transform.position = new Vector3(0, 10, -10);
         camera.GetComponent<SmoothFollow>().lookAtTarget = true;
         camera.GetComponent<SmoothFollow>().smoothLookAtTarget = false;
-        camera.GetComponent<CameraManager>().decoyObject = Obj("Decoy", null, typeof(BattleAreaController));
+        camera.GetComponent<CameraManager>().decoyObject = Prefab("Battle/BattleArea");
         var system = Obj("EventSystem", level, typeof(EventSystem), typeof(InputManager), typeof(AudioSource), typeof(AudioController),
             typeof(CharacterGamepadController), typeof(LevelController), typeof(NPCManager), typeof(MobsManager));
         system.GetComponent<NPCManager>().npcContainer = Obj("NPCs", level);
@@ -174,15 +71,15 @@ public class BattleTests
             Resources.Load<GameObject>("Prefabs/UI/Generic/ToolTip");
 
         var library = Obj("PrefabLibrary", level, typeof(PrefabLibrary)).GetComponent<PrefabLibrary>();
-        library.prefabPopupText = PopupPrefab();
-        library.prefabMonsterBase = MonsterPrefab(hitVfx);
-        library.prefabBattlePetticleObject = PetticlePrefab();
-        library.prefabBattleHUD = BattleHudPrefab();
-        library.battleObjectInfoPrefab = InfoPrefab();
-        library.prefabResultPanel = Resources.Load<GameObject>("Prefabs/UI/ResultPanel");
-        library.prefabLevelUp = Obj("LevelUp", null, typeof(RectTransform));
+        library.prefabPopupText = Prefab("Battle/UI/PopupText");
+        library.prefabMonsterBase = Prefab("Creature/Monster/MonsterBase");
+        library.prefabBattlePetticleObject = Prefab("Battle/BattlePetticle");
+        library.prefabBattleHUD = Prefab("Battle/UI/BattleHUD");
+        library.battleObjectInfoPrefab = Prefab("Battle/UI/BattleObjectInfo");
+        library.prefabResultPanel = Prefab("UI/ResultPanel");
+        library.prefabLevelUp = Prefab("UI/LevelUp");
 
-        Obj("SceneController", level, typeof(SceneController)).GetComponent<SceneController>().roubPrefab = PlayerPrefab(hitVfx);
+        Obj("SceneController", level, typeof(SceneController)).GetComponent<SceneController>().roubPrefab = Prefab("Creature/Player/Roub");
         var spawn = Obj("Spawn", level);
         Obj("WayPoints", spawn).transform.position = new Vector3(0, 0, 6);
         var spawner = Obj("Spawner", spawn, typeof(MonsterSpawnTrigger)).GetComponent<MonsterSpawnTrigger>();

@@ -68,11 +68,8 @@ public static class World
         tip.transform.SetParent(canvas.transform, false);
         tip.gameObject.SetActive(true);
 
-        var roub = new GameObject("RoubPrefab", typeof(Rigidbody));
-        roub.SetActive(false);
-        roub.AddComponent<MoonBeingController>();
         var scene = Make<SceneController>();
-        scene.roubPrefab = roub;
+        scene.roubPrefab = Resources.Load<GameObject>("Prefabs/Creature/Player/Roub");
         scene.gameObject.SetActive(true);
         scene.SpawnRoub();
         scene.RoubPlayerObject.SetActive(true);

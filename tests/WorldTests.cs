@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Alriria.Core;
-using Pathfinding;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
@@ -44,20 +43,6 @@ public class WorldTests
         go.transform.position = position;
         go.AddComponent<BoxCollider>().size = size;
         return go;
-    }
-
-    static GameObject PlayerPrefab()
-    {
-        var p = Prefab("Roub");
-        p.tag = "Player";
-        p.AddComponent<Rigidbody>();
-        p.AddComponent<Seeker>();
-        p.AddComponent<BoxCollider>();
-        var anim = p.AddComponent<Animator>();
-        var moon = p.AddComponent<MoonBeingController>();
-        moon.animator = anim;
-        moon.moonAnimator = anim;
-        return p;
     }
 
     /// <summary>The main camera behind the player, looking down at it along +z.</summary>
@@ -141,7 +126,7 @@ public class WorldTests
 
         var scene = World.Make<SceneController>("SceneController");
         if (sceneScript) scene.gameObject.AddComponent<CampungkuSceneScript>();
-        scene.roubPrefab = PlayerPrefab();
+        scene.roubPrefab = Resources.Load<GameObject>("Prefabs/Creature/Player/Roub");
         if (setUp != null) setUp(scene);
         scene.gameObject.SetActive(true);
         World.Run(0.1f);
