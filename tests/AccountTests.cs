@@ -114,10 +114,7 @@ public class AccountTests
         UI<UIPopupHandler>("Close", m.settingPopupWindowGO);
         m.settingPopupWindowGO.SetActive(false);
 
-        var dialog = World.Make<ConfirmationDialogController>("ConfirmationDialog");
-        dialog.titleText = UI<TextMeshProUGUI>("Title", dialog.gameObject);
-        dialog.messageText = UI<TextMeshProUGUI>("Message", dialog.gameObject);
-        m.prefabConfirmationDialog = dialog.gameObject;
+        m.prefabConfirmationDialog = Resources.Load<GameObject>("Prefabs/UI/Generic/ConfirmationDialog");
 
         menu.compare = World.Make<SaveGameCompare>("SaveGameCompare");
         menu.compare.onlineSaveTimestampText = UI<TextMeshProUGUI>("Online", menu.compare.gameObject);

@@ -44,6 +44,7 @@ public class QuestTests
         var library = World.Make<PrefabLibrary>();
         library.prefabQuestAccepted = Resources.Load<GameObject>("Prefabs/UI/Quest/QuestAccepted");
         library.prefabResultPanel = Resources.Load<GameObject>("Prefabs/UI/ResultPanel");
+        library.prefabLevelUp = Resources.Load<GameObject>("Prefabs/UI/LevelUp");
         library.prefabPopupNotification = Resources.Load<GameObject>("Prefabs/UI/Generic/PopupNotification");
         library.gameObject.SetActive(true);
         World.Make<UIGeneralManager>().gameObject.SetActive(true);
@@ -551,5 +552,31 @@ public class QuestTests
         link.OpenUrl("https://example.com/terms");
         Application.logMessageReceived -= record;
         Assert.Equal(new[] { "OpenURL: https://example.com/terms" }, logs);
+    }
+
+    [Fact]
+    public void AQuestRewardThatCrossesALevelShowsTheLevelUpAndTheClosedPanelGivesTheRewards()
+    {
+        World.Reset();
+        var canvas = Hud();
+        var npc = World.Make<QuestSupplier>("Bery");
+        npc.quest = Quest("Quest.Campungku.Q04");
+        npc.gameObject.SetActive(true);
+        InventoryController.shared().AddItem(Herb, 2);
+        QuestController.shared().AddQuest(npc.quest);
+        // Two Alcyon battles' experience; Q04's 40 reaches level 2 at 100.
+        var roub = PartyManager.shared().GetRoubStatistic();
+        roub.Experience = 60;
+
+        npc.DeliverQuest();
+        var panel = canvas.GetComponentInChildren<ResultPanelController>();
+        World.Run(3f);
+        Assert.NotNull(panel.transform.Find("LevelUp(Clone)"));
+        panel.OnClick();
+        World.Run(0.1f);
+        Assert.Equal(2, roub.Level);
+        Assert.Equal(0, roub.Experience);
+        Assert.Equal(30, CurrencyController.shared().PlayerCurrency.Aggregate);
+        Assert.Null(canvas.GetComponentInChildren<ResultPanelController>());
     }
 }

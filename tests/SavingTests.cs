@@ -281,4 +281,44 @@ public class SavingTests : IDisposable
         saved.date_time = before.date_time;
         Assert.Equal(text, saved.ExportToJsonString());
     }
+
+    [Fact]
+    public void ASavePointSavesWithItsPopupButNotInBattleNorAgainWithinFiveSeconds()
+    {
+        var canvas = World.Hud().transform.parent.gameObject;
+        canvas.tag = "MainCanvas";
+        var library = World.Make<PrefabLibrary>();
+        library.prefabSavePopup = Resources.Load<GameObject>("Prefabs/UI/Generic/SavePopup");
+        library.gameObject.SetActive(true);
+        var roub = SceneController.shared().RoubPlayerObject;
+        var point = new GameObject("SavePoint", typeof(BoxCollider), typeof(SavePointTrigger));
+        Action enter = () => point.SendMessage("OnTriggerEnter", roub.GetComponent<Collider>());
+        Func<int> savedHerbs = () => GameSessionManager.shared().loadOnSlot().inventories.Sum(i => i.itemID == "Item.Ingredient.Herb" ? i.quantity : 0);
+        World.Run(0.1f);
+
+        InventoryController.shared().AddItem(Herb, 1);
+        roub.GetComponent<MoonBeingController>().isOnBattle = true;
+        enter();
+        Assert.Equal(0, savedHerbs());
+        Assert.Null(canvas.GetComponentInChildren<AutoPopup>());
+
+        roub.GetComponent<MoonBeingController>().isOnBattle = false;
+        enter();
+        Assert.Equal(1, savedHerbs());
+        var popup = canvas.GetComponentInChildren<AutoPopup>();
+        Assert.Equal("Game saved...", popup.GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
+        Assert.True(popup.GetComponent<Animator>().GetBool("Slide"));
+
+        InventoryController.shared().AddItem(Herb, 1);
+        World.Run(4.5f);
+        enter();
+        Assert.Equal(1, savedHerbs());
+        Assert.False(popup.GetComponent<Animator>().GetBool("Slide"));
+
+        World.Run(0.6f);
+        enter();
+        Assert.Equal(2, savedHerbs());
+        Assert.Same(popup, canvas.GetComponentInChildren<AutoPopup>());
+        Assert.True(popup.GetComponent<Animator>().GetBool("Slide"));
+    }
 }
