@@ -116,7 +116,7 @@ public class PetticleTests
     static void OpenPetcubator()
     {
         var pettaker = new GameObject("Pettaker").AddComponent<PettakerSupplier>();
-        pettaker.pettaker = ScriptableObject.CreateInstance<SOPettaker>();
+        pettaker.pettaker = Resources.Load<SOPettaker>("GameAsset/PettakerList/Pettaker.Petcubator");
         pettaker.craftingChance = Resources.Load<SOCraftingChance>("GameAsset/CraftingChance/CraftingChance.Pettaker");
         pettaker.OpenShop();
         World.Run(0.1f);
