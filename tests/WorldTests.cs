@@ -17,16 +17,6 @@ public class WorldTests
 {
     // ---- the parts of a world scene, as the scene file would hold them ----
 
-    /// <summary>An object under an inactive shelf: never awoken itself, as a prefab asset.</summary>
-    static GameObject Prefab(string name, params System.Type[] components)
-    {
-        var shelf = new GameObject("Prefabs");
-        shelf.SetActive(false);
-        var go = new GameObject(name, components);
-        go.transform.SetParent(shelf.transform, false);
-        return go;
-    }
-
     static GameObject UI(string name, GameObject parent, bool active = true)
     {
         var go = new GameObject(name, typeof(RectTransform));
@@ -404,49 +394,13 @@ public class WorldTests
         return EventStateController.shared().IsEventStateMeet(new EventState(state, true));
     }
 
-    static GameObject ActorView(GameObject parent)
-    {
-        var actor = parent == null ? Prefab("Actor", typeof(RectTransform)) : UI("Actor", parent);
-        actor.AddComponent<Animator>();
-        var handler = actor.AddComponent<DialogActorHandler>();
-        handler.ActorName = UI("Name", actor);
-        handler.ActorName.AddComponent<TextMeshProUGUI>();
-        handler.ActorImage = UI("Image", actor);
-        handler.ActorImage.AddComponent<Image>();
-        return actor;
-    }
-
     /// <summary>The dialog canvas with its dialog box prefab (chat, actors, choice buttons).</summary>
     static DialogViewController DialogView()
     {
-        var box = Prefab("DialogBox", typeof(RectTransform));
-        box.AddComponent<Button>();
-        var handler = box.AddComponent<DialogViewHandler>();
-        handler.chatBox = UI("Chat", box);
-        handler.chatBox.AddComponent<Animator>();
-        var chat = handler.chatBox.AddComponent<DialogChatHandler>();
-        chat.chatText = UI("Text", handler.chatBox).AddComponent<TextMeshProUGUI>();
-        chat.chatNextLeft = UI("NextLeft", handler.chatBox).AddComponent<Image>();
-        chat.chatNextRight = UI("NextRight", handler.chatBox).AddComponent<Image>();
-        handler.leftActor = ActorView(box);
-        handler.rightActorPrefab = ActorView(null);
-        handler.choicesPanel = UI("Choices", box);
-
-        var choice = Prefab("Choice", typeof(RectTransform));
-        choice.AddComponent<Button>();
-        choice.AddComponent<Animator>();
-        var choiceHandler = choice.AddComponent<DialogChoicesHandler>();
-        choiceHandler.choicesIcon = UI("Icon", choice);
-        choiceHandler.choicesIcon.AddComponent<Image>();
-        choiceHandler.choicesIcon.AddComponent<DialogChoicesIconViewer>();
-        choiceHandler.choicesText = UI("Text", choice);
-        choiceHandler.choicesText.AddComponent<TextMeshProUGUI>();
-        handler.choicesPrefab = choice;
-
         var canvas = new GameObject("DialogCanvas", typeof(RectTransform));
         canvas.SetActive(false);
         var view = canvas.AddComponent<DialogViewController>();
-        view.dialogPrefab = box;
+        view.dialogPrefab = Resources.Load<GameObject>("Prefabs/UI/Dialog/DialogBox");
         canvas.SetActive(true);
         return view;
     }
