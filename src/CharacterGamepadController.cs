@@ -21,7 +21,7 @@ public class CharacterGamepadController : SingletonMonoBehaviour<CharacterGamepa
 
 	void Update ()
 	{
-		if (!isAccessible || player == null)
+		if (!isAccessible)
 			return;
 		MenuActionInput();
 		AdventureActionInput();

@@ -59,7 +59,7 @@ public class BattleTests
         camera.GetComponent<SmoothFollow>().smoothLookAtTarget = false;
         camera.GetComponent<CameraManager>().decoyObject = Prefab("Battle/BattleArea");
         var system = Obj("EventSystem", level, typeof(EventSystem), typeof(InputManager), typeof(AudioSource), typeof(AudioController),
-            typeof(CharacterGamepadController), typeof(LevelController), typeof(NPCManager), typeof(MobsManager));
+            typeof(LevelController), typeof(NPCManager), typeof(MobsManager));
         system.GetComponent<NPCManager>().npcContainer = Obj("NPCs", level);
         system.GetComponent<MobsManager>().mobsContainer = Obj("Mobs", level);
         Obj("Bery", system.GetComponent<NPCManager>().npcContainer);
@@ -79,7 +79,7 @@ public class BattleTests
         library.prefabResultPanel = Prefab("UI/ResultPanel");
         library.prefabLevelUp = Prefab("UI/LevelUp");
 
-        Obj("SceneController", level, typeof(SceneController)).GetComponent<SceneController>().roubPrefab = Prefab("Creature/Player/Roub");
+        Obj("SceneController", level, typeof(CharacterGamepadController), typeof(SceneController)).GetComponent<SceneController>().roubPrefab = Prefab("Creature/Player/Roub");
         var spawn = Obj("Spawn", level);
         Obj("WayPoints", spawn).transform.position = new Vector3(0, 0, 6);
         var spawner = Obj("Spawner", spawn, typeof(MonsterSpawnTrigger)).GetComponent<MonsterSpawnTrigger>();
