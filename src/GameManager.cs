@@ -93,9 +93,18 @@ public class GameManager : Singleton<GameManager>
         }
     }
 
+    /// <summary>
+    /// Writes the game to the active local slot and, while a token is held, to the same slot on the
+    /// server.
+    /// </summary>
     public void Save()
     {
-        GameSessionManager.shared().saveOnActiveSlot(JsonGameData.Populate());
+        JsonGameData data = JsonGameData.Populate();
+        GameSessionManager.shared().saveOnActiveSlot(data);
+        if (isOnline)
+        {
+            new SaveGameApiClient().Save(platformType, data.ExportToJsonString(), GameSessionManager.shared().activeSlot);
+        }
     }
 
     /// <summary>

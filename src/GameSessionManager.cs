@@ -111,7 +111,12 @@ public class GameSessionManager : Singleton<GameSessionManager>
         this.localGameData.save();
     }
 
-    public JsonGameData loadOnSlot(int slot = 0)
+    public JsonGameData loadOnSlot()
+    {
+        return loadOnSlot(this.activeSlot);
+    }
+
+    public JsonGameData loadOnSlot(int slot)
     {
         return this.localGameData.getObject(LOCAL_GAME_KEY + slot) as JsonGameData;
     }

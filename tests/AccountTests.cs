@@ -219,7 +219,6 @@ public class AccountTests
         {
             LogIn();
             PlaySomeGame("Scene.Reacta", 700);
-            new SaveGameApiClient().Save(GameManager.platformType, JsonGameData.PopulateJsonString(), 0);
             Until(() => Logged("save success") == 1);
             new LogoutApiClient().Logout(GameSessionManager.shared().masterToken);
             Until(() => !GameSessionManager.shared().hasToken());
@@ -248,7 +247,6 @@ public class AccountTests
         {
             LogIn();
             PlaySomeGame("Scene.Campungku", 120);
-            new SaveGameApiClient().Save(GameManager.platformType, JsonGameData.PopulateJsonString(), 0);
             Until(() => Logged("save success") == 1);
             GameHelper.ResetData();
             Assert.Null(GameSessionManager.shared().loadOnSlot(0));
@@ -355,7 +353,7 @@ public class AccountTests
             Assert.Equal(1, GameSessionManager.shared().activeSlot);
             Assert.False(window.panel.window.GetComponent<CanvasGroup>().interactable);
             Until(() => SceneManager.GetActiveScene().name == "Scene.Campungku");
-            Assert.Equal(1, ServerSlots());
+            Assert.Equal(2, ServerSlots());
             Assert.NotNull(SingletonMonoBehaviour<HeartbeatUpdater>.shared());
         });
     }
@@ -389,7 +387,6 @@ public class AccountTests
         {
             LogIn();
             PlaySomeGame("Scene.Campungku", 0);
-            new SaveGameApiClient().Save(GameManager.platformType, JsonGameData.PopulateJsonString(), 0);
             Until(() => Logged("save success") == 1);
             var menu = MainMenu();
             Until(() => menu.buttonPanel.activeSelf);
@@ -419,7 +416,6 @@ public class AccountTests
         {
             LogIn();
             PlaySomeGame("Scene.Reacta", 250);
-            new SaveGameApiClient().Save(GameManager.platformType, JsonGameData.PopulateJsonString(), 0);
             Until(() => Logged("save success") == 1);
             GameHelper.ResetData();
             Assert.Equal(0, Money());
@@ -556,6 +552,46 @@ public class AccountTests
             {
                 SceneManager.sceneLoaded -= record;
             }
+        });
+    }
+
+    // ---- the active slot on the next menu check (A8), saving while logged in (B1-B3)
+
+    [Fact]
+    public void AGameOnSlot1SurvivesTheNextMenuCheck()
+    {
+        Serve(() =>
+        {
+            LogIn();
+            PlaySomeGame("Scene.Campungku", 100);
+            Until(() => Logged("save success") == 1);
+            GameSessionManager.shared().activeSlot = 1;
+            GameHelper.ResetData();
+            PlaySomeGame("Scene.Reacta", 300);
+            Until(() => Logged("save success") == 2);
+
+            var menu = MainMenu();
+            Until(() => menu.continueButton.activeSelf && menu.buttonPanel.activeSelf);
+            Assert.Equal(300, Money());
+            Assert.Equal("Scene.Reacta", GameSessionManager.shared().loadOnSlot(1).player_position.scene);
+        });
+    }
+
+    [Fact]
+    public void WhileLoggedInASaveAlsoReachesTheActiveSlotOnTheServer()
+    {
+        Serve(() =>
+        {
+            LogIn();
+            GameSessionManager.shared().activeSlot = 2;
+            PlaySomeGame("Scene.Reacta", 300);
+            Until(() => Logged("save success") == 1);
+
+            SlotJsonResponse[] slots = null;
+            new GameSlotApiClient().GetSlots(r => slots = r.data);
+            Until(() => slots != null);
+            Assert.Equal(2, Assert.Single(slots).slot);
+            Assert.Equal(300, slots[0].json_data.currency.Aggregate);
         });
     }
 }
