@@ -594,4 +594,20 @@ public class AccountTests
             Assert.Equal(300, slots[0].json_data.currency.Aggregate);
         });
     }
+
+    [Fact]
+    public void AnExpiredSessionStopsTheHeartbeatAndTheMenuAsksToLogIn()
+    {
+        Serve(() =>
+        {
+            HttpClient.shared().host = GameServer.Start(TimeSpan.Zero, ("user", "pw"));
+            LogIn();
+            HeartbeatUpdater.shared().start();
+            Until(() => !GameSessionManager.shared().hasToken());
+
+            World.Run(HeartbeatUpdater.shared().interval + 1f);
+            Assert.True(MainMenu().login.gameObject.activeSelf);
+            Assert.Equal(1, Logged("heartbeat failed"));
+        });
+    }
 }

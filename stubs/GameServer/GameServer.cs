@@ -52,16 +52,27 @@ public static class GameServer
     private static Dictionary<string, string> tokens;                 // token -> user
     private static Dictionary<string, SortedDictionary<int, Save>> saves; // "user/game" -> slot -> save
     private static int nextSaveId;
+    private static TimeSpan inactivityLimit;
 
     /// <summary>
     /// Starts a fresh server (stopping a running one) that knows the given accounts, and returns
-    /// its base URL, ending with "/".
+    /// its base URL, ending with "/". A session ends after 30 minutes without activity.
     /// </summary>
     public static string Start(params (string user, string password)[] users)
+    {
+        return Start(TimeSpan.FromMinutes(30), users);
+    }
+
+    /// <summary>
+    /// As Start, with the time after the last activity (login or heartbeat) at which a heartbeat
+    /// is refused as inactive.
+    /// </summary>
+    public static string Start(TimeSpan inactivity, params (string user, string password)[] users)
     {
         Stop();
         lock (gate)
         {
+            inactivityLimit = inactivity;
             accounts = users.ToDictionary(a => a.user, a => new Account { password = a.password });
             tokens = new Dictionary<string, string>();
             saves = new Dictionary<string, SortedDictionary<int, Save>>();
@@ -245,6 +256,11 @@ public static class GameServer
     private static object SaveLastActivity(string user)
     {
         DateTime now = DateTime.UtcNow;
+        if (now - accounts[user].lastActivity > inactivityLimit)
+        {
+            tokens.Remove(tokens.First(t => t.Value == user).Key);
+            throw new Refused(403, "Session ended after inactivity.");
+        }
         accounts[user].lastActivity = now;
         return new { message = "Last activity saved at " + Timestamp(now) + "." };
     }

@@ -35,9 +35,22 @@ namespace Alriria.Core {
         IEnumerator beat() {
             while (true) {
                 // A new client per beat: each one stops listening after its own reply.
-                new HeartbeatApiClient().UpdateHeartbeat();
+                HeartbeatApiClient client = new HeartbeatApiClient();
+                client.onUpdateFailed += expired;
+                client.UpdateHeartbeat();
                 yield return new WaitForSeconds(interval);
             }
+        }
+
+        /// <summary>
+        /// The server ended the session after inactivity: the beat stops and the token is dropped
+        /// as the logout does, so the next menu check asks to log in.
+        /// </summary>
+        void expired(HeartbeatErrorJsonResponse response) {
+            StopCoroutine(heartbeat);
+            heartbeat = null;
+            HttpClient.shared().removeToken();
+            GameSessionManager.shared().removeToken();
         }
     }
 }
