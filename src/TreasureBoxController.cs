@@ -43,5 +43,14 @@ public class TreasureBoxController : MonoBehaviour {
 
         isOpen = true;
         animationController.SetBool("IsOpen", true);
+
+        // The contents are handed over as the battle rewards are.
+        Singleton<PartyManager>.shared().AddExperience(monsterExperience);
+        Singleton<CurrencyController>.shared().AddMoney(monsterPrize);
+        foreach (ItemWithAmount itemWithAmount in monsterReward)
+        {
+            Singleton<InventoryController>.shared().AddItem(itemWithAmount.item, itemWithAmount.qty);
+            Singleton<QuestController>.shared().UpdateQuest(MissionType.Obtain, itemWithAmount.item, itemWithAmount.qty);
+        }
     }
 }

@@ -949,4 +949,25 @@ public class WorldTests
         Assert.True(hud.profileButton.activeSelf);
         Assert.True(EventStateController.shared().IsTutorialStateMeet(new TutorialState(TutorialType.Tutorial_Profile_Button, true)));
     }
+
+    [Fact]
+    public void AnOpenedTreasureBoxGivesItsContentsOnce()
+    {
+        var roub = Roub(Area(Vector3.zero));
+        var chest = Box("Chest", 9, new Vector3(1, 0.5f, 0), Vector3.one, "TreasureBox");
+        chest.AddComponent<Animator>();
+        var box = chest.AddComponent<TreasureBoxController>();
+        var herb = Resources.Load<SOItem>("GameAsset/ItemList/Item.Ingredient.Herb");
+        box.monsterExperience = 5;
+        box.monsterPrize = new Currency(40);
+        box.monsterReward = new List<ItemWithAmount> { new ItemWithAmount { item = herb, qty = 2 } };
+        roub.tapTargetObject = chest;
+
+        // Held against the tapped box, the player opens it every frame of contact.
+        roub.SendMessage("OnTriggerStay", chest.GetComponent<Collider>());
+        roub.SendMessage("OnTriggerStay", chest.GetComponent<Collider>());
+        Assert.Equal(5, PartyManager.shared().GetRoubStatistic().Experience);
+        Assert.Equal(40, CurrencyController.shared().PlayerCurrency.Aggregate);
+        Assert.Equal(2, InventoryController.shared().GetItemQty(herb));
+    }
 }
