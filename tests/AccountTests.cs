@@ -389,7 +389,7 @@ public class AccountTests
             PlaySomeGame("Scene.Campungku", 0);
             Until(() => Logged("save success") == 1);
             var menu = MainMenu();
-            Until(() => menu.buttonPanel.activeSelf);
+            Until(() => menu.buttonPanel.activeSelf && Logged("save success") == 2);
             var window = SaveWindow(menu.manager);
             window.panel.openWindow();
 
