@@ -19,6 +19,7 @@ public class MiniGameSupplier : MonoBehaviour {
 		foreach ( var item in minigame.requirement.items ) {
 			Alriria.Core.Singleton< InventoryController >.shared().RemoveItem( item.item , item.qty );
 		}
+		Alriria.Core.Singleton< CurrencyController >.shared().PayMoney( minigame.requirement.prices );
 
 		// The quest counts one potion per call regardless of item quantities.
 		Singleton< QuestController >.shared().UpdateQuest( MissionType.CreatePotion , minigame , 1 );
@@ -35,7 +36,6 @@ public class MiniGameSupplier : MonoBehaviour {
 		// Every requirement item must be affordable, plus the currency prices.
 		foreach ( var item in minigame.requirement.items )
 			_result = _result && Alriria.Core.Singleton< InventoryController >.shared().IsAffordable( item.item , item.qty );
-		// Prices are only checked here; Make does not charge them.
 		_result = _result && Alriria.Core.Singleton< CurrencyController >.shared().IsAffordable( minigame.requirement.prices  );
 		
 		return _result;

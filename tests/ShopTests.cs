@@ -457,6 +457,7 @@ public class ShopTests : System.IDisposable
             maker.Craft();
             Assert.False(maker.mismatchPopup.activeSelf);
             Assert.Equal(0, Inventory.GetItemQty(herb));
+            Assert.Equal(0, CurrencyController.shared().PlayerCurrency.Aggregate);
             World.Run(8f);
         }
         finally
