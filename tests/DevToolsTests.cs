@@ -167,22 +167,36 @@ public class DevToolsGameTests
         try
         {
             var demo = World.Make<HttpClientDemoScript>();
-            demo.username = "user";
+            demo.username = "trial";
             demo.school = "school";
             demo.resultTextBox = new GameObject("Result").AddComponent<Text>();
+            var replies = new Dictionary<string, string>();
+            http.OnRequestCompleted += (u, r) => replies[u.Substring(url.Length)] = r;
             demo.gameObject.SetActive(true);
             World.Run(0.05f);
 
-            // The server has no trial login: the refusal is shown as it came.
+            // A trial login makes the account and gives the client its token.
             demo.Login();
-            Until(() => !string.IsNullOrEmpty(demo.resultTextBox.text));
-            Assert.StartsWith("ERROR: " + url + "api/masteruser/trial_login/ {\"detail\":", demo.resultTextBox.text);
+            Until(() => replies.ContainsKey("api/masteruser/trial_login/"));
+            Assert.Equal(string.Empty, demo.resultTextBox.text);
 
-            // Signed in through the game's client, the demo loads what the game saved in slot 0.
-            new LoginApiClient().Login("user", "pw");
-            Until(() => GameSessionManager.shared().hasToken());
-            new SaveGameApiClient().Save(PlatformType.PC, JsonGameData.PopulateJsonString(), 0);
-            Until(() => Logged("save success"));
+            // The game saves slot 0 under it: no backup yet, and the refusal is shown as it came.
+            const string backup = "api/gamesave/load_success_backup_save/";
+            var slot0 = new System.Collections.Hashtable { { "game", "1" }, { "slot", "0" } };
+            void Save(int money)
+            {
+                CurrencyController.shared().AddMoney(new Currency(money));
+                new SaveGameApiClient().Save(PlatformType.PC, JsonGameData.PopulateJsonString(), 0);
+                Until(() => replies.Remove("api/gamesave/perform_save/"));
+                HttpClient.shared().Post(backup, slot0);
+            }
+            Save(100);
+            Until(() => demo.resultTextBox.text != "");
+            Assert.StartsWith("ERROR: " + url + backup + " {\"detail\":", demo.resultTextBox.text);
+            // Saved twice, the backup is the save before the last; the demo loads the last.
+            Save(50);
+            Until(() => replies.ContainsKey(backup));
+            Assert.Equal(100, JsonUtility.FromJson<LoadGameJsonResponse>(replies[backup]).data.currency.Aggregate);
             demo.Load();
             Until(() => Logged("achievement count"));
             Assert.Equal(string.Empty, demo.resultTextBox.text);

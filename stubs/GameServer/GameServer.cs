@@ -2,7 +2,7 @@
 // classes post to. In memory, on http://127.0.0.1:<free port>/, started by the start program and
 // the tests with the accounts it should know.
 //
-// Requests are URL-encoded forms; every path but the login needs "Authorization: Token <token>".
+// Requests are URL-encoded forms; every path but the two logins needs "Authorization: Token <token>".
 // Replies are JSON in the form the game's *JsonResponse classes read. A refused login is a 200
 // reply with {"error":{"non_field_errors":[...]}}; other refusals are 4xx with {"detail":"..."}.
 using System;
@@ -176,6 +176,7 @@ public static class GameServer
     private static object Route(string path, Dictionary<string, string> form, string authorization)
     {
         if (path == "api/masteruser/login/") return Login(form);
+        if (path == "api/masteruser/trial_login/") return TrialLogin(form);
 
         string user = Authenticate(authorization);
         switch (path)
@@ -185,7 +186,8 @@ public static class GameServer
             case "api/gamesave/get_save_slots/": return GetSaveSlots(user, form);
             case "api/gamesave/create_new_save/": return WriteSave(user, form, true);
             case "api/gamesave/perform_save/": return WriteSave(user, form, false);
-            case "api/gamesave/load_save/": return LoadSave(user, form);
+            case "api/gamesave/load_save/": return LoadSave(user, form, false);
+            case "api/gamesave/load_success_backup_save/": return LoadSave(user, form, true);
             case "api/gamesave/delete_save/": return DeleteSave(user, form);
             case "api/gamesave/mark_as_completed/": return MarkAsCompleted(user, form);
         }
@@ -208,7 +210,35 @@ public static class GameServer
         {
             return LoginError("Unable to log in with provided credentials.");
         }
+        return Session(user, account);
+    }
 
+    /// <summary>
+    /// A trial account has a user name (and a school) but no password; it is made on its first
+    /// login. The name of a password account is refused.
+    /// </summary>
+    private static object TrialLogin(Dictionary<string, string> form)
+    {
+        string user;
+        form.TryGetValue("username", out user);
+        if (string.IsNullOrEmpty(user))
+        {
+            return LoginError("Must include \"username\".");
+        }
+        Account account;
+        if (!accounts.TryGetValue(user, out account))
+        {
+            account = accounts[user] = new Account();
+        }
+        else if (account.password != null)
+        {
+            return LoginError("Unable to log in with provided credentials.");
+        }
+        return Session(user, account);
+    }
+
+    private static object Session(string user, Account account)
+    {
         // One token per account, kept until logout.
         string token = tokens.FirstOrDefault(t => t.Value == user).Key;
         if (token == null)
@@ -363,10 +393,17 @@ public static class GameServer
         };
     }
 
-    private static object LoadSave(string user, Dictionary<string, string> form)
+    /// <summary>
+    /// The slot's save, or as its backup the save before the last one.
+    /// </summary>
+    private static object LoadSave(string user, Dictionary<string, string> form, bool backup)
     {
         int slot;
         Save save = SaveAt(user, form, out slot);
+        if (backup && save.prevJsonData == null)
+        {
+            throw new Refused(404, "No backup save in slot " + slot + ".");
+        }
         return new
         {
             slot = slot,
@@ -375,7 +412,7 @@ public static class GameServer
             is_active = true,
             gamesave = save.id.ToString(CultureInfo.InvariantCulture),
             error = (string)null,
-            data = AsJson(save.jsonData),
+            data = AsJson(backup ? save.prevJsonData : save.jsonData),
         };
     }
 
