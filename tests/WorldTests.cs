@@ -735,6 +735,8 @@ public class WorldTests
         var chest = Box("Chest", 9, new Vector3(4, 0.5f, 0), Vector3.one, "TreasureBox");
         chest.AddComponent<Animator>();
         var box = chest.AddComponent<TreasureBoxController>();
+        box.monsterPrize = new Currency();
+        box.monsterReward = new List<ItemWithAmount>();
         var other = Box("OtherChest", 9, new Vector3(2, 0.5f, 3), Vector3.one, "TreasureBox");
         other.AddComponent<Animator>();
         other.AddComponent<TreasureBoxController>();
