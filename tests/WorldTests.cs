@@ -675,6 +675,8 @@ public class WorldTests
         var chest = Box("Chest", 9, new Vector3(4, 0.5f, 0), Vector3.one, "TreasureBox");
         chest.AddComponent<Animator>();
         var box = chest.AddComponent<TreasureBoxController>();
+        box.monsterPrize = new Currency();
+        box.monsterReward = new List<ItemWithAmount>();
         var other = Box("OtherChest", 9, new Vector3(2, 0.5f, 3), Vector3.one, "TreasureBox");
         other.AddComponent<Animator>();
         other.AddComponent<TreasureBoxController>();
@@ -935,5 +937,26 @@ public class WorldTests
             GamePad.SetAxis(GamePad.Axis.LeftStick, Vector2.zero);
             Object.DestroyImmediate(keyboard.gameObject);
         }
+    }
+
+    [Fact]
+    public void AnOpenedTreasureBoxGivesItsContentsOnce()
+    {
+        var roub = Roub(Area(Vector3.zero));
+        var chest = Box("Chest", 9, new Vector3(1, 0.5f, 0), Vector3.one, "TreasureBox");
+        chest.AddComponent<Animator>();
+        var box = chest.AddComponent<TreasureBoxController>();
+        var herb = Resources.Load<SOItem>("GameAsset/ItemList/Item.Ingredient.Herb");
+        box.monsterExperience = 5;
+        box.monsterPrize = new Currency(40);
+        box.monsterReward = new List<ItemWithAmount> { new ItemWithAmount { item = herb, qty = 2 } };
+        roub.tapTargetObject = chest;
+
+        // Held against the tapped box, the player opens it every frame of contact.
+        roub.SendMessage("OnTriggerStay", chest.GetComponent<Collider>());
+        roub.SendMessage("OnTriggerStay", chest.GetComponent<Collider>());
+        Assert.Equal(5, PartyManager.shared().GetRoubStatistic().Experience);
+        Assert.Equal(40, CurrencyController.shared().PlayerCurrency.Aggregate);
+        Assert.Equal(2, InventoryController.shared().GetItemQty(herb));
     }
 }
