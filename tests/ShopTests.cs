@@ -152,6 +152,8 @@ public class ShopTests : System.IDisposable
         Inventory.AddItem(HpPotion, 3);
         Inventory.AddItem(Book, 1);
         Inventory.AddItem(Item<IngredientItem>("Item.Ingredient.Herb"), 4);
+        Inventory.AddItem(Item<OrbItem>("Item.Orb.Na"), 2);
+        Inventory.AddItem(Item<CardItem>("Item.Card.NaCl"), 1);
 
         new GameObject("HUD Button").AddComponent<UIWindowCaller>().PopWindowInventory();
         World.Run(0.1f);
