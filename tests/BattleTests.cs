@@ -23,7 +23,7 @@ public class BattleTests
     static readonly List<string> errors = new List<string>();
 
     static PlayerCreatureModel Roub { get { return PartyManager.shared().GetRoubStatistic(); } }
-    static SOItem Potion { get { return Resources.Load<SOItem>("GameAsset/ItemList/Item.Potion.HP.S"); } }
+    static SOItem Potion { get { return Resources.Load<SOItem>("GameAsset/ItemList/Item.Potion.Health.S"); } }
     static SOItem Herb { get { return Resources.Load<SOItem>("GameAsset/ItemList/Item.Ingredient.Herb"); } }
 
     /// <summary>An object under the parent (a prefab under the inactive holder when parent is null).</summary>
@@ -340,7 +340,7 @@ public class BattleTests
         Assert.Empty(items.GetComponentsInChildren<BattleButtonItemController>());
         area.manager.UseItem(0);
         Assert.Equal(130, roub.Hp);
-        Assert.Equal("Item.Potion.HP.S, ", BattleLog.shared().potionUsed);
+        Assert.Equal("Item.Potion.Health.S, ", BattleLog.shared().potionUsed);
 
         World.Run(10f);
         // The used slot was refilled from the stack; the battle offers the other slot's potion.

@@ -40,7 +40,7 @@ public class ShopTests : System.IDisposable
         return Resources.Load<T>("GameAsset/ItemList/" + id);
     }
 
-    static PotionItem HpPotion { get { return Item<PotionItem>("Item.Potion.HP.S"); } }
+    static PotionItem HpPotion { get { return Item<PotionItem>("Item.Potion.Health.S"); } }
     static EquipmentItem Book { get { return Item<EquipmentItem>("Item.Book.Basics"); } }
 
     static InventoryController Inventory { get { return InventoryController.shared(); } }
@@ -269,7 +269,7 @@ public class ShopTests : System.IDisposable
     public void AnEquippedHpPotionIsDrunkOutsideBattleAndItsSlotRefilledFromTheStack()
     {
         var hud = World.Hud();
-        var defPotion = Item<PotionItem>("Item.Potion.DEF.S");
+        var defPotion = Item<PotionItem>("Item.Potion.Defense.S");
         Inventory.AddItem(HpPotion, 2);
         Inventory.AddItem(defPotion, 1);
         Roub.SetPotionAtIndex(0, Inventory.GetItem(HpPotion));
@@ -474,7 +474,12 @@ public class ShopTests : System.IDisposable
         Engine.RunFrame();
         MiniGameResultBoxHandler box = null;
         UIPotMakingManager reopened = null;
+        var events = new System.Collections.Generic.List<string>();
+        Application.LogCallback record = (text, trace, type) => { if (text.StartsWith("Analytics event: Potion")) events.Add(text); };
+        Application.logMessageReceived += record;
         hud = World.Hud(h => { box = ResultBox(h); reopened = PotionMakerWindow(h); }, false);
+        Application.logMessageReceived -= record;
+        Assert.StartsWith("Analytics event: Potion Crafting - Health {", Assert.Single(events));
         Assert.True(hud.winMiniGame.activeSelf);
         Assert.Equal("2 HP Potion S", box.itemText.text);
         Assert.Equal(2, Inventory.GetItemQty(HpPotion));
