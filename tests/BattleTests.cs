@@ -329,7 +329,11 @@ public class BattleTests
     [Fact]
     public void APotionHealsTheHeroAndItsCooldownRefusesASecondUse()
     {
-        var area = Load().Fight();
+        var area = Load();
+        var defense = Resources.Load<SOItem>("GameAsset/ItemList/Item.Potion.Defense.S");
+        InventoryController.shared().AddItem(defense, 1);
+        Roub.SetPotionAtIndex(1, InventoryController.shared().GetItem(defense));
+        area.Fight();
         var items = GameObject.FindGameObjectWithTag("MainCanvas").GetComponentInChildren<BattleItemManager>();
         var roub = area.roub.GetComponent<BattleObjectPlayer>().creatureStats;
         roub.Hp = 100;
@@ -343,12 +347,18 @@ public class BattleTests
         Assert.Equal("Item.Potion.Health.S, ", BattleLog.shared().potionUsed);
 
         World.Run(10f);
-        // The used slot was refilled from the stack; the battle offers the other slot's potion.
+        // The used slot was refilled from the stack; the battle offers the other slot's potion,
+        // which raises Defense while it lasts.
         Assert.Single(items.GetComponentsInChildren<BattleButtonItemController>());
-        Assert.Equal(0, InventoryController.shared().GetItemQty(Potion));
-        int hp = roub.Hp;
+        Assert.Equal(1, InventoryController.shared().GetItemQty(Potion));
+        float def = roub.Defense;
         area.manager.UseItem(0);
-        Assert.Equal(Mathf.Min(hp + 30, roub.MaxHp), roub.Hp);
+        Assert.Equal(def + 5, roub.Defense);
+        World.Run(5f);
+        Assert.Equal(def + 5, roub.Defense);
+        World.Run(5.5f);
+        Assert.Equal(def, roub.Defense);
+        Assert.False(items.ItemImage.gameObject.activeSelf);
         NoErrors();
     }
 
