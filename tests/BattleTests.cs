@@ -248,8 +248,15 @@ public class BattleTests
     {
         var area = Load();
         Assert.Equal("Monster.Alcyon", area.Mob.creatureStats.SOCreature.objectID);
+        // A petticle bonded in the Petcubator stands second.
+        PetticleManager.shared().AddPetticle(Resources.Load<SOPetticleRif>("GameAsset/PetticleList/AioBond.NaCl.Lv01"), true);
 
         area.Fight();
+        area.roub.GetComponent<BattleObjectPlayer>().battleCircleController.SendMessage("summonPetticle", 1);
+        World.Run(0.1f);
+        var salt = area.manager.petticleItems[1].GetComponent<PetticleController>();
+        Assert.NotNull(salt.transform.Find("Salt(Clone)"));
+        Assert.Equal("3 / 3", salt.petticleHUDController.actionPointText.text);
         area.roub.SendMessage("OnTriggerEnter", area.mob.GetComponent<Collider>());
 
         Assert.Single(UnityEngine.Object.FindObjectsOfType<BattleManager>());
