@@ -218,6 +218,7 @@ public class QuestTests
         InventoryController.shared().AddItem(Herb, 2);
         QuestController.shared().AddQuest(Quest("Quest.Campungku.Q03"));
         QuestController.shared().AddQuest(Quest("Quest.Campungku.Q04"));
+        QuestController.shared().AddQuest(Quest("Quest.Campungku.Q01"));
         QuestController.shared().AddQuest(Quest("Quest.Reacta.Q01"));
         var log = Window<UIQuestManager>();
         log.transQuestPanel.gameObject.AddComponent<GridLayoutGroup>();
@@ -233,17 +234,21 @@ public class QuestTests
 
         log.transform.parent.gameObject.SetActive(true);
         World.Run(0.1f);
-        var buttons = log.transQuestPanel.GetComponentsInChildren<UIQuestTapHandler>();
-        Assert.Equal(new[] { "Quest.Campungku.Q03", "Quest.Campungku.Q04" }, buttons.Select(b => b.soQuest.objectID));
-        Assert.Equal("Herbs for Bery", buttons[1].transform.FindChild("Text Quest Name").GetComponent<TextMeshProUGUI>().text);
-        Assert.Equal(1f, buttons[1].GetComponent<UIQuestProgressIndicator>().imgQuestProgressFill.fillAmount);
+        // Quests in the same state and of the same index come in no set order.
+        var buttons = log.transQuestPanel.GetComponentsInChildren<UIQuestTapHandler>().OrderBy(b => b.soQuest.objectID).ToArray();
+        Assert.Equal(new[] { "Quest.Campungku.Q01", "Quest.Campungku.Q03", "Quest.Campungku.Q04" }, buttons.Select(b => b.soQuest.objectID));
+        Assert.Equal("Herbs for Bery", buttons[2].transform.FindChild("Text Quest Name").GetComponent<TextMeshProUGUI>().text);
+        Assert.Equal(1f, buttons[2].GetComponent<UIQuestProgressIndicator>().imgQuestProgressFill.fillAmount);
         // The first opening shows the first quest for the tutorial.
-        Assert.Equal("Pests in the Camp", log.textQuestName.text);
+        Assert.Equal(log.transQuestPanel.GetComponentInChildren<UIQuestTapHandler>().soQuest.GetQuestName(), log.textQuestName.text);
 
-        buttons[1].RespondToClick();
+        buttons[0].RespondToClick();
+        Assert.Equal("Herb Gathering", log.textQuestName.text);
+        Assert.Equal("Bery", log.textQuestGiverName.text);
+        buttons[2].RespondToClick();
         Assert.Equal("Herbs for Bery", log.textQuestName.text);
         Assert.Equal(1, log.transRewardList.childCount);
-        buttons[0].RespondToClick();
+        buttons[1].RespondToClick();
         Assert.Equal("Bery", log.textQuestGiverName.text);
         Assert.Equal("Bery needs help around the camp.\n\nDefeat Alcyons (0/2)\nCollect herbs (2/3)\nTalk to Bery (0/1)\n", log.textQuestDesc.text);
 
@@ -253,7 +258,7 @@ public class QuestTests
         Assert.Equal(new[] { "Quest.Reacta.Q01" }, log.transQuestPanel.GetComponentsInChildren<UIQuestTapHandler>().Select(b => b.soQuest.objectID));
         Assert.False(log.AndroidBackOnClick());
         World.Run(0.1f);
-        Assert.Equal(2, log.transQuestPanel.GetComponentsInChildren<UIQuestTapHandler>().Length);
+        Assert.Equal(3, log.transQuestPanel.GetComponentsInChildren<UIQuestTapHandler>().Length);
         Assert.True(log.AndroidBackOnClick());
         Assert.False(log.transform.parent.gameObject.activeSelf);
     }
