@@ -417,9 +417,13 @@ public class ShopTests : System.IDisposable
         return item.GetComponentInParent<UISlotInventory>();
     }
 
-    [Fact]
-    public void APotionIsMadeFromItsIngredientsThroughItsMiniGameAndTheResultBoxGivesThePotionOfTheGrade()
+    [Theory]
+    [InlineData(0, "HP Potion", "HP - 1 - Berry Crushing", MiniGameType.HPPotion, "Item.Potion.Health.S", "Health")]
+    [InlineData(1, "DEF Potion", "DEF - 1 - Sieving", MiniGameType.DefensePotion, "Item.Potion.Defense.S", "Defense")]
+    public void APotionIsMadeFromItsIngredientsThroughItsMiniGameAndTheResultBoxGivesThePotionOfTheGrade(int slot, string name, string scene,
+        MiniGameType type, string potionId, string category)
     {
+        var potion = Item<PotionItem>(potionId);
         var hud = World.Hud();
         var herb = Item<IngredientItem>("Item.Ingredient.Herb");
         var maker = PotionMakerWindow(hud);
@@ -428,9 +432,9 @@ public class ShopTests : System.IDisposable
         npc.OpenShop(null);
         World.Run(0.1f);
         Assert.Equal(UIMenuWindowType.PotionMaking, hud.activeWindowType);
-        Tap(Assert.Single(Slots(maker)));
+        Tap(Slots(maker)[slot]);
         Assert.True(maker.btnCraftGO.activeSelf);
-        Assert.Equal("HP Potion", maker.potTypeToCraftGO.transform.Find("Item Name").GetComponent<TextMeshProUGUI>().text);
+        Assert.Equal(name, maker.potTypeToCraftGO.transform.Find("Item Name").GetComponent<TextMeshProUGUI>().text);
         Assert.Equal("Item.Ingredient.Herb\n0/2", maker.requiredItemGO[0].transform.Find("Item Name").GetComponent<TextMeshProUGUI>().text);
 
         // Two herbs but no money, then money but one herb: both refused.
@@ -465,10 +469,10 @@ public class ShopTests : System.IDisposable
         {
             UnityEngine.SceneManagement.SceneManager.sceneLoaded -= loaded;
         }
-        Assert.Equal(new[] { "LoadingScreen", "HP - 1 - Berry Crushing" }, loads);
+        Assert.Equal(new[] { "LoadingScreen", scene }, loads);
 
         // The mini-game saves what was played and its grade, then the world scene comes back.
-        GameManager.shared().SetMiniGamePlayed(MiniGameType.HPPotion);
+        GameManager.shared().SetMiniGamePlayed(type);
         GameManager.shared().SetMiniGameGrade(1);
         UnityEngine.SceneManagement.SceneManager.LoadScene("Campungku");
         Engine.RunFrame();
@@ -479,13 +483,13 @@ public class ShopTests : System.IDisposable
         Application.logMessageReceived += record;
         hud = World.Hud(h => { box = ResultBox(h); reopened = PotionMakerWindow(h); }, false);
         Application.logMessageReceived -= record;
-        Assert.StartsWith("Analytics event: Potion Crafting - Health {", Assert.Single(events));
+        Assert.StartsWith("Analytics event: Potion Crafting - " + category + " {", Assert.Single(events));
         Assert.True(hud.winMiniGame.activeSelf);
-        Assert.Equal("2 HP Potion S", box.itemText.text);
-        Assert.Equal(2, Inventory.GetItemQty(HpPotion));
+        Assert.Equal("2 " + potion.GetItemName(), box.itemText.text);
+        Assert.Equal(2, Inventory.GetItemQty(potion));
         Assert.False(InputManager.shared().touchEnabled);
         Assert.True(hud.winPotMaking.activeSelf);
-        Assert.Single(Slots(reopened));
+        Assert.Equal(5, Slots(reopened).Length);
 
         // Closing turns the animator's isOpen off; the closed state's animation event hides the box.
         box.CLOSE();
@@ -504,7 +508,7 @@ public class ShopTests : System.IDisposable
         var maker = PotionMakerWindow(hud);
         hud.ShowPotionMakerWindow(true, Resources.Load<SOPotionMaker>("GameAsset/PotionMakerList/PotionMaker.Campungku"));
         World.Run(0.1f);
-        Tap(Assert.Single(Slots(maker)));
+        Tap(Slots(maker)[0]);
         Assert.False(maker.craftingInstructionBtnGO.activeSelf);
 
         maker.recipePurchaseBtnGO.GetComponent<Button>().onClick.Invoke();
