@@ -543,13 +543,17 @@ public class ShopTests : System.IDisposable
         GameObject window;
         var tracer = Window<UIApparatusTracingManager>(hud, out window);
         hud.winTracing = window;
-        var beaker = Item<ApparatusItem>("Item.Apparatus.Beaker");
+        var centrifuge = Item<ApparatusItem>("Item.Apparatus.Centrifuge");
         new GameObject("Apparatus Table").AddComponent<TracingSupplier>().OpenTracer();
         World.Run(0.1f);
         Assert.Equal(UIMenuWindowType.ApparatusTracing, hud.activeWindowType);
-        Tap(Assert.Single(Slots(tracer)));
+        Assert.Equal(11, Slots(tracer).Length);
+        // The tutorial's buttons pick the test tube and the centrifuge by their place in the list.
+        tracer.SelectTestTube();
+        Assert.Equal("Test Tube\nOwned : 0", tracer.textItemName.text);
+        tracer.SelectCentrifuge();
         Assert.True(tracer.btnTraceGO.activeSelf);
-        Assert.Equal("Item.Apparatus.Beaker\nOwned : 0", tracer.textItemName.text);
+        Assert.Equal("Centrifuge\nOwned : 0", tracer.textItemName.text);
 
         // The tracing scene, loaded over the world, holds its camera, sounds and manager.
         LineTracingManager manager = null;
@@ -587,11 +591,11 @@ public class ShopTests : System.IDisposable
         controller.touchStateChanged(new[] { new TouchInput(0, points[3], TouchPhase.Ended) });
         World.Run(4.5f);
 
-        Assert.Equal(5, Inventory.GetItemQty(beaker));
+        Assert.Equal(5, Inventory.GetItemQty(centrifuge));
         Assert.True(manager == null);
         Assert.True(hud.GetComponentInParent<Canvas>().enabled);
         Assert.False(hud.AnyLoadedWindowExist);
-        Assert.Equal("Item.Apparatus.Beaker\nOwned : 5", tracer.textItemName.text);
+        Assert.Equal("Centrifuge\nOwned : 5", tracer.textItemName.text);
     }
 
     static bool Ring(UIPotionSlotEquipped slot)
