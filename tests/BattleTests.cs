@@ -372,7 +372,9 @@ public class BattleTests
     [Fact]
     public void WinningGrantsTheAlcyonsExperienceMoneyAndItemAndTheyAreSaved()
     {
-        var area = Load();
+        var area = Load(Resources.Load<SOBattleDetail>("GameAsset/BattleList/Battle.Campungku.Alcyon"));
+        var quest = Resources.Load<SOQuest>("GameAsset/QuestList/Quest.Campungku.Q06");
+        QuestController.shared().AddQuest(quest);
         Roub.Weapon = Resources.Load<EquipmentItem>("GameAsset/ItemList/Item.Book.Basics");
         area.Fight();
         UnityEngine.Random.InitState(11);
@@ -391,6 +393,7 @@ public class BattleTests
         Assert.NotNull(GameObject.Find("Bery"));
         Assert.Equal(50, CurrencyController.shared().PlayerCurrency.Aggregate);
         Assert.Equal(1, InventoryController.shared().GetItemQty(Herb));
+        Assert.Equal(1, QuestController.shared().GetQuestItem(quest).GetAmount(quest.questMission[1]));
         Assert.False(area.roub.GetComponent<MoonBeingController>().isOnBattle);
         Assert.Null(BattleManager.shared());
         GameHelper.SaveGame();

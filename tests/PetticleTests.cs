@@ -163,6 +163,8 @@ public class PetticleTests
         Inventory.AddItem(Card, 1);
         Inventory.AddItem(Orb("Na"), 1);
         Inventory.AddItem(Orb("Cl"), 1);
+        var quest = Resources.Load<SOQuest>("GameAsset/QuestList/Quest.Campungku.Q06");
+        QuestController.shared().AddQuest(quest);
         OpenPetcubator();
         Assert.Same(pm, hud.activeWindow);
 
@@ -198,6 +200,7 @@ public class PetticleTests
         // The crafting chance rolls level 2, so the card's second form joins.
         var pet = Assert.Single(Petticles.GetPetticles());
         Assert.Equal("AioBond.NaCl.Lv02", pet.itemIDrif);
+        Assert.Equal(1, QuestController.shared().GetQuestItem(quest).GetAmount(quest.questMission[0]));
         Assert.True(pm.popupSuccess.activeSelf);
         Assert.Equal("SALTLING : Lvl 2", pm.popupSuccessPetticleName.text);
         Assert.True(pm.cardSlotInPetcubator.item == null);

@@ -44,6 +44,17 @@ public class ShopTests : System.IDisposable
     static EquipmentItem Book { get { return Item<EquipmentItem>("Item.Book.Basics"); } }
 
     static InventoryController Inventory { get { return InventoryController.shared(); } }
+
+    static SOQuest Quest(string id)
+    {
+        return Resources.Load<SOQuest>("GameAsset/QuestList/" + id);
+    }
+
+    static int Mission(string quest, int index)
+    {
+        return QuestController.shared().GetQuestItem(Quest(quest)).GetAmount(Quest(quest).questMission[index]);
+    }
+
     static PlayerCreatureModel Roub { get { return PartyManager.shared().GetRoubStatistic(); } }
 
     /// <summary>
@@ -296,6 +307,7 @@ public class ShopTests : System.IDisposable
     public void SellingWaitsForThePotionTutorialRefusesTheEquippedBookAndPaysTheSellPrice()
     {
         var hud = World.Hud();
+        QuestController.shared().AddQuest(Quest("Quest.Campungku.Q07"));
         Inventory.AddItem(HpPotion, 3);
         Inventory.AddItem(Book, 1);
         var inv = OpenInventory(hud);
@@ -316,6 +328,7 @@ public class ShopTests : System.IDisposable
         inv.ConfirmSell();
         Assert.False(inv.sellConfirmationWindowGO.activeSelf);
         Assert.Equal(1, Inventory.GetItemQty(HpPotion));
+        Assert.Equal(2, Mission("Quest.Campungku.Q07", 0));
         Assert.Equal(4, CurrencyController.shared().PlayerCurrency.graphite);
         Assert.Equal("04", inv.playerCurrencyGraphite.text);
         Assert.Equal("1", Slots(inv)[0].GetComponentInParent<UISlotInventory>().TxtStackedQty.text);
@@ -339,6 +352,7 @@ public class ShopTests : System.IDisposable
         hud.winShop = window;
         shop.buyConfirmationButtonGO.AddComponent<Button>();
         shop.buyQtySlider.onValueChanged.AddListener(v => shop.OnChangeBoughtQuantity(shop.buyQtySlider));
+        QuestController.shared().AddQuest(Quest("Quest.Campungku.Q05"));
         Inventory.AddItem(HpPotion, 8);
         CurrencyController.shared().AddMoney(30, 0, 0);
         var keeper = new GameObject("Shopkeeper").AddComponent<ShopSupplier>();
@@ -370,6 +384,7 @@ public class ShopTests : System.IDisposable
         shop.ConfirmBuy();
         Assert.False(shop.buyConfirmationWindowGO.activeSelf);
         Assert.Equal(10, Inventory.GetItemQty(HpPotion));
+        Assert.Equal(2, Mission("Quest.Campungku.Q05", 0));
         Assert.Equal(60, CurrencyController.shared().PlayerCurrency.Aggregate);
         Assert.Equal("60", shop.playerCurrencyGraphite.text);
         Assert.Equal("HP Potion S\n<size=24>Acquired : 10</size>", shop.textItemName.text);
@@ -425,6 +440,7 @@ public class ShopTests : System.IDisposable
     {
         var potion = Item<PotionItem>(potionId);
         var hud = World.Hud();
+        QuestController.shared().AddQuest(Quest("Quest.Campungku.Q05"));
         var herb = Item<IngredientItem>("Item.Ingredient.Herb");
         var maker = PotionMakerWindow(hud);
         var npc = new GameObject("Potion Maker").AddComponent<PotionMakerSupplier>();
@@ -487,6 +503,7 @@ public class ShopTests : System.IDisposable
         Assert.True(hud.winMiniGame.activeSelf);
         Assert.Equal("2 " + potion.GetItemName(), box.itemText.text);
         Assert.Equal(2, Inventory.GetItemQty(potion));
+        Assert.Equal(slot == 0 ? 1 : 0, Mission("Quest.Campungku.Q05", 1));
         Assert.False(InputManager.shared().touchEnabled);
         Assert.True(hud.winPotMaking.activeSelf);
         Assert.Equal(5, Slots(reopened).Length);
