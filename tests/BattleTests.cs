@@ -465,7 +465,7 @@ public class BattleTests
 
         Touch(area.petticle.gameObject, TouchPhase.Stationary);
         var info = canvas.GetComponentInChildren<BattleObjectInfo>();
-        Assert.Equal("Petticle.H2O", info.objectName.text);
+        Assert.Equal("Waterling", info.objectName.text);
         Assert.Equal("Level 1", info.objectLevel.text);
 
         Touch(area.petticle.gameObject, TouchPhase.Ended);

@@ -263,7 +263,7 @@ public class PetticleTests
         Assert.Equal(1, Inventory.GetItemQty(Orb("Na")));
 
         // Taking the card back hands it and the placed orb back to their stacks.
-        var naButton = Buttons(pm.transOrbsPanel).First(b => b.name == "Item.Orb.Na");
+        var naButton = Buttons(pm.transOrbsPanel).First(b => b.name == "Sodium Orb");
         Assert.Equal(0, naButton.GetComponentInParent<UISlotInventory>().StackedQuantity);
         pm.cardSlotInPetcubator.RemoveItem();
         Assert.True(pm.orbSlotInPetcubator[0].isLocked);
@@ -350,7 +350,7 @@ public class PetticleTests
         Tap(PetButton(fm, Pet("AioBond.NaCl.Lv01")));
         fm.SelectMidActive();
         var display = fm.transActiveSkillDisplay[1];
-        Assert.Equal("Skill.SaltBite", display.Find("SkillHeader/Skill Name").GetComponent<TextMeshProUGUI>().text);
+        Assert.Equal("Salt Bite", display.Find("SkillHeader/Skill Name").GetComponent<TextMeshProUGUI>().text);
         Assert.Equal("1.20", display.Find("SkillHeader/Atk number").GetComponent<TextMeshProUGUI>().text);
         Assert.False(fm.uiPetSlotSupport[1].isLocked);
 
@@ -363,7 +363,7 @@ public class PetticleTests
         Tap(PetButton(fm, Pet("CovBond.H2O.Lv01")));
         Assert.True(fm.uiPetSlotSupport[1].transform.Find("GoldRing").gameObject.activeSelf);
         fm.SelectMidSupport();
-        Assert.Equal("Skill.Brine", display.Find("SkillHeader/Skill Name").GetComponent<TextMeshProUGUI>().text);
+        Assert.Equal("Brine", display.Find("SkillHeader/Skill Name").GetComponent<TextMeshProUGUI>().text);
         Assert.Equal("2.50", display.Find("SkillHeader/Atk number").GetComponent<TextMeshProUGUI>().text);
         Assert.True(display.Find("Petticle/Img Combo").gameObject.activeSelf);
         Assert.Contains("\"AioBond.NaCl.-CovBond.H2O.\"", Petticles.ToJsonString());

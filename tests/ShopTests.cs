@@ -189,7 +189,7 @@ public class ShopTests : System.IDisposable
         World.Run(0.1f);
         Tap(Assert.Single(Slots(inv)));
         Assert.Equal("Ingredient", inv.itemTypeHeaderText.text);
-        Assert.Equal("Item.Ingredient.Herb", inv.txtDisplayedIngredientName.text);
+        Assert.Equal("Herb", inv.txtDisplayedIngredientName.text);
 
         // Back walks the tab history before it closes the window.
         Assert.False(inv.AndroidBackOnClick());
@@ -451,7 +451,7 @@ public class ShopTests : System.IDisposable
         Tap(Slots(maker)[slot]);
         Assert.True(maker.btnCraftGO.activeSelf);
         Assert.Equal(name, maker.potTypeToCraftGO.transform.Find("Item Name").GetComponent<TextMeshProUGUI>().text);
-        Assert.Equal("Item.Ingredient.Herb\n0/2", maker.requiredItemGO[0].transform.Find("Item Name").GetComponent<TextMeshProUGUI>().text);
+        Assert.Equal("Herb\n0/2", maker.requiredItemGO[0].transform.Find("Item Name").GetComponent<TextMeshProUGUI>().text);
 
         // Two herbs but no money, then money but one herb: both refused.
         Inventory.AddItem(herb, 2);
