@@ -18,7 +18,7 @@ public class BattleTests
     static readonly List<string> errors = new List<string>();
 
     static PlayerCreatureModel Roub { get { return PartyManager.shared().GetRoubStatistic(); } }
-    static SOItem Potion { get { return Resources.Load<SOItem>("GameAsset/ItemList/Item.Potion.HP.S"); } }
+    static SOItem Potion { get { return Resources.Load<SOItem>("GameAsset/ItemList/Item.Potion.Health.S"); } }
     static SOItem Herb { get { return Resources.Load<SOItem>("GameAsset/ItemList/Item.Ingredient.Herb"); } }
 
     /// <summary>An object under the parent.</summary>
@@ -145,8 +145,15 @@ public class BattleTests
     {
         var area = Load();
         Assert.Equal("Monster.Alcyon", area.Mob.creatureStats.SOCreature.objectID);
+        // A petticle bonded in the Petcubator stands second.
+        PetticleManager.shared().AddPetticle(Resources.Load<SOPetticleRif>("GameAsset/PetticleList/AioBond.NaCl.Lv01"), true);
 
         area.Fight();
+        area.roub.GetComponent<BattleObjectPlayer>().battleCircleController.SendMessage("summonPetticle", 1);
+        World.Run(0.1f);
+        var salt = area.manager.petticleItems[1].GetComponent<PetticleController>();
+        Assert.NotNull(salt.transform.Find("Salt(Clone)"));
+        Assert.Equal("3 / 3", salt.petticleHUDController.actionPointText.text);
         area.roub.SendMessage("OnTriggerEnter", area.mob.GetComponent<Collider>());
 
         Assert.Single(UnityEngine.Object.FindObjectsOfType<BattleManager>());
@@ -226,7 +233,11 @@ public class BattleTests
     [Fact]
     public void APotionHealsTheHeroAndItsCooldownRefusesASecondUse()
     {
-        var area = Load().Fight();
+        var area = Load();
+        var defense = Resources.Load<SOItem>("GameAsset/ItemList/Item.Potion.Defense.S");
+        InventoryController.shared().AddItem(defense, 1);
+        Roub.SetPotionAtIndex(1, InventoryController.shared().GetItem(defense));
+        area.Fight();
         var items = GameObject.FindGameObjectWithTag("MainCanvas").GetComponentInChildren<BattleItemManager>();
         var roub = area.roub.GetComponent<BattleObjectPlayer>().creatureStats;
         roub.Hp = 100;
@@ -237,22 +248,30 @@ public class BattleTests
         Assert.Empty(items.GetComponentsInChildren<BattleButtonItemController>());
         area.manager.UseItem(0);
         Assert.Equal(130, roub.Hp);
-        Assert.Equal("Item.Potion.HP.S, ", BattleLog.shared().potionUsed);
+        Assert.Equal("Item.Potion.Health.S, ", BattleLog.shared().potionUsed);
 
         World.Run(10f);
-        // The used slot was refilled from the stack; the battle offers the other slot's potion.
+        // The used slot was refilled from the stack; the battle offers the other slot's potion,
+        // which raises Defense while it lasts.
         Assert.Single(items.GetComponentsInChildren<BattleButtonItemController>());
-        Assert.Equal(0, InventoryController.shared().GetItemQty(Potion));
-        int hp = roub.Hp;
+        Assert.Equal(1, InventoryController.shared().GetItemQty(Potion));
+        float def = roub.Defense;
         area.manager.UseItem(0);
-        Assert.Equal(Mathf.Min(hp + 30, roub.MaxHp), roub.Hp);
+        Assert.Equal(def + 5, roub.Defense);
+        World.Run(5f);
+        Assert.Equal(def + 5, roub.Defense);
+        World.Run(5.5f);
+        Assert.Equal(def, roub.Defense);
+        Assert.False(items.ItemImage.gameObject.activeSelf);
         NoErrors();
     }
 
     [Fact]
     public void WinningGrantsTheAlcyonsExperienceMoneyAndItemAndTheyAreSaved()
     {
-        var area = Load();
+        var area = Load(Resources.Load<SOBattleDetail>("GameAsset/BattleList/Battle.Campungku.Alcyon"));
+        var quest = Resources.Load<SOQuest>("GameAsset/QuestList/Quest.Campungku.Q06");
+        QuestController.shared().AddQuest(quest);
         Roub.Weapon = Resources.Load<EquipmentItem>("GameAsset/ItemList/Item.Book.Basics");
         area.Fight();
         UnityEngine.Random.InitState(11);
@@ -271,6 +290,7 @@ public class BattleTests
         Assert.NotNull(GameObject.Find("Bery"));
         Assert.Equal(50, CurrencyController.shared().PlayerCurrency.Aggregate);
         Assert.Equal(1, InventoryController.shared().GetItemQty(Herb));
+        Assert.Equal(1, QuestController.shared().GetQuestItem(quest).GetAmount(quest.questMission[1]));
         Assert.False(area.roub.GetComponent<MoonBeingController>().isOnBattle);
         Assert.Null(BattleManager.shared());
         GameHelper.SaveGame();
@@ -342,7 +362,7 @@ public class BattleTests
 
         Touch(area.petticle.gameObject, TouchPhase.Stationary);
         var info = canvas.GetComponentInChildren<BattleObjectInfo>();
-        Assert.Equal("Petticle.H2O", info.objectName.text);
+        Assert.Equal("Waterling", info.objectName.text);
         Assert.Equal("Level 1", info.objectLevel.text);
 
         Touch(area.petticle.gameObject, TouchPhase.Ended);

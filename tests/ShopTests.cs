@@ -40,10 +40,21 @@ public class ShopTests : System.IDisposable
         return Resources.Load<T>("GameAsset/ItemList/" + id);
     }
 
-    static PotionItem HpPotion { get { return Item<PotionItem>("Item.Potion.HP.S"); } }
+    static PotionItem HpPotion { get { return Item<PotionItem>("Item.Potion.Health.S"); } }
     static EquipmentItem Book { get { return Item<EquipmentItem>("Item.Book.Basics"); } }
 
     static InventoryController Inventory { get { return InventoryController.shared(); } }
+
+    static SOQuest Quest(string id)
+    {
+        return Resources.Load<SOQuest>("GameAsset/QuestList/" + id);
+    }
+
+    static int Mission(string quest, int index)
+    {
+        return QuestController.shared().GetQuestItem(Quest(quest)).GetAmount(Quest(quest).questMission[index]);
+    }
+
     static PlayerCreatureModel Roub { get { return PartyManager.shared().GetRoubStatistic(); } }
 
     /// <summary>
@@ -152,6 +163,8 @@ public class ShopTests : System.IDisposable
         Inventory.AddItem(HpPotion, 3);
         Inventory.AddItem(Book, 1);
         Inventory.AddItem(Item<IngredientItem>("Item.Ingredient.Herb"), 4);
+        Inventory.AddItem(Item<OrbItem>("Item.Orb.Na"), 2);
+        Inventory.AddItem(Item<CardItem>("Item.Card.NaCl"), 1);
 
         new GameObject("HUD Button").AddComponent<UIWindowCaller>().PopWindowInventory();
         World.Run(0.1f);
@@ -176,7 +189,7 @@ public class ShopTests : System.IDisposable
         World.Run(0.1f);
         Tap(Assert.Single(Slots(inv)));
         Assert.Equal("Ingredient", inv.itemTypeHeaderText.text);
-        Assert.Equal("Item.Ingredient.Herb", inv.txtDisplayedIngredientName.text);
+        Assert.Equal("Herb", inv.txtDisplayedIngredientName.text);
 
         // Back walks the tab history before it closes the window.
         Assert.False(inv.AndroidBackOnClick());
@@ -267,7 +280,7 @@ public class ShopTests : System.IDisposable
     public void AnEquippedHpPotionIsDrunkOutsideBattleAndItsSlotRefilledFromTheStack()
     {
         var hud = World.Hud();
-        var defPotion = Item<PotionItem>("Item.Potion.DEF.S");
+        var defPotion = Item<PotionItem>("Item.Potion.Defense.S");
         Inventory.AddItem(HpPotion, 2);
         Inventory.AddItem(defPotion, 1);
         Roub.SetPotionAtIndex(0, Inventory.GetItem(HpPotion));
@@ -294,6 +307,7 @@ public class ShopTests : System.IDisposable
     public void SellingWaitsForThePotionTutorialRefusesTheEquippedBookAndPaysTheSellPrice()
     {
         var hud = World.Hud();
+        QuestController.shared().AddQuest(Quest("Quest.Campungku.Q07"));
         Inventory.AddItem(HpPotion, 3);
         Inventory.AddItem(Book, 1);
         var inv = OpenInventory(hud);
@@ -314,6 +328,7 @@ public class ShopTests : System.IDisposable
         inv.ConfirmSell();
         Assert.False(inv.sellConfirmationWindowGO.activeSelf);
         Assert.Equal(1, Inventory.GetItemQty(HpPotion));
+        Assert.Equal(2, Mission("Quest.Campungku.Q07", 0));
         Assert.Equal(4, CurrencyController.shared().PlayerCurrency.graphite);
         Assert.Equal("04", inv.playerCurrencyGraphite.text);
         Assert.Equal("1", Slots(inv)[0].GetComponentInParent<UISlotInventory>().TxtStackedQty.text);
@@ -337,6 +352,7 @@ public class ShopTests : System.IDisposable
         hud.winShop = window;
         shop.buyConfirmationButtonGO.AddComponent<Button>();
         shop.buyQtySlider.onValueChanged.AddListener(v => shop.OnChangeBoughtQuantity(shop.buyQtySlider));
+        QuestController.shared().AddQuest(Quest("Quest.Campungku.Q05"));
         Inventory.AddItem(HpPotion, 8);
         CurrencyController.shared().AddMoney(30, 0, 0);
         var keeper = new GameObject("Shopkeeper").AddComponent<ShopSupplier>();
@@ -368,6 +384,7 @@ public class ShopTests : System.IDisposable
         shop.ConfirmBuy();
         Assert.False(shop.buyConfirmationWindowGO.activeSelf);
         Assert.Equal(10, Inventory.GetItemQty(HpPotion));
+        Assert.Equal(2, Mission("Quest.Campungku.Q05", 0));
         Assert.Equal(60, CurrencyController.shared().PlayerCurrency.Aggregate);
         Assert.Equal("60", shop.playerCurrencyGraphite.text);
         Assert.Equal("HP Potion S\n<size=24>Acquired : 10</size>", shop.textItemName.text);
@@ -415,10 +432,15 @@ public class ShopTests : System.IDisposable
         return item.GetComponentInParent<UISlotInventory>();
     }
 
-    [Fact]
-    public void APotionIsMadeFromItsIngredientsThroughItsMiniGameAndTheResultBoxGivesThePotionOfTheGrade()
+    [Theory]
+    [InlineData(0, "HP Potion", "HP - 1 - Berry Crushing", MiniGameType.HPPotion, "Item.Potion.Health.S", "Health")]
+    [InlineData(1, "DEF Potion", "DEF - 1 - Sieving", MiniGameType.DefensePotion, "Item.Potion.Defense.S", "Defense")]
+    public void APotionIsMadeFromItsIngredientsThroughItsMiniGameAndTheResultBoxGivesThePotionOfTheGrade(int slot, string name, string scene,
+        MiniGameType type, string potionId, string category)
     {
+        var potion = Item<PotionItem>(potionId);
         var hud = World.Hud();
+        QuestController.shared().AddQuest(Quest("Quest.Campungku.Q05"));
         var herb = Item<IngredientItem>("Item.Ingredient.Herb");
         var maker = PotionMakerWindow(hud);
         var npc = new GameObject("Potion Maker").AddComponent<PotionMakerSupplier>();
@@ -426,10 +448,10 @@ public class ShopTests : System.IDisposable
         npc.OpenShop(null);
         World.Run(0.1f);
         Assert.Equal(UIMenuWindowType.PotionMaking, hud.activeWindowType);
-        Tap(Assert.Single(Slots(maker)));
+        Tap(Slots(maker)[slot]);
         Assert.True(maker.btnCraftGO.activeSelf);
-        Assert.Equal("HP Potion", maker.potTypeToCraftGO.transform.Find("Item Name").GetComponent<TextMeshProUGUI>().text);
-        Assert.Equal("Item.Ingredient.Herb\n0/2", maker.requiredItemGO[0].transform.Find("Item Name").GetComponent<TextMeshProUGUI>().text);
+        Assert.Equal(name, maker.potTypeToCraftGO.transform.Find("Item Name").GetComponent<TextMeshProUGUI>().text);
+        Assert.Equal("Herb\n0/2", maker.requiredItemGO[0].transform.Find("Item Name").GetComponent<TextMeshProUGUI>().text);
 
         // Two herbs but no money, then money but one herb: both refused.
         Inventory.AddItem(herb, 2);
@@ -464,22 +486,28 @@ public class ShopTests : System.IDisposable
         {
             UnityEngine.SceneManagement.SceneManager.sceneLoaded -= loaded;
         }
-        Assert.Equal(new[] { "LoadingScreen", "HP - 1 - Berry Crushing" }, loads);
+        Assert.Equal(new[] { "LoadingScreen", scene }, loads);
 
         // The mini-game saves what was played and its grade, then the world scene comes back.
-        GameManager.shared().SetMiniGamePlayed(MiniGameType.HPPotion);
+        GameManager.shared().SetMiniGamePlayed(type);
         GameManager.shared().SetMiniGameGrade(1);
         UnityEngine.SceneManagement.SceneManager.LoadScene("Campungku");
         Engine.RunFrame();
         MiniGameResultBoxHandler box = null;
         UIPotMakingManager reopened = null;
+        var events = new System.Collections.Generic.List<string>();
+        Application.LogCallback record = (text, trace, type) => { if (text.StartsWith("Analytics event: Potion")) events.Add(text); };
+        Application.logMessageReceived += record;
         hud = World.Hud(h => { box = ResultBox(h); reopened = PotionMakerWindow(h); }, false);
+        Application.logMessageReceived -= record;
+        Assert.StartsWith("Analytics event: Potion Crafting - " + category + " {", Assert.Single(events));
         Assert.True(hud.winMiniGame.activeSelf);
-        Assert.Equal("2 HP Potion S", box.itemText.text);
-        Assert.Equal(2, Inventory.GetItemQty(HpPotion));
+        Assert.Equal("2 " + potion.GetItemName(), box.itemText.text);
+        Assert.Equal(2, Inventory.GetItemQty(potion));
+        Assert.Equal(slot == 0 ? 1 : 0, Mission("Quest.Campungku.Q05", 1));
         Assert.False(InputManager.shared().touchEnabled);
         Assert.True(hud.winPotMaking.activeSelf);
-        Assert.Single(Slots(reopened));
+        Assert.Equal(5, Slots(reopened).Length);
 
         // Closing turns the animator's isOpen off; the closed state's animation event hides the box.
         box.CLOSE();
@@ -498,7 +526,7 @@ public class ShopTests : System.IDisposable
         var maker = PotionMakerWindow(hud);
         hud.ShowPotionMakerWindow(true, Resources.Load<SOPotionMaker>("GameAsset/PotionMakerList/PotionMaker.Campungku"));
         World.Run(0.1f);
-        Tap(Assert.Single(Slots(maker)));
+        Tap(Slots(maker)[0]);
         Assert.False(maker.craftingInstructionBtnGO.activeSelf);
 
         maker.recipePurchaseBtnGO.GetComponent<Button>().onClick.Invoke();
@@ -533,13 +561,17 @@ public class ShopTests : System.IDisposable
         GameObject window;
         var tracer = Window<UIApparatusTracingManager>(hud, out window);
         hud.winTracing = window;
-        var beaker = Item<ApparatusItem>("Item.Apparatus.Beaker");
+        var centrifuge = Item<ApparatusItem>("Item.Apparatus.Centrifuge");
         new GameObject("Apparatus Table").AddComponent<TracingSupplier>().OpenTracer();
         World.Run(0.1f);
         Assert.Equal(UIMenuWindowType.ApparatusTracing, hud.activeWindowType);
-        Tap(Assert.Single(Slots(tracer)));
+        Assert.Equal(11, Slots(tracer).Length);
+        // The tutorial's buttons pick the test tube and the centrifuge by their place in the list.
+        tracer.SelectTestTube();
+        Assert.Equal("Test Tube\nOwned : 0", tracer.textItemName.text);
+        tracer.SelectCentrifuge();
         Assert.True(tracer.btnTraceGO.activeSelf);
-        Assert.Equal("Item.Apparatus.Beaker\nOwned : 0", tracer.textItemName.text);
+        Assert.Equal("Centrifuge\nOwned : 0", tracer.textItemName.text);
 
         // The tracing scene, loaded over the world, holds its camera, sounds and manager.
         LineTracingManager manager = null;
@@ -577,11 +609,11 @@ public class ShopTests : System.IDisposable
         controller.touchStateChanged(new[] { new TouchInput(0, points[3], TouchPhase.Ended) });
         World.Run(4.5f);
 
-        Assert.Equal(5, Inventory.GetItemQty(beaker));
+        Assert.Equal(5, Inventory.GetItemQty(centrifuge));
         Assert.True(manager == null);
         Assert.True(hud.GetComponentInParent<Canvas>().enabled);
         Assert.False(hud.AnyLoadedWindowExist);
-        Assert.Equal("Item.Apparatus.Beaker\nOwned : 5", tracer.textItemName.text);
+        Assert.Equal("Centrifuge\nOwned : 5", tracer.textItemName.text);
     }
 
     static bool Ring(UIPotionSlotEquipped slot)
