@@ -171,6 +171,26 @@ public class BattleTests
         NoErrors();
     }
 
+    [Fact]
+    public void ABondedPetticlesSkillThatFiresIsShownInTheSkillLog()
+    {
+        var area = Load();
+        PetticleManager.shared().AddPetticle(Resources.Load<SOPetticleRif>("GameAsset/PetticleList/AioBond.NaCl.Lv01"), true);
+        area.Fight();
+        area.roub.GetComponent<BattleObjectPlayer>().battleCircleController.SendMessage("summonPetticle", 1);
+        World.Run(1.5f);
+        var salt = area.manager.petticleItems[1].GetComponent<PetticleController>();
+        Touch(salt.gameObject);
+
+        // With this seed Salt Bite's 25% chance comes up.
+        UnityEngine.Random.InitState(1);
+        Touch(area.mob);
+        World.Run(1.3f);
+        var log = BattleSkillLogManager.shared().leftContainer.GetComponentInChildren<BattleSkillLogItem>();
+        Assert.Equal("Salt Bite", log.leftTextLabel.text);
+        NoErrors();
+    }
+
     static string LastPopup(GameObject battleObject)
     {
         var panel = battleObject.transform.Find("HUDCanvas").Find("OtherPanel");
