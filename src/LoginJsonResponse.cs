@@ -31,10 +31,8 @@ public class LoginJsonResponse
     public override string ToString()
     {
         string s = string.Empty;
-        // Success replies carry no error and failure replies carry no token, so either way this
-        // throws.
-        s += "token : " + auth_token.ToString() + "\n";
-        s += "error : " + error.ToString() + "\n";
+        s += "token : " + auth_token + "\n";
+        s += "error : " + error + "\n";
 
         return s;
     }

@@ -57,7 +57,7 @@ public class DevToolsGameTests
 
     static void Record(string text, string stackTrace, LogType type)
     {
-        lock (logs) logs.Add(text);
+        lock (logs) logs.Add(type == LogType.Exception ? "Exception: " + text : text);
     }
 
     static bool Logged(string start)
@@ -179,6 +179,9 @@ public class DevToolsGameTests
             demo.Login();
             Until(() => replies.ContainsKey("api/masteruser/trial_login/"));
             Assert.Equal(string.Empty, demo.resultTextBox.text);
+            string token = JsonUtility.FromJson<LoginJsonResponse>(replies["api/masteruser/trial_login/"]).auth_token;
+            Until(() => Logged("token : " + token + "\n"));
+            Assert.False(Logged("Exception: "));
 
             // The game saves slot 0 under it: no backup yet, and the refusal is shown as it came.
             const string backup = "api/gamesave/load_success_backup_save/";
