@@ -202,7 +202,7 @@ namespace Alriria.ChemQuest.Minigame
 
 					if (state == FoldState.Vertical)
 					{
-						float offsetX = ray.origin.x - initialVertices[vertOffset].x;
+						float offsetX = ray.origin.x - transform.position.x - initialVertices[vertOffset].x;
 
 						for (int i = 0; i < 3; i++)
 						{
@@ -231,7 +231,7 @@ namespace Alriria.ChemQuest.Minigame
 					}
 					else if (state == FoldState.Horizontal)
 					{
-						float offsetY = ray.origin.y - initialVertices[vertOffset * 3].y;
+						float offsetY = ray.origin.y - transform.position.y - initialVertices[vertOffset * 3].y;
 
 						for (int i = 0; i < 3; i++)
 						{
