@@ -56,7 +56,10 @@ namespace Alriria.ChemQuest.Minigame
 		{
 			yield return new WaitForSeconds(2.0f);
 
-			SingletonMonoBehaviour<InputManager>.shared().receivers.Remove(controller.gameObject);
+			if (SingletonMonoBehaviour<InputManager>.shared() != null)
+			{
+				SingletonMonoBehaviour<InputManager>.shared().receivers.Remove(controller.gameObject);
+			}
 			if (OnDestroy != null)
 			{
 				OnDestroy(this.gameObject);
