@@ -514,7 +514,7 @@ namespace Alriria.ChemQuest.Minigame
                     {
                         // The water can be turned off only when every counted particle has been
                         // collected and the burner is off. This is what ends the distillation.
-                        if (fluidCount == cfFluidSystem.getParticleCount() && gasLevel == 0)
+                        if (cfFluidSystem.getParticleCount() >= fluidCount && gasLevel == 0)
                         {
                             lcEmitter.stopEmitting();
                             sinkTapHandle.eulerAngles = Vector3.zero;
