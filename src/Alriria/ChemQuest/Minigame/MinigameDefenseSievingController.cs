@@ -31,6 +31,8 @@ namespace Alriria.ChemQuest.Minigame {
 
 		private LevelState state;
 
+		private bool sieveChosen;
+
 
 		public List<MinigameSFXProfile> choosingSieveClips;
 		public List<MinigameSFXProfile> FruitsAppearClips;
@@ -124,7 +126,8 @@ namespace Alriria.ChemQuest.Minigame {
 						if (hit) {
 							// Taps that hit anything other than a sieve are ignored.
 							int idx = sieves.IndexOf(hit.collider.gameObject);
-							if (idx >= 0) {
+							if (idx >= 0 && !sieveChosen) {
+								sieveChosen		= true;
 								selectedSieve	= sieves[idx];
 								for (int i = 0; i < sieves.Count; i++) {
 									if (sieves[i] != selectedSieve) {
