@@ -20,6 +20,7 @@ public class ScreenFader : MonoBehaviour {
 	private Image image;             
 	private bool sceneStarting;      
 	private bool sceneEnding;
+	private bool endQueued;
 	
 	/// <summary>
 	/// The screen starts covered in startingColor and fades out; Update then keeps running
@@ -97,8 +98,9 @@ public class ScreenFader : MonoBehaviour {
 		fadeToOpaque();
 		
 		// changeTowards lands exactly on 1, so this check is reached.
-		if(image.color.a >= 1)
+		if(image.color.a >= 1 && !endQueued)
 		{
+			endQueued = true;
 			StartCoroutine(delayedEnd());
 		}
 	}
