@@ -144,6 +144,11 @@ public class AudioController : SingletonMonoBehaviour<AudioController> {
                         this.audioSource.clip = this.currentClip;
                         this.audioSource.Play();
                     }
+                    else
+                    {
+                        this.audioSource.Stop();
+                        isFadingToNextClip = false;
+                    }
                     if (OnFadeOutComplete != null)
                     {
                         OnFadeOutComplete(this);    
