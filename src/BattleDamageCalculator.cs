@@ -212,7 +212,7 @@ public class BattleDamageCalculator : Alriria.Core.Singleton<BattleDamageCalcula
                             }
                             else
                             {
-                                battleSkillStatusChange.ResetDuration(skillData.skillDuration);
+                                AddSkill(source, target, skillData);
                             }
                         }
                     }
