@@ -43,7 +43,7 @@ public class BattleOccurenceCalculation {
 		if (soSkill.skillTriggerType == SkillTriggerType.Percentage) {
 			// skillTriggerChances is parsed as a fraction. For example, "0.25" gives 25, and an
 			// int roll from 0 to 99 is below 25 in 25 of 100 cases.
-			return Random.Range(0, 100) < float.Parse (soSkill.skillTriggerChances) * 100f;
+			return Random.Range(0, 100) < float.Parse (soSkill.skillTriggerChances, System.Globalization.CultureInfo.InvariantCulture) * 100f;
 		}
 
 		// Otherwise numerator successes are spread over each window of denominator calls. The
