@@ -31,6 +31,12 @@ public class BattlePointerController : MonoBehaviour
             return;
         }
 
+        if (target2 == null)
+        {
+            connector.transform.localScale = Vector3.zero;
+            return;
+        }
+
         Vector3 positionDirection = (target2.transform.position - target1.transform.position);
         positionDirection.Normalize();
         positionDirection.y = 0;
