@@ -33,7 +33,10 @@ public class BattleSkill_DamageOverTime : BaseBattleSkill
             }
 
             // Only mobs and players get an icon; any other object leaves statusIcon null here.
-            statusIcon.name = pSoSkill.objectID;
+            if (statusIcon != null)
+            {
+                statusIcon.name = pSoSkill.objectID;
+            }
         }
 
         base.ExecuteSkill(pSoSkill, source);
