@@ -173,9 +173,10 @@ public class InventoryController : Singleton<InventoryController>, IJsonify
         {
             (gameInventory[pItem.objectID] as InventoryItem).quantity = newQuantity;
             OnItemUpdated?.Invoke(gameInventory[pItem.objectID] as InventoryItem, newQuantity);
+            return true;
         }
 
-        // Returns false even after a successful update.
+        // Returns false when the item is not held.
         return false;
     }
 
