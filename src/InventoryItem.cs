@@ -50,7 +50,7 @@ public class InventoryItem : ISaveableDataObject
 
     public void RefreshQuantity()
     {
-        this.quantity = InventoryController.shared().GetItemQty(this.soItem);
+        this.quantity = InventoryController.shared().GetItemQty(this.SOItem);
     }
 
 	public SOItem SOItem
