@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// Detail panel for an item or a petticle, with attribute, skill and bonding sections.
@@ -11,11 +12,16 @@ public class ItemInfoPanel : InfoPanel {
 	public GameObject petticleSkillPrefab;
 	public GameObject petticleSkillPanel;
 	public GameObject petticleBondingPanel;
+	private List<GameObject> spawnedEntries = new List<GameObject>();
 
 	/// <summary>
 	/// Resets every optional section so only the one matching the item type is shown.
 	/// </summary>
 	private void DeactivedAllPanel(){
+		foreach(GameObject entry in spawnedEntries){
+			GameObject.Destroy(entry);
+		}
+		spawnedEntries.Clear();
 		attributePanel.SetActive(false);
 		petticleSkillPanel.SetActive(false);
 		petticleBondingPanel.SetActive(false);
@@ -23,10 +29,11 @@ public class ItemInfoPanel : InfoPanel {
 	}
 	
 	/// <summary>
-	/// Does not call DeactivedAllPanel, so an attribute panel left from an earlier item stays
+	/// Calls DeactivedAllPanel first, so no section left from an earlier item stays
 	/// visible.
 	/// </summary>
 	public void SetPetticle(SOPetticle petticle){
+		DeactivedAllPanel();
 		title.GetComponent<UnityEngine.UI.Text>().text = SmartLocalization.LanguageManager.Instance.GetTextValue(petticle.objectID);
 		detail.GetComponent<UnityEngine.UI.Text>().text = SmartLocalization.LanguageManager.Instance.GetTextValue(petticle.itemDescriptionKey);
 		petticleSkillPanel.SetActive(true);
@@ -36,8 +43,10 @@ public class ItemInfoPanel : InfoPanel {
 		// Load Petticle Equipable Skill.
 		GameObject skill = GameObject.Instantiate(petticleSkillPrefab);
 		skill.GetComponent<RectTransform>().SetParent(petticleSkillPanel.GetComponent<RectTransform>(),false);
+		spawnedEntries.Add(skill);
 		GameObject skill2 = GameObject.Instantiate(petticleSkillPrefab);
 		skill2.GetComponent<RectTransform>().SetParent(petticleSkillPanel.GetComponent<RectTransform>(),false);
+		spawnedEntries.Add(skill2);
 		
 		// The cast to CardItem yields null when the card is another type, and the member access
 		// then throws.
@@ -58,10 +67,11 @@ public class ItemInfoPanel : InfoPanel {
 		if(item is EquipmentItem){	// Display equipment's details.
 			attributePanel.SetActive(true);
 			EquipmentItem equipment = (EquipmentItem)item;
-			// Rows are appended without clearing earlier ones, so showing a second item adds to
-			// the previous rows.
+			// Rows from earlier items were removed by DeactivedAllPanel, so only this item's
+			// rows are shown.
 			foreach(AttributeModifier attributes in equipment.attribute){
 				GameObject attributeObj = GameObject.Instantiate(attributePrefab);
+				spawnedEntries.Add(attributeObj);
 				attributeObj.GetComponent<RectTransform>().SetParent(attributePanel.GetComponent<RectTransform>(),false);
 				attributeObj.GetComponent<AttributePanelViewer>().SetAttribute(attributes.attribute);		// set type of attributeElement viewer.
 				// The current value is fixed at 0 and hidden, so each row shows only the item's
@@ -82,8 +92,10 @@ public class ItemInfoPanel : InfoPanel {
 			// Load Petticle Equipable Skill.
 			GameObject skill = GameObject.Instantiate(petticleSkillPrefab);
 			skill.GetComponent<RectTransform>().SetParent(petticleSkillPanel.GetComponent<RectTransform>(),false);
+			spawnedEntries.Add(skill);
 			GameObject skill2 = GameObject.Instantiate(petticleSkillPrefab);
 			skill2.GetComponent<RectTransform>().SetParent(petticleSkillPanel.GetComponent<RectTransform>(),false);
+			spawnedEntries.Add(skill2);
 
 			petticleBondingPanel.GetComponent<PetticleBondingPanel>().SetPetticleType(petticleItem.chemicalBondingType);
 			petticleBondingPanel.GetComponent<PetticleBondingPanel>().SetPetticleSprite(petticleItem.chemicalBondingImage);
