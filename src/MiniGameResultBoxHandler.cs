@@ -132,13 +132,11 @@ public class MiniGameResultBoxHandler : SingletonMonoBehaviour<MiniGameResultBox
         {
             animator.SetBool("isOpen", false);
 
-            if (closeSound == null)
+            if (closeSound != null)
             {
-                return;
+                audioSource.clip = closeSound;
+                audioSource.Play();
             }
-
-            audioSource.clip = closeSound;
-            audioSource.Play();
         }
 
         gameObject.SetActive(false);
