@@ -35,7 +35,7 @@ public class MinimapManager : SingletonMonoBehaviour<MinimapManager>, IDragHandl
     Vector2 bottomLeftPosition;
     float upRadian;
 
-    List<GameObject> minimapObjectList;
+    List<GameObject> minimapObjectList = new List<GameObject>();
 
     public bool isFullMask
     {
@@ -69,7 +69,7 @@ public class MinimapManager : SingletonMonoBehaviour<MinimapManager>, IDragHandl
     void Awake()
     {
 
-        // A map that is not interactable skips setup, so its list and corner points stay unset.
+        // A map that is not interactable skips setup, so its corner points stay unset.
         if (!interactable)
             return;
 
