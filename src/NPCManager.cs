@@ -10,6 +10,8 @@ public class NPCManager : SingletonMonoBehaviour <NPCManager>
 	public GameObject npcContainer;
 	
 	List<GameObject> currentActiveNPC = new List<GameObject>();
+	
+	bool isHidden;
 
 	/// <summary>
 	/// Only children active at this moment are remembered, so NPCs already hidden stay hidden on
@@ -34,11 +36,16 @@ public class NPCManager : SingletonMonoBehaviour <NPCManager>
 	public void ShowNPC ()
 	{
 		SetAllActive(true);
+		isHidden = false;
 	}
 		
 	public void HideNPC ()
 	{
-		StoreNPC ();
+		if (!isHidden)
+		{
+			StoreNPC ();
+			isHidden = true;
+		}
 		SetAllActive(false);
 	}
 		
