@@ -99,6 +99,12 @@ public class PatrolSystem : MonoBehaviour  {
 
     public void resetPatrol() {
         patrolTimeCounter = 0;
+        if( allWayPoints.Count == 0 ) {
+            return;
+        }
+        if( currentIndex >= allWayPoints.Count ) {
+            currentIndex = 0;
+        }
         movementController.MoveTo( allWayPoints[ currentIndex ].position );
     }
     #endregion Method
