@@ -145,9 +145,11 @@ public class PetticleController : MonoBehaviour {
     //Assign Animator
     animator = petticleObject.GetComponent<Animator>();
     
-    // An earlier support model is not destroyed here, so each load with support data adds another
-    // instance.
+    // An earlier support model is replaced, so only one support instance is kept per controller.
     if(supportPetticleData != null ) {
+      if(supportPetticleObject != null){
+        Destroy(supportPetticleObject);
+      }
       //Instantiate Support petticapsul to battle map
       supportPetticleObject = Instantiate(supportPetticleData.SOPetticleRif.objectModel, Vector3.zero, Quaternion.identity) as GameObject;
       Transform supportTr = supportPetticleObject.GetComponent<Transform>();
