@@ -48,6 +48,7 @@ public class PetticleHandler : MonoBehaviour {
 			else
 			{
 				petticleImage.sprite = pet.SOPetticleRif.GetPetticleSpriteThumbnail();
+				petticleImage.color = Color.white;
 				petticleText.text = "Lvl " + pet.Level;
             }
 		}
