@@ -83,6 +83,10 @@ public class PetticleTopHandler : MonoBehaviour {
             return;
         }
 
+        petticleImage.gameObject.SetActive(true);
+        activeSkill.gameObject.SetActive(true);
+        passiveSkill.gameObject.SetActive(true);
+        level.gameObject.SetActive(true);
         petticleImage.sprite = petticle.SOPetticle.objectStandingSprite;
         level.Petticle = pet;
     }
