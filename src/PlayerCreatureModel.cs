@@ -84,6 +84,9 @@ public class PlayerCreatureModel : BaseCreatureModel
 	public PlayerCreatureModel Clone()
 	{
 		PlayerCreatureModel clone = new PlayerCreatureModel(this.SOCreature);
+		clone.level = this.level;
+		clone.experience = this.experience;
+		clone.currentHp = this.currentHp;
 		clone.weapon = this.weapon;
 		clone.potions = this.Potions;
 		return clone;
@@ -209,10 +212,9 @@ public class PlayerCreatureModel : BaseCreatureModel
 				continue;
 			}
 			if (potion.quantity <= 0) {
-				// Assumes the inventory still holds an entry for this potion, since item is
-				// dereferenced without a null check.
+				// A missing inventory entry counts as no stock, so the slot is cleared.
 				InventoryItem item = Singleton<InventoryController>.shared().GetItem(potion.SOItem);
-				if (item.quantity > 0) {
+				if (item != null && item.quantity > 0) {
 					this.SetPotionAtIndex(i, item);
 				} else {
 					this.RemovePotionAtIndex(i);
