@@ -64,7 +64,7 @@ public class PotionItem : SOItem
     {
         string itemName = GetItemName();
         int index = itemName.LastIndexOf(" ");
-        string itemKey = itemName.Substring(0, index);
+        string itemKey = index < 0 ? itemName : itemName.Substring(0, index);
 
         itemKey = itemKey.Replace("'", string.Empty);
         itemKey = itemKey.Replace(" ", string.Empty);
