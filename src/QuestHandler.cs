@@ -25,11 +25,13 @@ public class QuestHandler : MonoBehaviour {
 
 	public GameObject detailGameObject;
 	private bool isDetailShown = false;
+	private GameObject previousSelection;
     private bool isOnHighlighted = false;
 
 	public void ShowDetail() {
 		detailGameObject.gameObject.SetActive (true);
 		isDetailShown = true;
+		previousSelection = EventSystem.current.currentSelectedGameObject;
 	}
 
     public void OnButtonClick()
@@ -40,7 +42,7 @@ public class QuestHandler : MonoBehaviour {
 		if (isDetailShown) {
 			Destroy (gameObject);
             // Selection is handed back so console input is not left on the destroyed popup.
-            if(InputManager.shared().isOnConsole) EventSystem.current.SetSelectedGameObject(EventSystem.current.lastSelectedGameObject);
+            if(InputManager.shared().isOnConsole) EventSystem.current.SetSelectedGameObject(previousSelection);
         } else {
 			if(onClick != null) onClick(this);
 		}
