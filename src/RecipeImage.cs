@@ -9,8 +9,16 @@ using Alriria.Core;
 /// </summary>
 public class RecipeImage : MonoBehaviour {
 
+    private GameObject previousSelection;
+
     public RecipeImage()
     {
+    }
+
+    void Awake()
+    {
+        if(EventSystem.current != null)
+            previousSelection = EventSystem.current.currentSelectedGameObject;
     }
 
     public void SetRecipe(RecipeItem item)
@@ -23,7 +31,7 @@ public class RecipeImage : MonoBehaviour {
         if(SingletonMonoBehaviour<InputManager>.shared() != null && SingletonMonoBehaviour<InputManager>.shared().isOnConsole)
         {
             // Puts console focus back on the last selected object before the popup disappears.
-            EventSystem.current.SetSelectedGameObject(EventSystem.current.lastSelectedGameObject);
+            EventSystem.current.SetSelectedGameObject(previousSelection);
 
         }
 
