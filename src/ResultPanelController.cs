@@ -45,6 +45,7 @@ public class ResultPanelController : BaseUIMenuManager
     List<ItemWithAmount> rewardItems;
     Currency rewardMoney;
     int rewardExp;
+    bool hasRewards = false;
     bool hasLevelUp = false;
 
     public string Subtitle
@@ -132,6 +133,7 @@ public class ResultPanelController : BaseUIMenuManager
         rewardItems = items;
         rewardMoney = prize;
         rewardExp = exp;
+        hasRewards = true;
 
         SetExperienceReward(exp);
         SetCurrencyReward(prize);
@@ -331,9 +333,9 @@ public class ResultPanelController : BaseUIMenuManager
 
     public void GetRewards()
     {
-        // Only a null item list stops the grant, so currency and experience also depend on it
-        // being non-null.
-        if (rewardItems == null)
+        // The grant is skipped only when no rewards were set; a null item list still grants
+        // currency and experience.
+        if (!hasRewards)
         {
             return;
         }
