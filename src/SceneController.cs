@@ -166,10 +166,11 @@ public class SceneController : SingletonMonoBehaviour<SceneController> {
 
 		// A checkpoint takes priority over the saved transform, and an unknown checkpoint ID makes
 		// GetSpawnPosition return null.
-		if(checkPointListType != CheckPointListType.none){
+		var spawnPoint = checkPointListType != CheckPointListType.none ? SpawnController.shared().GetSpawnPosition(checkPointListType) : null;
+		if(spawnPoint != null){
 
-			spawnLocation = SpawnController.shared().GetSpawnPosition(checkPointListType).position;
-			spawnRotation = SpawnController.shared().GetSpawnPosition(checkPointListType).rotation.eulerAngles;
+			spawnLocation = spawnPoint.position;
+			spawnRotation = spawnPoint.rotation.eulerAngles;
 
 		}else if(playerTransform != null){
 			
