@@ -98,9 +98,9 @@ public class ShopDetailViewer : MonoBehaviour {
 			AddButton.SetActive(isQuantityCanBeIncreased());
 			RemoveButton.SetActive(isQuantityCanBeDecreased());
 
-			// The button is enabled only if the shown total, already multiplied by quantity, is
-			// affordable.
-			BuyButton.interactable = CurrencyController.shared().IsAffordable(itemPrice.coins);
+			// When buying, the button is enabled only if the shown total, already multiplied by
+			// quantity, is affordable.
+			BuyButton.interactable = shopType != ShopType.Buy || CurrencyController.shared().IsAffordable(itemPrice.coins);
 		}
 	}
 
