@@ -45,14 +45,14 @@ public class StatusHUD : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only the sliders are set here; currentHealth and currentTime keep their old values.
+	/// Sets the sliders along with currentHealth and currentTime.
 	/// </summary>
 	public void initialStatus(float maxHealth, float currHealth, float maxTime, float currTime){
 		healthSlider.maxValue = maxHealth;
-		healthSlider.GetComponent<Slider>().value = currHealth;
+		setHealthValue(currHealth);
 		
 		timeSlider.maxValue  = maxTime;
-		timeSlider.value = currTime;
+		setTimeValue(currTime);
 	}
 	
 	
