@@ -73,10 +73,16 @@ public class StoryManager : SingletonMonoBehaviour< StoryManager > {
 	}
 
 	/// <summary>
-	/// Stop does not call Done: dialog handlers stay attached, touch stays off and the HUD stays
-	/// hidden.
+	/// Stop does not call Done: dialog handlers are detached and touch is enabled again, but the
+	/// HUD stays hidden.
 	/// </summary>
 	public void Stop() {
+		if (this.isPlaying) {
+			EndStory ();
+			if (SingletonMonoBehaviour< InputManager >.shared () != null) {
+				SingletonMonoBehaviour< InputManager >.shared ().enableTouch ();
+			}
+		}
 		this.isPlaying = false;
 		this.isPause = false;
 		this.timer = 0;
