@@ -171,9 +171,9 @@ public class StoryObjectController : MonoBehaviour {
 
 			this.transform.rotation = Quaternion.Lerp (from, to, fractionOfJourney);
 
-			// Stops only when the Euler angles match exactly; Lerp clamps at 1, so the rotation
+			// Stops once the fraction reaches 1; Lerp clamps at 1, so the rotation
 			// settles on the target.
-			if(this.transform.rotation.eulerAngles.Equals(to.eulerAngles))
+			if(fractionOfJourney >= 1f)
 			{
 				// XOR clears the flag here because it is known to be set.
 				currentAction ^= Action.Rotate;
