@@ -62,7 +62,8 @@ public class TutorialStepController : MonoBehaviour{
 			// The target is resolved again at click time by type and name. The method is then
 			// called by name with this step as the argument.
 			GameObject go = UnityEngine.Object.FindObjectsOfType(item.target.GetType()).Where(x => x.name.Equals(item.target.name)).FirstOrDefault() as GameObject;			
-			go.SendMessage(item.methodName, this.gameObject);
+			if (go != null)
+				go.SendMessage(item.methodName, this.gameObject);
 		}
 		
 		// Go to next tutorial
