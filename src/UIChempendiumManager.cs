@@ -128,7 +128,10 @@ public class UIChempendiumManager : MonoBehaviour
     public void ExitChempendium()
     {
 		AudioClip show = Resources.Load<AudioClip>("SFX/UI/SE67_UI_Menu&Popup_Close");
-		SingletonMonoBehaviour<AudioController>.shared().PlayClipAtPoint(show, Vector3.zero);
+        if (SingletonMonoBehaviour<AudioController>.shared())
+        {
+			SingletonMonoBehaviour<AudioController>.shared().PlayClipAtPoint(show, Vector3.zero);
+        }
 
         transform.parent.gameObject.SetActive(false);
     }
