@@ -274,7 +274,7 @@ public class UIGeneralManager : SingletonMonoBehaviour<UIGeneralManager>
         if ((HasActiveWindow) && ((windowType != activeWindowType) || (windowType == UIMenuWindowType.None)))
             return;
 
-        if (activeWindowType == windowType)
+        if ((activeWindowType == windowType) && (windowType != UIMenuWindowType.None))
         {
             CloseActiveWindow();
             return;
