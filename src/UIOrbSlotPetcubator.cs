@@ -168,10 +168,13 @@ public class UIOrbSlotPetcubator : MonoBehaviour, IDropHandler {
 	
 	/// <summary>
 	/// Tap path: pulls one orb from the inventory directly. The slot is left unchanged if the stack
-	/// is empty. Unlike OnDrop, this path checks neither the lock nor whether the slot is already
+	/// is empty. Like OnDrop, this path does nothing if the slot is locked or already
 	/// occupied.
 	/// </summary>
 	public void AssignOrbFromInventorySlot(GameObject orbInInventorySlot){
+		if(isLocked || item){
+			return ;
+		}
 		// the inventory slot from which to call Dequeue, and maybe the item has alread been picked up
 		UISlotInventory inventorySlot = orbInInventorySlot.transform.parent.parent.GetComponent<UISlotInventory>();
 		bool dragAllowed = inventorySlot.PullItemOut(1);
