@@ -156,6 +156,11 @@ public class UIPetCardInPetcubator : MonoBehaviour, IDropHandler {
 	/// </summary>
 	public void AssignPetticleCardFromInventorySlot(GameObject cardInInventorySlot)
 	{
+		if(item)
+		{
+			Debug.Log(name+" AssignPetticleCardFromInventorySlot() : There is already an item here. Remove it first");
+			return;
+		}
 		UISlotInventory slotInInventory = cardInInventorySlot.transform.parent.parent.GetComponent<UISlotInventory>();
 		bool hasStockLeft = slotInInventory.PullItemOut(1);
 
