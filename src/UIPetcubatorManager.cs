@@ -701,7 +701,7 @@ public class UIPetcubatorManager : BaseUIMenuManager
     private void HandleOnPopupDestroyed(GameObject sender)
     {
         // Remove current delegate (unregister)
-        popupSuccess.GetComponentInChildren<UIPopupHandler>().OnPopupDestroyed -= HandleOnPopupDestroyed;
+        popupSuccess.GetComponentInChildren<UIPopupHandler>(true).OnPopupDestroyed -= HandleOnPopupDestroyed;
 
         // TriggerTutorial returns whether it fired. When step 2 does not fire, step 3 is triggered
         // to finish the tutorial.
