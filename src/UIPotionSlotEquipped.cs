@@ -385,7 +385,8 @@ public class UIPotionSlotEquipped : MonoBehaviour, IDropHandler
 		// 5. Check if this Slot is locked or not
 		// If the gold ring is hidden we cannot respond to a Tap, this item is locked
 		GameObject glow = transform.FindChild("GoldRing").gameObject;
-		if (!glow.activeSelf)
+		// A slot that already holds a potion can't take another one
+		if (!glow.activeSelf || item)
 		{ 
 			return; 
 		}
