@@ -90,6 +90,7 @@ public class UIQuestManager : BaseUIMenuManager, IUIManager {
 		// decided for it.
 		GetAreaToogle(lastSelectedArea).interactable = true;
 		GetAreaToogle(lastSelectedArea).isOn = true;
+		ViewTab();
 		ViewQuests(lastSelectedArea);
 		if(SingletonMonoBehaviour<MobsManager>.shared())
 			SingletonMonoBehaviour<MobsManager>.shared().PauseAllPatrol();
