@@ -529,7 +529,10 @@ public class UIShopManager : BaseUIMenuManager, IUIManager
     public void ExitShop()
     {
         AudioClip audioClip = Resources.Load<AudioClip>("SFX/UI/SE67_UI_Menu&Popup_Close");
-        AudioController.shared().PlayClipAtPoint(audioClip, Vector3.zero);
+        if (AudioController.shared() != null)
+        {
+            AudioController.shared().PlayClipAtPoint(audioClip, Vector3.zero);
+        }
 
         // Hides the parent, not this object. Reopening runs OnEnable again, which clears the right
         // pane.
