@@ -15,13 +15,13 @@ public class UpdateDetailJsonResponse
     public override string ToString()
     {
         string s = string.Empty;
-        // Each line throws if that id is missing, and unlinked platforms are likely to be missing.
-        s += "apple_id: " + apple_id.ToString() + "\n";
-        s += "googleplay_id: " + googleplay_id.ToString() + "\n";
-        s += "gamecenter_id: " + gamecenter_id.ToString() + "\n";
-        s += "filament_id: " + filament_id.ToString() + "\n";
-        s += "teachergaming_id: " + teachergaming_id.ToString() + "\n";
-        s += "steam_id: " + steam_id.ToString() + "\n";
+        // A missing id prints as empty, and unlinked platforms are likely to be missing.
+        s += "apple_id: " + apple_id?.ToString() + "\n";
+        s += "googleplay_id: " + googleplay_id?.ToString() + "\n";
+        s += "gamecenter_id: " + gamecenter_id?.ToString() + "\n";
+        s += "filament_id: " + filament_id?.ToString() + "\n";
+        s += "teachergaming_id: " + teachergaming_id?.ToString() + "\n";
+        s += "steam_id: " + steam_id?.ToString() + "\n";
 
         return s;
     }
