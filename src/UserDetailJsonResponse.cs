@@ -18,16 +18,16 @@ public class UserDetailJsonResponse
     public override string ToString()
     {
         string s = string.Empty;
-        // Throws on any null string field, and these lines carry no labels.
-        s += user_id.ToString() + "\n";
-        s += email.ToString() + "\n";
+        // These lines carry no labels.
+        s += user_id + "\n";
+        s += email + "\n";
         s += is_active.ToString() + "\n";
-        s += apple_id.ToString() + "\n";
-        s += googleplay_id.ToString() + "\n";
-        s += gamecenter_id.ToString() + "\n";
-        s += filament_id.ToString() + "\n";
-        s += teachergaming_id.ToString() + "\n";
-        s += steam_id.ToString() + "\n";
+        s += apple_id + "\n";
+        s += googleplay_id + "\n";
+        s += gamecenter_id + "\n";
+        s += filament_id + "\n";
+        s += teachergaming_id + "\n";
+        s += steam_id + "\n";
 
         return s;
     }
