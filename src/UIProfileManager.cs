@@ -638,10 +638,9 @@ public class UIProfileManager : BaseUIMenuManager, IUIManager
 
     public void ExitProfile(bool withAudio = false)
     {
-		if(withAudio)
+		if(withAudio && SingletonMonoBehaviour<AudioController>.shared() != null)
 		{
 			var closeUISound = Resources.Load<AudioClip>("SFX/UI/SE67_UI_Menu&Popup_Close");
-			// Unlike OnEnable, this call does not check the AudioController for null.
 			SingletonMonoBehaviour<AudioController>.shared().PlayClipAtPoint(closeUISound, Vector3.zero);
 		}
         itemTabToggleGroup.SetAllTogglesOff();
