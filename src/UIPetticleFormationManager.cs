@@ -848,7 +848,8 @@ public class UIPetticleFormationManager : BaseUIMenuManager {
         formationIsInvalid = false;
 		// All validation has done , now return to the main page
 		AudioClip close = Resources.Load<AudioClip>("SFX/UI/SE67_UI_Menu&Popup_Close");
-		Alriria.Core.SingletonMonoBehaviour<AudioController>.shared().PlayClipAtPoint(close, Vector3.zero);
+		if (Alriria.Core.SingletonMonoBehaviour<AudioController>.shared() != null)
+			Alriria.Core.SingletonMonoBehaviour<AudioController>.shared().PlayClipAtPoint(close, Vector3.zero);
 		// Deactivating the parent triggers OnDisable, which saves the lineup and clears the slots.
 		this.transform.parent.gameObject.SetActive(false);
 	}
