@@ -387,7 +387,8 @@ public class UIQuestManager : BaseUIMenuManager, IUIManager {
 	{
 		// audio
 		AudioClip audioClip = Resources.Load<AudioClip>("SFX/UI/SE67_UI_Menu&Popup_Close");
-		AudioController.shared().PlayClipAtPoint(audioClip, Vector3.zero);
+		if(AudioController.shared() != null)
+			AudioController.shared().PlayClipAtPoint(audioClip, Vector3.zero);
 
 		// uimanager clean up
 		transform.parent.gameObject.SetActive(false);
