@@ -343,7 +343,8 @@ public class UIApparatusTracingManager : BaseUIMenuManager, IUIManager
     public void ExitApparatusTracing()
     {
 		AudioClip show = Resources.Load<AudioClip>("SFX/UI/SE67_UI_Menu&Popup_Close");
-		SingletonMonoBehaviour<AudioController>.shared().PlayClipAtPoint(show, Vector3.zero);
+		if (SingletonMonoBehaviour<AudioController>.shared() != null)
+			SingletonMonoBehaviour<AudioController>.shared().PlayClipAtPoint(show, Vector3.zero);
         transform.parent.gameObject.SetActive(false);
     }
 
