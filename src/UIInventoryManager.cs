@@ -1756,7 +1756,8 @@ public class UIInventoryManager : BaseUIMenuManager, IUIManager
     public void ExitInventory()
     {
         AudioClip closeInvSE = (AudioClip)Resources.Load ("SFX/UI/SE67_UI_Menu&Popup_Close");
-        AudioController.shared ().PlayClipAtPoint (closeInvSE, Vector3.zero);
+        if (AudioController.shared () != null)
+            AudioController.shared ().PlayClipAtPoint (closeInvSE, Vector3.zero);
 
         // Turning all toggles off before hiding lets OnEnable start again from the default tab.
         itemTabToggleGroup.SetAllTogglesOff();
