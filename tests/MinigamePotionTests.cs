@@ -101,6 +101,8 @@ public class MinigamePotionTests : System.IDisposable
         var sieve = c.sieves[careful ? 0 : 1];
         var draggable = sieve.GetComponent<DraggableObject>();
         Lab.Tap(sieve.transform);
+        // A second tap while the sieve is readied does not fill it again.
+        Lab.Tap(sieve.transform);
         Lab.Until(() => draggable.enabled);
         int frame = 0;
         Lab.Touch(TouchPhase.Began, sieve.transform);
@@ -118,16 +120,18 @@ public class MinigamePotionTests : System.IDisposable
     static void Fold(float reach, string next)
     {
         var c = Lab.Controller<MinigameDefensePaperFoldingController>();
-        c.filterPaper.transform.position = Vector3.zero;
+        // The paper lies away from the world's origin; the fold follows the finger all the same.
+        var at = new Vector2(2f, 1f);
+        c.filterPaper.transform.position = at;
         Lab.Next(next);
         Engine.RunFrame();
 
-        Lab.Touch(TouchPhase.Began, new Vector2(-0.5f, 0.2f));
-        Lab.Touch(TouchPhase.Moved, new Vector2(reach, 0.2f));
-        Lab.Touch(TouchPhase.Ended, new Vector2(reach, 0.2f));
-        Lab.Touch(TouchPhase.Began, new Vector2(0.6f, -0.5f));
-        Lab.Touch(TouchPhase.Moved, new Vector2(0.6f, reach));
-        Lab.Touch(TouchPhase.Ended, new Vector2(0.6f, reach));
+        Lab.Touch(TouchPhase.Began, at + new Vector2(-0.5f, 0.2f));
+        Lab.Touch(TouchPhase.Moved, at + new Vector2(reach, 0.2f));
+        Lab.Touch(TouchPhase.Ended, at + new Vector2(reach, 0.2f));
+        Lab.Touch(TouchPhase.Began, at + new Vector2(0.6f, -0.5f));
+        Lab.Touch(TouchPhase.Moved, at + new Vector2(0.6f, reach));
+        Lab.Touch(TouchPhase.Ended, at + new Vector2(0.6f, reach));
         Engine.RunFrame();
         Assert.True(c.nextButton.interactable);
         c.next();
