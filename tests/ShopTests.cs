@@ -650,6 +650,11 @@ public class ShopTests : System.IDisposable
         Assert.Equal(1, Inventory.GetItemQty(HpPotion));
         Assert.Equal(1, SlotOf(potion).StackedQuantity);
         Assert.False(Ring(inv.uiPotSlotEquipped[0]));
+        // The filled slot takes no second potion.
+        Tap(potion);
+        inv.uiPotSlotEquipped[1].AssignSelectedPotionToHere();
+        Assert.Equal(1, SlotOf(potion).StackedQuantity);
+        Tap(potion);
 
         var equipped = inv.uiPotSlotEquipped[1];
         Tap(equipped.item);
