@@ -226,6 +226,11 @@ public class PetticleTests
             OpenPetcubator();
             Place(pm, Orb(orb), Orb("Cl"));
             Assert.False(pm.orbSlotInPetcubator[0].item == null);
+            // The filled orb slot takes no second orb.
+            var cl = Buttons(pm.transOrbsPanel).First(b => b.GetComponent<UIOrbDragHandler>().soOrbItem == Orb("Cl"));
+            Tap(cl);
+            pm.SelectSecondOrbSlot();
+            Assert.Equal(1, cl.GetComponentInParent<UISlotInventory>().StackedQuantity);
 
             pm.BondPetticle(bondingType);
             Assert.True(pm.popupFailed.activeSelf);
