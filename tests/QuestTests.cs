@@ -211,16 +211,8 @@ public class QuestTests
         Assert.False(QuestController.shared().DeliverQuest(npc.quest));
     }
 
-    [Fact]
-    public void TheQuestLogListsTheQuestsOfEachAreaAndShowsOne()
+    static UIQuestManager QuestLog()
     {
-        World.Reset("Scene.Campungku");
-        Hud();
-        InventoryController.shared().AddItem(Herb, 2);
-        QuestController.shared().AddQuest(Quest("Quest.Campungku.Q03"));
-        QuestController.shared().AddQuest(Quest("Quest.Campungku.Q04"));
-        QuestController.shared().AddQuest(Quest("Quest.Campungku.Q01"));
-        QuestController.shared().AddQuest(Quest("Quest.Reacta.Q01"));
         var log = Window<UIQuestManager>();
         log.transQuestPanel.gameObject.AddComponent<GridLayoutGroup>();
         log.tutorialFrame.AddComponent<TutorialMenuController>();
@@ -232,6 +224,20 @@ public class QuestTests
             tab.gameObject.AddComponent<QuestTabHandler>().area = area;
             tab.onValueChanged.AddListener(on => log.ViewTab());
         }
+        return log;
+    }
+
+    [Fact]
+    public void TheQuestLogListsTheQuestsOfEachAreaAndShowsOne()
+    {
+        World.Reset("Scene.Campungku");
+        Hud();
+        InventoryController.shared().AddItem(Herb, 2);
+        QuestController.shared().AddQuest(Quest("Quest.Campungku.Q03"));
+        QuestController.shared().AddQuest(Quest("Quest.Campungku.Q04"));
+        QuestController.shared().AddQuest(Quest("Quest.Campungku.Q01"));
+        QuestController.shared().AddQuest(Quest("Quest.Reacta.Q01"));
+        var log = QuestLog();
 
         log.transform.parent.gameObject.SetActive(true);
         World.Run(0.1f);
@@ -262,6 +268,28 @@ public class QuestTests
         Assert.Equal(3, log.transQuestPanel.GetComponentsInChildren<UIQuestTapHandler>().Length);
         Assert.True(log.AndroidBackOnClick());
         Assert.False(log.transform.parent.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TheQuestLogOpenedAgainInALaterAreaStillSwitchesToTheFirstArea()
+    {
+        World.Reset("Scene.Reacta");
+        Hud();
+        QuestController.shared().AddQuest(Quest("Quest.Campungku.Q01"));
+        QuestController.shared().AddQuest(Quest("Quest.Reacta.Q01"));
+        var log = QuestLog();
+        log.transform.parent.gameObject.SetActive(true);
+        World.Run(0.1f);
+        log.ExitQuest();
+        // Opened again, the area's tab is still on from the last time.
+        log.transform.parent.gameObject.SetActive(true);
+        World.Run(0.1f);
+        Assert.Equal(new[] { "Quest.Reacta.Q01" }, log.transQuestPanel.GetComponentsInChildren<UIQuestTapHandler>().Select(b => b.soQuest.objectID));
+
+        log.itemTabToggleGroup.transform.FindChild("Tab CampUngku").GetComponent<Toggle>().isOn = true;
+        World.Run(0.1f);
+        Assert.Equal("Camp Ungku", log.textAreaName.text);
+        Assert.Equal(new[] { "Quest.Campungku.Q01" }, log.transQuestPanel.GetComponentsInChildren<UIQuestTapHandler>().Select(b => b.soQuest.objectID));
     }
 
     [Fact]
