@@ -71,7 +71,7 @@ public class UIPotMakingManager : BaseUIMenuManager, IUIManager
 		{
 			SingletonMonoBehaviour<AudioController>.shared().PlayClipAtPoint(audioClip, Vector3.zero);
 		}
-		if ((bool)SingletonMonoBehaviour<MobsManager>.shared())
+		if (SingletonMonoBehaviour<MobsManager>.shared())
 		{
 			// Mobs stop patrolling while the menu is open; OnDisable resumes them.
 			SingletonMonoBehaviour<MobsManager>.shared().PauseAllPatrol();
@@ -88,7 +88,7 @@ public class UIPotMakingManager : BaseUIMenuManager, IUIManager
 
 	private void OnDisable()
 	{
-		if ((bool)SingletonMonoBehaviour<MobsManager>.shared())
+		if (SingletonMonoBehaviour<MobsManager>.shared())
 		{
 			SingletonMonoBehaviour<MobsManager>.shared().ContinueAllPatrol();
 		}
@@ -109,58 +109,57 @@ public class UIPotMakingManager : BaseUIMenuManager, IUIManager
 
 	private SOMiniGame[] PopulateInventory<T>(List<SOMiniGame> miniGameItems, ref UISlotInventory[] invSlot) where T : MonoBehaviour
 	{
-		RectTransform component = transInventorySlots.GetComponent<RectTransform>();
-		GridLayoutGroup component2 = transInventorySlots.GetComponent<GridLayoutGroup>();
-		Rect rect = component.rect;
-		int num = (int)(component2.cellSize.y + component2.spacing.y);
+		RectTransform slotsRect = transInventorySlots.GetComponent<RectTransform>();
+		GridLayoutGroup grid = transInventorySlots.GetComponent<GridLayoutGroup>();
+		Rect rect = slotsRect.rect;
+		int rowHeight = (int)(grid.cellSize.y + grid.spacing.y);
 		// Two slots per row: 5 recipes need 3 rows, so with a 200-unit row pitch the content is
 		// 600 tall, raised to at least 970 so a short list still fills the scroll view.
-		int num2 = num * Mathf.CeilToInt((float)miniGameItems.Count / 2f);
-		int num3 = 970;
-		component.sizeDelta = new Vector2(rect.width, Mathf.Max(num2, num3));
+		int contentHeight = rowHeight * Mathf.CeilToInt(miniGameItems.Count / 2f);
+		slotsRect.sizeDelta = new Vector2(rect.width, Mathf.Max(contentHeight, 970));
 		// Resets the scroll content to the top each time the shop is rebuilt for a new pot maker.
-		component.anchoredPosition = Vector2.zero;
+		slotsRect.anchoredPosition = Vector2.zero;
 		// Both arrays are indexed like miniGameItems; a null entry leaves a null slot at that
 		// index, so callers must not assume every slot exists.
 		invSlot = new UISlotInventory[miniGameItems.Count];
-		SOMiniGame[] array = new SOMiniGame[miniGameItems.Count];
+		SOMiniGame[] miniGames = new SOMiniGame[miniGameItems.Count];
 		for (int i = 0; i < miniGameItems.Count; i++)
 		{
 			if (miniGameItems[i] == null)
 			{
 				continue;
 			}
-			GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/UI/Generic/SlotInventory")) as GameObject;
-			gameObject.name = "InvSlot" + i.ToString("D2");
-			gameObject.transform.SetParent(transInventorySlots);
-			RectTransform component3 = gameObject.GetComponent<RectTransform>();
-			component3.anchoredPosition = Vector3.zero;
-			component3.localScale = Vector3.one;
-			invSlot[i] = gameObject.GetComponent<UISlotInventory>();
-			array[i] = miniGameItems[i];
+			GameObject slot = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/UI/Generic/SlotInventory")) as GameObject;
+			slot.name = "InvSlot" + i.ToString("D2");
+			slot.transform.SetParent(transInventorySlots);
+			RectTransform slotRect = slot.GetComponent<RectTransform>();
+			slotRect.anchoredPosition = Vector3.zero;
+			slotRect.localScale = Vector3.one;
+			invSlot[i] = slot.GetComponent<UISlotInventory>();
+			miniGames[i] = miniGameItems[i];
 			CreateItemButton<T>(invSlot[i], miniGameItems[i], 1);
 		}
-		return array;
+		return miniGames;
 	}
 
 	private void CreateItemButton<T>(UISlotInventory uiInvSlot, SOMiniGame soMiniGame, int quantity) where T : MonoBehaviour
 	{
-		GameObject gameObject = new GameObject(soMiniGame.GetMiniGameName());
-		gameObject.transform.SetParent(uiInvSlot.ItemTransform);
-		RectTransform rectTransform = gameObject.AddComponent<RectTransform>();
-		rectTransform.localPosition = Vector3.zero;
-		rectTransform.localScale = Vector3.one;
-		gameObject.AddComponent<CanvasGroup>();
-		Image image = gameObject.AddComponent<Image>();
+		GameObject itemButton = new GameObject(soMiniGame.GetMiniGameName());
+		itemButton.transform.SetParent(uiInvSlot.ItemTransform);
+		RectTransform itemButtonRect = itemButton.AddComponent<RectTransform>();
+		itemButtonRect.localPosition = Vector3.zero;
+		itemButtonRect.localScale = Vector3.one;
+		itemButton.AddComponent<CanvasGroup>();
+		Image image = itemButton.AddComponent<Image>();
 		// Fully transparent but still a graphic, so the Button on this object has a raycast target
 		// for taps.
 		image.color = new Vector4(1f, 1f, 1f, 0f);
 		// T must implement IUITouchHandler; otherwise the cast yields null and the next line
 		// throws.
-		IUITouchHandler itmBtnUITouchHandler = gameObject.AddComponent<T>() as IUITouchHandler;
+		IUITouchHandler itmBtnUITouchHandler = itemButton.AddComponent<T>() as IUITouchHandler;
 		itmBtnUITouchHandler.SetSO(soMiniGame);
 		itmBtnUITouchHandler.SetUIManager(this);
-		Button button = gameObject.AddComponent<Button>();
+		Button button = itemButton.AddComponent<Button>();
 		button.onClick.AddListener(() =>
 		{
 			itmBtnUITouchHandler.RespondToClick();
@@ -170,14 +169,14 @@ public class UIPotMakingManager : BaseUIMenuManager, IUIManager
 		uiInvSlot.GetComponentInChildren<ToolTip>().toolTipText = soMiniGame.GetMiniGameName();
 		// Recipes always stack as one, so the quantity label is set but kept hidden.
 		uiInvSlot.TxtStackedQty.enabled = false;
-		GameObject gameObject2 = new GameObject("Background");
-		gameObject2.layer = LayerMask.NameToLayer("UI");
-		gameObject2.transform.SetParent(gameObject.transform);
-		RectTransform rectTransform2 = gameObject2.AddComponent<RectTransform>();
-		rectTransform2.sizeDelta = new Vector2(160f, 160f);
-		rectTransform2.localPosition = Vector3.zero;
-		rectTransform2.localScale = Vector3.one;
-		Image bgImage = gameObject2.AddComponent<Image>();
+		GameObject background = new GameObject("Background");
+		background.layer = LayerMask.NameToLayer("UI");
+		background.transform.SetParent(itemButton.transform);
+		RectTransform backgroundRect = background.AddComponent<RectTransform>();
+		backgroundRect.sizeDelta = new Vector2(160f, 160f);
+		backgroundRect.localPosition = Vector3.zero;
+		backgroundRect.localScale = Vector3.one;
+		Image bgImage = background.AddComponent<Image>();
 		// Hidden until its sprite arrives, so no blank white square shows while loading.
 		bgImage.color = Vector4.zero;
 		// The slot art comes from the first reward, so every recipe needs at least one reward.
@@ -186,41 +185,41 @@ public class UIPotMakingManager : BaseUIMenuManager, IUIManager
 		// slot may have been destroyed by a repopulate before loading finishes.
 		StartCoroutine(item.LoadAsyncItemBG(delegate(Sprite bgSprite)
 		{
-			if ((bool)bgImage)
+			if (bgImage)
 			{
 				bgImage.sprite = bgSprite;
 				bgImage.color = Vector4.one;
 			}
 		}));
-		GameObject gameObject3 = new GameObject("ItemPic");
-		gameObject3.layer = LayerMask.NameToLayer("UI");
-		gameObject3.transform.SetParent(gameObject.transform);
-		RectTransform rectTransform3 = gameObject3.AddComponent<RectTransform>();
-		rectTransform3.sizeDelta = new Vector2(140f, 140f);
-		rectTransform3.localPosition = Vector3.zero;
-		rectTransform3.localScale = Vector3.one;
-		Image itemPicImage = gameObject3.AddComponent<Image>();
+		GameObject itemPicture = new GameObject("ItemPic");
+		itemPicture.layer = LayerMask.NameToLayer("UI");
+		itemPicture.transform.SetParent(itemButton.transform);
+		RectTransform itemPicRect = itemPicture.AddComponent<RectTransform>();
+		itemPicRect.sizeDelta = new Vector2(140f, 140f);
+		itemPicRect.localPosition = Vector3.zero;
+		itemPicRect.localScale = Vector3.one;
+		Image itemPicImage = itemPicture.AddComponent<Image>();
 		itemPicImage.color = Vector4.zero;
 		StartCoroutine(item.LoadAsyncItemSpriteFull(delegate(Sprite itemSprite)
 		{
-			if ((bool)itemPicImage)
+			if (itemPicImage)
 			{
 				itemPicImage.sprite = itemSprite;
 				itemPicImage.color = Vector4.one;
 			}
 		}));
-		GameObject gameObject4 = new GameObject("Frame");
-		gameObject4.layer = LayerMask.NameToLayer("UI");
-		gameObject4.transform.SetParent(gameObject.transform);
-		RectTransform rectTransform4 = gameObject4.AddComponent<RectTransform>();
-		rectTransform4.sizeDelta = new Vector2(160f, 160f);
-		rectTransform4.localPosition = Vector3.zero;
-		rectTransform4.localScale = Vector3.one;
-		Image frameImage = gameObject4.AddComponent<Image>();
+		GameObject frame = new GameObject("Frame");
+		frame.layer = LayerMask.NameToLayer("UI");
+		frame.transform.SetParent(itemButton.transform);
+		RectTransform frameRect = frame.AddComponent<RectTransform>();
+		frameRect.sizeDelta = new Vector2(160f, 160f);
+		frameRect.localPosition = Vector3.zero;
+		frameRect.localScale = Vector3.one;
+		Image frameImage = frame.AddComponent<Image>();
 		frameImage.color = Vector4.zero;
 		StartCoroutine(item.LoadAsyncItemFrame(delegate(Sprite frameSprite)
 		{
-			if ((bool)frameImage)
+			if (frameImage)
 			{
 				frameImage.sprite = frameSprite;
 				frameImage.color = Vector4.one;
@@ -243,40 +242,40 @@ public class UIPotMakingManager : BaseUIMenuManager, IUIManager
 		Image bgImage = itemDisplayGO.transform.FindChild("Background").GetComponent<Image>();
 		Image itemPic = itemDisplayGO.transform.FindChild("ItemPic").GetComponent<Image>();
 		Image frame = itemDisplayGO.transform.FindChild("Frame").GetComponent<Image>();
-		Transform transform = itemDisplayGO.transform.FindChild("Item Name");
-		TextMeshProUGUI textMeshProUGUI = null;
-		if ((bool)transform)
+		Transform nameTransform = itemDisplayGO.transform.FindChild("Item Name");
+		TextMeshProUGUI nameText = null;
+		if (nameTransform)
 		{
-			textMeshProUGUI = transform.GetComponent<TextMeshProUGUI>();
+			nameText = nameTransform.GetComponent<TextMeshProUGUI>();
 		}
-		Transform transform2 = itemDisplayGO.transform.FindChild("Item Description");
-		TextMeshProUGUI textMeshProUGUI2 = null;
-		if ((bool)transform2)
+		Transform descriptionTransform = itemDisplayGO.transform.FindChild("Item Description");
+		TextMeshProUGUI descriptionText = null;
+		if (descriptionTransform)
 		{
-			textMeshProUGUI2 = transform2.GetComponent<TextMeshProUGUI>();
+			descriptionText = descriptionTransform.GetComponent<TextMeshProUGUI>();
 		}
 		// Cleared first so a null item leaves an empty slot and a slow load never briefly shows
 		// the previous item.
 		bgImage.sprite = null;
 		itemPic.sprite = null;
 		frame.sprite = null;
-		if ((bool)textMeshProUGUI)
+		if (nameText)
 		{
-			textMeshProUGUI.text = string.Empty;
+			nameText.text = string.Empty;
 		}
-		if ((bool)textMeshProUGUI2)
+		if (descriptionText)
 		{
-			textMeshProUGUI2.text = string.Empty;
+			descriptionText.text = string.Empty;
 		}
         bgImage.color = Vector4.zero;
         itemPic.color = Vector4.zero;
 		frame.color = Vector4.zero;
-		if ((bool)soItem)
+		if (soItem)
 		{
 			Vector4 greyedOutColor = new Vector4(0.5f, 0.5f, 0.5f, 1f);
 			StartCoroutine(soItem.LoadAsyncItemBG(delegate(Sprite bgSprite)
 			{
-				if ((bool)bgImage)
+				if (bgImage)
 				{
 					bgImage.sprite = bgSprite;
 					bgImage.color = (isGreyedOut ? greyedOutColor : Vector4.one);
@@ -284,7 +283,7 @@ public class UIPotMakingManager : BaseUIMenuManager, IUIManager
 			}));
 			StartCoroutine(soItem.LoadAsyncItemSpriteFull(delegate(Sprite itemSprite)
 			{
-				if ((bool)itemPic)
+				if (itemPic)
 				{
 					itemPic.sprite = itemSprite;
 					itemPic.color = (isGreyedOut ? greyedOutColor : Vector4.one);
@@ -292,19 +291,19 @@ public class UIPotMakingManager : BaseUIMenuManager, IUIManager
 			}));
 			StartCoroutine(soItem.LoadAsyncItemFrame(delegate(Sprite frameSprite)
 			{
-				if ((bool)frame)
+				if (frame)
 				{
 					frame.sprite = frameSprite;
 					frame.color = (isGreyedOut ? greyedOutColor : Vector4.one);
 				}
 			}));
-			if ((bool)textMeshProUGUI)
+			if (nameText)
 			{
-				textMeshProUGUI.text = soItem.GetItemName();
+				nameText.text = soItem.GetItemName();
 			}
-			if ((bool)textMeshProUGUI2)
+			if (descriptionText)
 			{
-				textMeshProUGUI2.text = soItem.GetItemDescription();
+				descriptionText.text = soItem.GetItemDescription();
 			}
 		}
 	}
@@ -315,8 +314,8 @@ public class UIPotMakingManager : BaseUIMenuManager, IUIManager
 		// cannot overwrite this one's images.
 		StopAllCoroutines();
 		DisplayCraftedItem(tappedMiniGameSO.rewards[0].item);
-		TextMeshProUGUI component = potTypeToCraftGO.transform.FindChild("Item Name").GetComponent<TextMeshProUGUI>();
-		component.text = tappedMiniGameSO.GetMiniGameName();
+		TextMeshProUGUI craftName = potTypeToCraftGO.transform.FindChild("Item Name").GetComponent<TextMeshProUGUI>();
+		craftName.text = tappedMiniGameSO.GetMiniGameName();
 		DisplayRequiredItems(tappedMiniGameSO.requirement);
 		DisplayPossibleRewards(tappedMiniGameSO.rewards);
 	}
@@ -351,7 +350,7 @@ public class UIPotMakingManager : BaseUIMenuManager, IUIManager
 			// Drawn once to clear the slot, then redrawn below with the greyed-out state once the
 			// held amount is known.
 			DisplayItem(requiredItemGO[i], item);
-			if (!(item != null))
+			if (item == null)
 			{
 				continue;
 			}
@@ -361,15 +360,15 @@ public class UIPotMakingManager : BaseUIMenuManager, IUIManager
 			// in grey.
 			bool greyOut = itemQty < qty;
 			DisplayItem(requiredItemGO[i], item, greyOut);
-			TextMeshProUGUI component = requiredItemGO[i].transform.FindChild("Item Name").GetComponent<TextMeshProUGUI>();
+			TextMeshProUGUI itemName = requiredItemGO[i].transform.FindChild("Item Name").GetComponent<TextMeshProUGUI>();
 			// Appends to the item name, which is filled when the item is drawn, giving the name
 			// with the held/needed count on a second line.
-			component.text = component.text + "\n" + itemQty + "/" + qty;
+			itemName.text = itemName.text + "\n" + itemQty + "/" + qty;
 		}
-		SOMiniGame sOMiniGame = minigameSupplier.minigame;
+		SOMiniGame miniGame = minigameSupplier.minigame;
 		// Reads the supplier's selection, not the tapped recipe, so ShowCraftButton must have run
 		// first for the right recipe.
-		if (sOMiniGame == null)
+		if (miniGame == null)
 		{
 			Debug.LogWarning("No recipe selected.");
 			return;
@@ -378,8 +377,7 @@ public class UIPotMakingManager : BaseUIMenuManager, IUIManager
 		craftingInstructionBtnGO.SetActive(false);
 		// Owning at least one copy of the recipe item counts as knowing it: show instructions,
 		// otherwise offer the purchase.
-		bool flag = Singleton<InventoryController>.shared().GetItemQty(sOMiniGame.recipe) > 0;
-		if (flag)
+		if (Singleton<InventoryController>.shared().GetItemQty(miniGame.recipe) > 0)
 		{
 			craftingInstructionBtnGO.SetActive(true);
 			// Listeners are cleared before adding so repeated taps don't stack handlers that each
@@ -387,7 +385,7 @@ public class UIPotMakingManager : BaseUIMenuManager, IUIManager
 			craftingInstructionBtnGO.GetComponent<Button>().onClick.RemoveAllListeners();
 			craftingInstructionBtnGO.GetComponent<Button>().onClick.AddListener(delegate
 			{
-				ShowCraftingInstruction(sOMiniGame.recipe);
+				ShowCraftingInstruction(miniGame.recipe);
 			});
 		}
 		else
@@ -396,7 +394,7 @@ public class UIPotMakingManager : BaseUIMenuManager, IUIManager
 			recipePurchaseBtnGO.GetComponent<Button>().onClick.RemoveAllListeners();
 			recipePurchaseBtnGO.GetComponent<Button>().onClick.AddListener(delegate
 			{
-				ShowRecipePurchaseWindow(sOMiniGame.recipe);
+				ShowRecipePurchaseWindow(miniGame.recipe);
 			});
 		}
 	}
@@ -409,7 +407,7 @@ public class UIPotMakingManager : BaseUIMenuManager, IUIManager
 		recipeInstSprite.color = Vector4.zero;
 		StartCoroutine(recipeItem.LoadAsyncInstructionSprite(delegate(Sprite loadedInstructionSprite)
 		{
-			if ((bool)recipeInstSprite)
+			if (recipeInstSprite)
 			{
 				recipeInstSprite.sprite = loadedInstructionSprite;
 				recipeInstSprite.color = Vector4.one;
@@ -425,7 +423,7 @@ public class UIPotMakingManager : BaseUIMenuManager, IUIManager
 		recipeIcon.color = Vector4.zero;
 		StartCoroutine(recipeItem.LoadAsyncItemSpriteThumbnail(delegate(Sprite loadedRecipeIcon)
 		{
-			if ((bool)recipeIcon)
+			if (recipeIcon)
 			{
 				recipeIcon.sprite = loadedRecipeIcon;
 				recipeIcon.color = Vector4.one;
@@ -438,8 +436,7 @@ public class UIPotMakingManager : BaseUIMenuManager, IUIManager
 		recipeBuyPriceDiamond.text = buyPrice.diamonds.ToString("D2");
 		// The confirm button is only enabled when the player's currency covers the price;
 		// Currency's >= decides how the three coin kinds compare.
-		bool interactable = Singleton<CurrencyController>.shared().PlayerCurrency >= recipeItem.itemPrice.buyPrice;
-		recipeConfirmBuyBtn.interactable = interactable;
+		recipeConfirmBuyBtn.interactable = Singleton<CurrencyController>.shared().PlayerCurrency >= recipeItem.itemPrice.buyPrice;
 	}
 
 	private void DisplayPossibleRewards(List<ItemWithAmount> possibleReward)
@@ -463,14 +460,14 @@ public class UIPotMakingManager : BaseUIMenuManager, IUIManager
 
 	public void BuyRecipe()
 	{
-		SOMiniGame sOMiniGame = minigameSupplier.minigame;
-		if (sOMiniGame == null)
+		SOMiniGame miniGame = minigameSupplier.minigame;
+		if (miniGame == null)
 		{
 			Debug.LogWarning("No recipe selected.");
 			return;
 		}
 		// The shared itemSupplier is set to one copy of the selected recipe and then bought.
-		itemSupplier.item = sOMiniGame.recipe;
+		itemSupplier.item = miniGame.recipe;
 		itemSupplier.amount = 1;
 		if (itemSupplier.BuyItem())
 		{
@@ -488,7 +485,7 @@ public class UIPotMakingManager : BaseUIMenuManager, IUIManager
 			craftingInstructionBtnGO.GetComponent<Button>().onClick.RemoveAllListeners();
 			craftingInstructionBtnGO.GetComponent<Button>().onClick.AddListener(delegate
 			{
-				ShowCraftingInstruction(sOMiniGame.recipe);
+				ShowCraftingInstruction(miniGame.recipe);
 			});
 		}
 		else
@@ -499,9 +496,9 @@ public class UIPotMakingManager : BaseUIMenuManager, IUIManager
 
 	private void DepopulateItemsInLeftPanel()
 	{
-		for (int num = transInventorySlots.childCount - 1; num >= 0; num--)
+		for (int i = transInventorySlots.childCount - 1; i >= 0; i--)
 		{
-			UnityEngine.Object.Destroy(transInventorySlots.GetChild(num).gameObject);
+			UnityEngine.Object.Destroy(transInventorySlots.GetChild(i).gameObject);
 		}
 	}
 
