@@ -308,14 +308,14 @@ public class MainMenuManager : AndroidBackHandler {
         switch( buttonState ){
             case ButtonStateType.New_Game:
 
-                if( (bool)SingletonMonoBehaviour<AudioController>.shared() ){
+                if( SingletonMonoBehaviour<AudioController>.shared() ){
                     SingletonMonoBehaviour<AudioController>.shared().SetVolume(0);
                 }
 
                 // The music is muted during the movie, then faded back to full volume.
                 Handheld.PlayFullScreenMovie ("cinematic.1.mp4", Color.black, FullScreenMovieControlMode.Hidden);
 
-                if( (bool)SingletonMonoBehaviour<AudioController>.shared() ){
+                if( SingletonMonoBehaviour<AudioController>.shared() ){
                     SingletonMonoBehaviour<AudioController>.shared().FadeVolumeTo(1);
                 }
 
