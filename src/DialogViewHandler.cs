@@ -88,8 +88,6 @@ public class DialogViewHandler : MonoBehaviour
         SetActor(data.actor);
 
         if (choices != null) {
-            int num = 0;
-
             // The layer is added before the panel is moved to last sibling, so the choices render
             // above the dimming.
             transparantLayer = CreateTransparantLayer();
@@ -104,7 +102,6 @@ public class DialogViewHandler : MonoBehaviour
 
                 go.GetComponent<DialogChoicesHandler>().OnChoicesButtonClicked+=new DialogChoicesHandler.ChoicesButtonDelegate(ChoicesButtonOnClick);
                 choicesGameObject.Add(go);
-                num++;
             }
         }
     }

@@ -106,10 +106,10 @@ public class TutorialController : SingletonMonoBehaviour<TutorialController> {
 				// Every child starts hidden. Step then shows only the current one through Init.
 				child.gameObject.SetActive(false);
 				
-				TutorialStepController component = child.GetComponent<TutorialStepController>();
-				if (component != null) {
-					component.OnStepProceed += HandleOnStepProceed;
-					steps.Add(component);
+				TutorialStepController step = child.GetComponent<TutorialStepController>();
+				if (step != null) {
+					step.OnStepProceed += HandleOnStepProceed;
+					steps.Add(step);
 				}
 			}
 			
@@ -228,10 +228,10 @@ public class TutorialController : SingletonMonoBehaviour<TutorialController> {
 	void HandleOnStepProceed(GameObject sender) {
 		// Text object in tutorial frame
 		tutorialFrameText.SetActive(false);
-		TutorialStepController component = sender.GetComponent<TutorialStepController>();
+		TutorialStepController step = sender.GetComponent<TutorialStepController>();
 		// Each step unsubscribes as it advances. TriggerTutorial subscribes it again on a later
 		// run.
-		component.OnStepProceed -= HandleOnStepProceed;
+		step.OnStepProceed -= HandleOnStepProceed;
 		Step(currIndex + 1);
 	} 
 	#endregion

@@ -1585,18 +1585,18 @@ public class UIInventoryManager : BaseUIMenuManager, IUIManager
 
     public void OnChangeSellQuantity(Slider slider)
     {
-        var num = (int)slider.value;
+        var quantity = (int)slider.value;
 
-        textQuantityToSell.text = num.ToString();
+        textQuantityToSell.text = quantity.ToString();
 
-        itemSupplier.amount = num;
+        itemSupplier.amount = quantity;
 
         if (itemSupplier.item != null)
         {
             Currency currency = itemSupplier.item.itemPrice.sellPrice;
             // The total price is the unit sell price times the chosen quantity; e.g. 12 graphite
             // each times 3 gives 36.
-            Currency totalCost = currency * num;
+            Currency totalCost = currency * quantity;
             textSellConfPriceGraphite.text = totalCost.graphite.ToString();
             textSellConfPriceBuckyballs.text = totalCost.buckyballs.ToString();
             textSellConfPriceDiamond.text = totalCost.diamonds.ToString();
