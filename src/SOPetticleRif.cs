@@ -412,9 +412,8 @@ public class SOPetticleRif : BaseObject {
 	/// <param name="getActiveSkill">If set to <c>true</c> get active skill.</param>
 	/// <param name="supportPet">Support petticle.</param>
 	public SOSkill GetSOSkill(bool getActiveSkill = true, SOPetticleRif supportPet = null) {
-		// With a support petticle, returns the first matching combo skill. If no combo matches,
-		// the result is null rather than a fallback to the active or passive skill. getActiveSkill
-		// is ignored in that case.
+		// With a support petticle, returns the first matching combo skill, and getActiveSkill is
+		// ignored. If no combo matches, the active or passive skill is returned.
 		SOSkill theSkill = null;
 		if (supportPet != null) {
 			for (int x = 0; x < petticleCombo.Count; x++) {
@@ -422,10 +421,7 @@ public class SOPetticleRif : BaseObject {
 				return petticleCombo[x].comboSkill;
 			}
 		}
-		else {
-			// This branch runs only when there is no support petticle.
-			theSkill = (getActiveSkill)?activeSkill:passiveSkill;
-		}
+		theSkill = (getActiveSkill)?activeSkill:passiveSkill;
 
 		return theSkill;
 	}
@@ -436,7 +432,7 @@ public class SOPetticleRif : BaseObject {
 	/// <returns>The petticle damage multiplier.</returns>
 	/// <param name="supportPet">Support petticle.</param>
 	public float GetPetticleDamageMultiplier(SOPetticleRif supportPet = null) {
-		// Unlike GetSOSkill, an unmatched support petticle falls back to the base multiplier.
+		// Like GetSOSkill, an unmatched support petticle falls back to the base multiplier.
 		if (supportPet != null) {
 			for (int x = 0; x < petticleCombo.Count; x++) {
 				if (petticleCombo[x].petticlePartner == supportPet)

@@ -433,6 +433,8 @@ public class PetticleTests
         Assert.Equal(1, pet.Level);
         Assert.Equal(1.2f, pet.GetDamageMultiplier());
         Assert.Equal("Skill.SaltBite.Lv01", pet.SOPetticleRif.GetSOSkill().objectID);
+        // A support that forms no combo with it leaves it its own skill.
+        Assert.Equal("Skill.SaltBite.Lv01", pet.SOPetticleRif.GetSOSkill(true, Pet("AioBond.NaCl.Lv02")).objectID);
 
         // A higher level is another form of the card, with its own skill and damage.
         var lv2 = new PetticleItem(Pet("AioBond.NaCl.Lv02"));
