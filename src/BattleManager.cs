@@ -647,8 +647,11 @@ public class BattleManager : SingletonMonoBehaviour<BattleManager>, IInputManage
   {
     if (soBattleDetail != null)
     {
-      // This quest update runs after losses as well as wins.
-      QuestController.shared ().UpdateQuest(MissionType.Win, soBattleDetail, 1, false);
+      // Only a battle that is not lost counts towards a quest's wins.
+      if (!battleIsLost)
+      {
+        QuestController.shared ().UpdateQuest(MissionType.Win, soBattleDetail, 1, false);
+      }
 
       // Win and lose states are exclusive. A loseable battle clears battleIsLost in RoubIsDead, so
       // losing it applies the win event states.

@@ -78,12 +78,12 @@ public class BattleObjectPlayer : BattleObject
 
     public override void GetHeal(int value)
     {
+        // Only the HP actually restored is logged; for example 80/100 HP healed by 50 logs 20.
+        int maxHPDif = creatureStats.MaxHp - creatureStats.Hp;
         base.GetHeal(value);
 
         if (Alriria.Core.SingletonMonoBehaviour<BattleLog>.shared())
         {
-            // Only the HP actually restored is logged; for example 80/100 HP healed by 50 logs 20.
-            int maxHPDif = creatureStats.MaxHp - creatureStats.Hp;
             if (value > maxHPDif)
             {
                 Alriria.Core.SingletonMonoBehaviour<BattleLog>.shared().playerTotalHpHealed += maxHPDif;

@@ -95,9 +95,6 @@ public class MonsterSpawnTrigger : MonsterSpawnBase {
                 // The counter is reloaded before spawning, so the next delay is already running.
                 spawnDelayCounter = spawnDelay;
                 SpawnLeader();
-                // SpawnLeader increments the count, so this decrement cancels it out and
-                // spawnLimit does not limit timed spawns.
-                spawnCount--;
             }
         }
     }

@@ -313,6 +313,9 @@ public class BattleTests
         Assert.Equal(1, QuestController.shared().GetQuestItem(quest).GetAmount(quest.questMission[1]));
         Assert.False(area.roub.GetComponent<MoonBeingController>().isOnBattle);
         Assert.Null(BattleManager.shared());
+        // The spawner's one leader is beaten: no other comes after the delay.
+        World.Run(11f);
+        Assert.Same(area.mob, Assert.Single(MobsManager.shared().mobsContainer.GetComponentsInChildren<BattleObjectMobs>()).gameObject);
         GameHelper.SaveGame();
         var save = GameSessionManager.shared().loadOnSlot();
         Assert.Equal(33, save.roub.experience);
@@ -324,10 +327,15 @@ public class BattleTests
     [Fact]
     public void LosingShowsGameOverAndItsButtonReturnsToTheMainMenu()
     {
-        var area = Load().Fight();
+        var area = Load(Resources.Load<SOBattleDetail>("GameAsset/BattleList/Battle.Campungku.Alcyon"));
+        var quest = Resources.Load<SOQuest>("GameAsset/QuestList/Quest.Campungku.Q06");
+        QuestController.shared().AddQuest(quest);
+        area.Fight();
         HeroFalls(area);
         var hud = GameObject.FindGameObjectWithTag("MainCanvas").GetComponentInChildren<BattleHUDManager>();
         Assert.True(hud.gameoverWindow.activeSelf);
+        // A lost battle is no win for the quest.
+        Assert.Equal(0, QuestController.shared().GetQuestItem(quest).GetAmount(quest.questMission[1]));
 
         UnityAction<Scene, LoadSceneMode> onLoad = (scene, mode) =>
         {
@@ -443,6 +451,11 @@ public class BattleTests
 
         calculator.Calculate(area.mob, area.roub, Skill(SkillType.Instant, AttributeType.Hp, SkillTargetType.One, 10));
         Assert.Equal(151 - 45 - 10, roub.Hp);
+
+        // A petticle's Life Drain heals the hero; the log counts only the 55 HP that were missing.
+        calculator.Calculate(area.petticle.gameObject, area.mob, Skill(SkillType.LifeDrain, AttributeType.Hp, SkillTargetType.One, 100));
+        Assert.Equal(151, roub.Hp);
+        Assert.Equal(55, BattleLog.shared().playerTotalHpHealed);
         NoErrors();
     }
 
