@@ -21,10 +21,10 @@ public class UIPopupMenuHandler : MonoBehaviour {
     void Start () {
         isDestroyable = false;
 
-        SingletonMonoBehaviour<AudioController>.shared().PlayClipAtPoint(popUpSound, Vector3.zero);
-
         if (SingletonMonoBehaviour<AudioController>.shared())
         { 
+            SingletonMonoBehaviour<AudioController>.shared().PlayClipAtPoint(popUpSound, Vector3.zero);
+
             // Lowers the other audio while the pop-up is open. Destroy raises it back to full.
             SingletonMonoBehaviour<AudioController>.shared().FadeVolumeTo(.1f);
         }

@@ -129,8 +129,18 @@ public class QuestTests
         next.gameObject.SetActive(true);
         next.TakeQuest();
         Assert.Equal(QuestStateType.NotTaken, State(next.quest));
+
+        // Without an audio controller the popup still starts, silent.
+        Object.Destroy(AudioController.shared().gameObject);
+        World.Run(0.1f);
+        var exceptions = new List<string>();
+        Application.LogCallback record = (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+        Application.logMessageReceived += record;
         next.TakeQuest(true);
+        World.Run(0.1f);
+        Application.logMessageReceived -= record;
         Assert.Equal(QuestStateType.InProgress, State(next.quest));
+        Assert.Empty(exceptions);
     }
 
     [Fact]
