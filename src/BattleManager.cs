@@ -794,6 +794,10 @@ public class BattleManager : SingletonMonoBehaviour<BattleManager>, IInputManage
   #region Delegates
   public void PetticleControllerDelegate_OnReady(GameObject sender, PetticleController controller)
   {
+    if (!readyPetticles.Contains(sender))
+    {
+      readyPetticles.Add(sender);
+    }
     if (selectedObject == null)
     {
         SelectPetticleObject(sender);

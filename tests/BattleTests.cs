@@ -399,6 +399,27 @@ public class BattleTests
         NoErrors();
     }
 
+    [Fact]
+    public void WithAGamepadTheReadyPetticleIsSentAtTheChosenAlcyon()
+    {
+        var area = Load().Fight();
+        area.manager.playerAttack();
+        Assert.True(area.petticle.isSelected);
+
+        UnityEngine.Random.InitState(0);
+        // The first A picks the Alcyon, the second sends the petticle at it.
+        for (int i = 0; i < 2; i++)
+        {
+            GamepadInput.GamePad.Press(GamepadInput.GamePad.Button.A);
+            World.Run(0.5f);
+            GamepadInput.GamePad.Release(GamepadInput.GamePad.Button.A);
+        }
+        World.Run(1f);
+        Assert.Equal("2 / 3", area.petticle.petticleHUDController.actionPointText.text);
+        Assert.True(area.Mob.creatureStats.Hp < 50);
+        NoErrors();
+    }
+
     static SOSkill Skill(SkillType type, AttributeType modifier, SkillTargetType target, float value = 0, float duration = 0)
     {
         var skill = ScriptableObject.CreateInstance<SOSkill>();
