@@ -414,16 +414,13 @@ public class SOPetticleRif : BaseObject {
 	public SOSkill GetSOSkill(bool getActiveSkill = true, SOPetticleRif supportPet = null) {
 		// With a support petticle, returns the first matching combo skill, and getActiveSkill is
 		// ignored. If no combo matches, the active or passive skill is returned.
-		SOSkill theSkill = null;
 		if (supportPet != null) {
 			for (int x = 0; x < petticleCombo.Count; x++) {
 				if (petticleCombo[x].petticlePartner == supportPet)
 				return petticleCombo[x].comboSkill;
 			}
 		}
-		theSkill = (getActiveSkill)?activeSkill:passiveSkill;
-
-		return theSkill;
+		return (getActiveSkill)?activeSkill:passiveSkill;
 	}
 
 	/// <summary>
